@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace com.bribevex.Context.Game.SharpPuzzle.Utils
+{
+    public class AutoAdaptorHeader : MonoBehaviour
+    {
+        public bool IsSingleDirection;
+
+        void Awake()
+        {
+            var size = ManagerMediator.ScreenDevice.GetUISize(IsSingleDirection);
+            var rectTransform = this.GetComponent<RectTransform>();
+
+            rectTransform.localPosition = new Vector3(0, size.y / 2, 0);
+        }
+    }
+}

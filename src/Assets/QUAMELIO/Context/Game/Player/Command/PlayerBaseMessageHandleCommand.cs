@@ -1,0 +1,11 @@
+using com.bribevex.Common;
+
+namespace com.bribevex.Context.Game.Player
+{
+	public abstract class PlayerBaseMessageHandleCommand : PlayerBaseCommand, IMessageHandleCommand
+	{
+		#region Inject
+		[Inject] public object MessageContent { get; set; }
+		#endregion Inject
+	}
+}

@@ -1,0 +1,9 @@
+using strange.extensions.signal.impl;
+
+namespace com.bribevex.Context
+{
+    public class TickSignal:Signal<float>
+    {
+        
+    }
+}

@@ -1,0 +1,10 @@
+namespace com.bribevex.Context.Game.Login
+{
+    public class LoginStartCommand : Command.CommandBase
+    {
+        public override void Execute()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace com.bribevex.Context
+{
+    public interface IMessageHandleCommand
+    {
+        object MessageContent { get; set; }
+    }
+}

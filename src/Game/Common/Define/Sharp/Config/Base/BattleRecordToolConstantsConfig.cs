@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace com.bribevex.Common
+{
+    public class BattleRecordToolConstantsConfig : JsonData
+    {
+    }
+}

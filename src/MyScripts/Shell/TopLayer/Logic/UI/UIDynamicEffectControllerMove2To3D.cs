@@ -1,0 +1,17 @@
+using com.bribevex.SDK;
+using com.bribevex.SDK.UI;
+using UnityEngine;
+
+namespace com.bribevex.Logic.UI
+{
+    public class UIDynamicEffectControllerMove2To3D : UIDynamicEffectControllerMoveBetweenTwo
+    {
+        public UIDynamicEffectControllerMove2To3D(UIDynamicEffectControllerData uiDynamicEffectControllerData, UIDynamicEffectName uiDynamicEffectName, TweenGroup view,
+            UnityEngine.Events.UnityAction<IUIDynamicEffectController> destroyEvent = null)
+            : base(uiDynamicEffectControllerData, uiDynamicEffectName, view, destroyEvent)
+        {
+            From2D = true;
+            To2D = false;
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using com.bribevex.Common;
+using UnityEngine;
+using UnityEngine.UI;
+using com.bribevex.Context.Game.SharpPuzzle.Utils;
+using System;
+
+namespace com.bribevex.Context.Game.SharpPuzzle
+{
+    public class SharpPuzzleItemUIMediator : SharpPuzzleBaseUIMediator
+    {
+        [Inject]
+        public SharpPuzzleItemUIView View { get; set; }
+
+        public override void OnRegister()
+        {
+            View.OnClickSignal.AddListener(OnClick);
+            ViewEventTriggerActions = new System.Collections.Generic.Dictionary<SDK.UI.EventTriggerListener, Action>
+            {
+                {View.Quit,()=>
+                    {
+                        ManagerMediator.AudioManager.PlayAudio(AudioId.UIClickTapHybrid);
+                        UISignalManager.CloseUISignal.Dispatch(View.UIName);
+                    }
+                },
+
+                {View.WatchBtn,()=>
+                    {
+                        ManagerMediator.AudioManager.PlayAudio(AudioId.UIClickTapHybrid);
+                        View.AddItemAdEvent();
+                    }
+                },
+            };
+            base.OnRegister();
+        }
+
+        public override void OnRemove()
+        {
+            base.OnRemove();
+            View.OnClickSignal.RemoveListener(OnClick);
+            ViewEventTriggerActions = null;
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.UI;
+using IFix;
+using com.bribevex.Common;
+using com.bribevex.SDK.UI;
+using strange.extensions.signal.impl;
+
+namespace com.bribevex.Context.UI
+{
+public class TopNoticeElementView : AutoInjectUI
+{
+    [AutoUIInject]
+    public Image img_icon;
+    [AutoUIInject]
+    public Image img_border;
+    [AutoUIInject]
+    public Image img_zhenYing;
+    [AutoUIInject]
+    public Text txt_name;
+    [AutoUIInject]
+    public Text txt_vip;
+    [AutoUIInject]
+    public Text txt_content;
+    [AutoUIInject]
+    public EventTriggerListener JionButton;
+
+    public void InitUiInfo(string conent)
+    {
+    }
+
+}
+}

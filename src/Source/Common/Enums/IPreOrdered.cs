@@ -1,0 +1,9 @@
+namespace com.bribevex.Common
+{
+    public interface IPreOrdered<out T>
+    {
+        T Current { get; }
+
+        T Pre { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace com.bribevex.Common
+{
+    public enum VoiceId
+    {
+        Voice_JiChuan = 1,
+    }
+}

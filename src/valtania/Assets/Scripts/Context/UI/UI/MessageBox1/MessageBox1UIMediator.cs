@@ -1,0 +1,25 @@
+using com.bribevex.SDK.UI;
+
+namespace com.bribevex.Context.UI
+{
+    using Context;
+
+    public class MessageBox1UIMediator : UIBaseUIMediator
+    {
+        [Inject]
+        public MessageBox1UIView View { get; set; }
+
+        public override void OnRegister()
+        {
+            View.OnClickSignal.AddListener(OnClick);
+            base.OnRegister();
+        }
+
+        public override void OnRemove()
+        {
+            base.OnRemove();
+            View.OnClickSignal.RemoveListener(OnClick);
+            ViewEventTriggerActions = null;
+        }
+    }
+}
