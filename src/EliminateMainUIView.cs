@@ -135,7 +135,7 @@ namespace com.bribevex.Context.Game.Eliminate
 		{
 			Model.CurrentEliminateData.ResurgenceTimes++;
 			Model.SaveData();
-			Model.CurrentEliminateData.ResetPartsDatas(isExecuteRemainParts: true, isMulriple: true);
+			Model.CurrentEliminateData.ResetPartsDatas(isAuto: true, isThenPlay: true);
 			GenerateParts();
 		}
 
@@ -160,7 +160,7 @@ namespace com.bribevex.Context.Game.Eliminate
 			bool result = false;
 			for (int i = 0; i < EliminatePartViews.Length; i++)
 			{
-				if (EliminatePartViews[i].Init(Model.CurrentEliminateData.EliminatePartDatas[i], Model.CurrentEliminateData.PartsIsUsed[i], isTween: false))
+				if (EliminatePartViews[i].Init(Model.CurrentEliminateData.EliminatePartDatas[i], Model.CurrentEliminateData.PartsIsUsed[i]))
 				{
 					result = true;
 				}
@@ -199,7 +199,7 @@ namespace com.bribevex.Context.Game.Eliminate
 			}
 			if (_selectedeliminatePartData != null)
 			{
-				ManagerMediator.AudioManager.PlayAudio(AudioId.DownPart, playBackgroundMusic: false, 1f, execute: true);
+				ManagerMediator.AudioManager.PlayAudio(AudioId.DownPart);
 				EliminatePartViews[_selectedPartsIndex].SetState(EliminateCellElementView.EliminateCellState.Null);
 				SetSelected(eventData.position);
 			}
@@ -216,7 +216,7 @@ namespace com.bribevex.Context.Game.Eliminate
 					_selectedPartsIndex = -1;
 					return;
 				}
-				ManagerMediator.AudioManager.PlayAudio(AudioId.TakeUpPart, playBackgroundMusic: false, 1f, execute: true);
+				ManagerMediator.AudioManager.PlayAudio(AudioId.TakeUpPart);
 				EliminatePartViews[_selectedPartsIndex].SetState(EliminateCellElementView.EliminateCellState.Null);
 				Model.CurrentEliminateData.PartsIsUsed[_selectedPartsIndex] = true;
 				EliminateDropView.SetEliminateCellElementViews(_matchEliminateCellDatas, _selectedeliminatePartData, EliminateCellElementView.EliminateCellState.Sure);
@@ -253,7 +253,7 @@ namespace com.bribevex.Context.Game.Eliminate
 				bool isGameOver = false;
 				if (!IsExistUnusedEliminatePart())
 				{
-					Model.CurrentEliminateData.ResetPartsDatas(isExecuteRemainParts: true, isMulriple: false);
+					Model.CurrentEliminateData.ResetPartsDatas(isAuto: true, isThenPlay: false);
 					if (!GenerateParts())
 					{
 						isGameOver = true;
@@ -358,7 +358,7 @@ namespace com.bribevex.Context.Game.Eliminate
 			if (_selectedeliminatePartData != null)
 			{
 				GameObjectHelper.SetActiveSilent(SelectedEliminatePart.gameObject, true);
-				SelectedEliminatePartView.Init(Model.CurrentEliminateData.EliminatePartDatas[_selectedPartsIndex], isTween: false, isMatchComplete: false);
+				SelectedEliminatePartView.Init(Model.CurrentEliminateData.EliminatePartDatas[_selectedPartsIndex], false, false);
 				Vector2 localPoint = GetPoint(scenePosition, RectTransform);
 				SelectedEliminatePart.anchoredPosition = localPoint;
 				float partHeight = _selectedeliminatePartData.YMaxCoordinate - _selectedeliminatePartData.YMinCoordinate;
@@ -401,7 +401,7 @@ namespace com.bribevex.Context.Game.Eliminate
 		public void EliminateCells(List<List<EliminateCellData>>[] eliminateCells, int eliminateTotalLineCount)
 		{
 			Model.EliminateCellDatas(eliminateCells);
-			ManagerMediator.AudioManager.PlayAudio(AudioId.Eliminate, playBackgroundMusic: false, 1f, execute: true);
+			ManagerMediator.AudioManager.PlayAudio(AudioId.Eliminate);
 			int integralEveryCell = Model.GetIntegralEveryCell(eliminateTotalLineCount);
 			for (int i = 0; i < eliminateCells[0].Count; i++)
 			{
@@ -424,7 +424,7 @@ namespace com.bribevex.Context.Game.Eliminate
 					EliminateDropView.EliminateCells(list, integralEveryCell);
 				}
 				index++;
-			}, () => 0.05f, isInterrupt: true, tweenGroupId, ManagerMediator.ConfigManager.GameConstantsConfig.CellMaxCount);
+			}, () => 0.05f, true, tweenGroupId, ManagerMediator.ConfigManager.GameConstantsConfig.CellMaxCount);
 		}
 
 		public void GameOver()
@@ -433,7 +433,7 @@ namespace com.bribevex.Context.Game.Eliminate
 			{
 				Model.CurrentEliminateData.IsCompleteTarget = true;
 				Model.SaveData();
-				ManagerMediator.AudioManager.PlayAudio(AudioId.SettlementSuccess, playBackgroundMusic: false, 1f, execute: true);
+				ManagerMediator.AudioManager.PlayAudio(AudioId.SettlementSuccess);
 				Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(new OpenUICommand.CommandParam
 				{
 					UIName = UIDefine.Name.EliminateSettlement,
@@ -531,7 +531,7 @@ namespace com.bribevex.Context.Game.Eliminate
 										Model.Role.RefreshPartsTimes--;
 									}
 									SetRemainRefreshPartsTimes();
-									Model.CurrentEliminateData.ResetPartsDatas(isExecuteRemainParts: false, isMulriple: false);
+									Model.CurrentEliminateData.ResetPartsDatas(isAuto: false, isThenPlay: false);
 									GenerateParts();
 									Model.SaveData();
 								}
@@ -552,32 +552,32 @@ namespace com.bribevex.Context.Game.Eliminate
 			if (count == 2)
 			{
 				spriteId = SpriteId.Image_GuanQia_Good;
-				ManagerMediator.AudioManager.PlayAudio(AudioId.Good, playBackgroundMusic: false, 1f, execute: true);
+				ManagerMediator.AudioManager.PlayAudio(AudioId.Good);
 			}
 			else if (count == 3)
 			{
 				spriteId = SpriteId.Image_GuanQia_Great;
-				ManagerMediator.AudioManager.PlayAudio(AudioId.Great, playBackgroundMusic: false, 1f, execute: true);
+				ManagerMediator.AudioManager.PlayAudio(AudioId.Great);
 			}
 			else if (count == 4)
 			{
 				spriteId = SpriteId.Image_GuanQia_Excellent;
-				ManagerMediator.AudioManager.PlayAudio(AudioId.Excellent, playBackgroundMusic: false, 1f, execute: true);
+				ManagerMediator.AudioManager.PlayAudio(AudioId.Excellent);
 			}
 			else if (count == 5)
 			{
 				spriteId = SpriteId.Image_GuanQia_Amazing;
-				ManagerMediator.AudioManager.PlayAudio(AudioId.Amazing, playBackgroundMusic: false, 1f, execute: true);
+				ManagerMediator.AudioManager.PlayAudio(AudioId.Amazing);
 			}
 			else if (count == 6)
 			{
 				spriteId = SpriteId.Image_GuanQia_Unbelievable;
-				ManagerMediator.AudioManager.PlayAudio(AudioId.Unbelievable, playBackgroundMusic: false, 1f, execute: true);
+				ManagerMediator.AudioManager.PlayAudio(AudioId.Unbelievable);
 			}
 			else
 			{
 				spriteId = SpriteId.Image_GuanQia_Unbelievable;
-				ManagerMediator.AudioManager.PlayAudio(AudioId.Unbelievable, playBackgroundMusic: false, 1f, execute: true);
+				ManagerMediator.AudioManager.PlayAudio(AudioId.Unbelievable);
 			}
 			ManagerMediator.UIDynamicEffectManager.Open(UIDynamicEffectName.EliminateEffect).Play(delegate(GameObject viewGameObject)
 			{

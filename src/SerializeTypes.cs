@@ -1,5 +1,4 @@
 using System;
-using com.bribevex.Define;
 using UnityEngine;
 
 namespace com.bribevex.Common

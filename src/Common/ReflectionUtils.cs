@@ -65,7 +65,7 @@ namespace com.bribevex.Common
         /// 根据自定义特性处理指定实例内对应的成员.
         /// </summary>
         public static void ProcessMemberWithCustomAttribute<T, MemberType>(
-            object instance, Action<object, MemberType, T> pro, bool needCache)
+            object instance, Action<object, MemberType, T> pro, bool needCache = true)
             where T : Attribute
             where MemberType : MemberInfo
         {

@@ -98,7 +98,7 @@ namespace com.bribevex.Common
                             LogManager.LogError(tableName, ": invalid row count [", serializer.RowCount, "]");
                             continue;
                         }
-                        OrderedDictionary<int, IData> templates = new OrderedDictionary<int, IData>();
+                        Wintellect.PowerCollections.OrderedDictionary<int, IData> templates = new Wintellect.PowerCollections.OrderedDictionary<int, IData>();
 
                         for (int rowNum = 0, lineCount = serializer.RowCount; rowNum < lineCount; rowNum++)
                         {

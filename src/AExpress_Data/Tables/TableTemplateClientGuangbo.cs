@@ -96,7 +96,7 @@ namespace com.bribevex.Common
             {
                 sClientGuangBoDic.Add((GuangBoDefine.ClientGuangBoType)tableRow.TemplateId, tableRow);
 
-                if (tableRow.GuangBoChannelType == GuangBoDefine.GuangBoChannelType.Game)
+                if (tableRow.GuangBoChannelType == GuangBoDefine.GuangBoChannelType.Main)
                 {
                     GuangBoModel.Instance.DefaultChannelGuangBoInfos.Add(new GuangBoInfo(true, (GuangBoDefine.ClientGuangBoType)tableRow.TemplateId, tableRow.IsCanControl));
                 }

@@ -65,7 +65,7 @@ namespace com.bribevex.SDK.UI
 
         public void Init(BoxProgressData boxProgressData)
         {
-            Progress.value = boxProgressData.Current.SafeDivideFloat(boxProgressData.Total);
+            Progress.value = ((float)boxProgressData.Current).SafeDivideFloat(boxProgressData.Total);
 
         }
 

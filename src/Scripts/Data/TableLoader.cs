@@ -55,7 +55,7 @@ namespace com.bribevex.shell
                             continue;
                         }
 
-                        var loadedTable = new OrderedDictionary<int, IData>();
+                        var loadedTable = new Wintellect.PowerCollections.OrderedDictionary<int, IData>();
 
                         for (int lineIndex = 0, count = rowCount; lineIndex < count; ++lineIndex)
                         {

@@ -15,7 +15,7 @@ namespace com.bribevex.Context.Game.SharpPuzzle
         public override void OnRegister()
         {
             View.OnClickSignal.AddListener(OnClick);
-            ViewEventTriggerActions = new()
+            ViewEventTriggerActions = new System.Collections.Generic.Dictionary<EventTriggerListener, System.Action>()
             {
                 //继续
                 { View.ContinueBtn,      ()=>
@@ -51,7 +51,7 @@ namespace com.bribevex.Context.Game.SharpPuzzle
                     IdiomSDKManager.loadNative();
                     UISignalManager.OpenMessageBoxSignal.Dispatch(new OpenMessageBoxCommand.CommandParam(MessageBoxDictType.MessageBox3,
                         //确定按钮
-                        okAction: () =>
+                        confirmAction: () =>
                         {
                             ManagerMediator.AudioManager.PlayAudio(AudioId.UIClickTapHybrid);
                             
@@ -72,7 +72,7 @@ namespace com.bribevex.Context.Game.SharpPuzzle
                             }
                         },
                         //取消按钮
-                        noAction: () =>
+                        cancelAction: () =>
                         {
                             ManagerMediator.AudioManager.PlayAudio(AudioId.UIClickTapHybrid);
                             
@@ -81,7 +81,7 @@ namespace com.bribevex.Context.Game.SharpPuzzle
                                 IdiomSDKManager.showNativeMiddle();
                             }
                         },
-                        text: ManagerMediator.TextDict.GetString(TextDictType.IsRestart)));
+                        content: ManagerMediator.TextDict.GetString(TextDictType.IsRestart)));
                 }},
                 //声音开关
                 { View.AudioBtn,        () =>

@@ -12,7 +12,7 @@ namespace com.bribevex.Context.Game.SharpPuzzle
         public override void OnRegister()
         {
             View.OnClickSignal.AddListener(OnClick);
-            ViewEventTriggerActions = new()
+            ViewEventTriggerActions = new System.Collections.Generic.Dictionary<EventTriggerListener, System.Action>()
             {
                 //复活按钮
                 { View.ReviveBtn,      ()=>

@@ -2,7 +2,6 @@ using com.bribevex.Common;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Screen = com.bribevex.SDK.Screen;
 
 namespace com.bribevex.Context.Game.SharpPuzzle
 {
@@ -14,7 +13,7 @@ namespace com.bribevex.Context.Game.SharpPuzzle
 
         Vector2 ScreenCenterPos()
         {
-            return new Vector2(Screen.Width / 2, Screen.Height / 2);
+            return new Vector2(Screen.width / 2, Screen.height / 2);
         }
 
         public void OnPointerDown(PointerEventData eventData)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using com.bribevex.Context.UI;
 using com.bribevex.Common;
-using com.bribevex.unit.sdk;
 namespace com.bribevex.Common
 {
 	public class GameRecord

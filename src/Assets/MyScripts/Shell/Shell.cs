@@ -1,6 +1,5 @@
 using com.bribevex.Common;
 using com.bribevex.Context;
-using com.bribevex.Context.Download;
 using System;
 using System.Collections;
 using UnityEngine;

@@ -1,16 +1,10 @@
 using System;
 using UnityEngine;
 using com.bribevex.Common;
-using com.bribevex.SDK.HeWP;
-using com.bribevex.Table;
-using com.bribevex.Table.Template.NoShare;
 using com.bribevex.Context.Game.Login;
 using com.bribevex.Context.UI;
-using com.bribevex.Context.UI.UIDefine;
-using com.bribevex.Context.UI.OpenConfirmDialogCommand;
-using com.bribevex.Context.UI.OpenUICommand;
-using com.bribevex.Context.UITemplate;
-using com.bribevex.Context.UITemplate.OpenDialogCommand;
+using static com.bribevex.Context.UI.UIDefine;
+using static com.bribevex.Context.UI.OpenUICommand;
 using com.bribevex.ChannelSDK;
 using com.bribevex.SDK.RedPacket;
 
@@ -52,7 +46,7 @@ public class AllSDKCallBack : MonoBehaviour
 					break;
 				case "login":
 					LogManager.LogError("login return " + "success" + " ： ", d.action);
-					this.DoLogin(d);
+					DoLogin(d);
 					break;
 				case "logout":
 					LogManager.LogError("logout return " + "success" + " ： ", d.action);
@@ -119,9 +113,9 @@ public class AllSDKCallBack : MonoBehaviour
 
 	public static void DoReport()
     {
-		com.bribevex.ContextEntranceUtils.StaticStartCoroutine(ChannelSDKInterfaceGlobal.EvmeRioStartClientReport());
-		com.bribevex.ContextEntranceUtils.StaticStartCoroutine(ChannelSDKInterfaceGlobal.RegisterEvmeRioBeforeLogin(RedPacketManager.Instance.playerId.ToString(), (username, password) => {
-			com.bribevex.ContextEntranceUtils.StaticStartCoroutine(ChannelSDKInterfaceGlobal.EvmeRioLoginReport(username, password));
+		com.bribevex.ContextEntranceUtils.StaticStartCoroutine(ChannelSDKInterfaceGlobal.FeiDouStartClientReport());
+		com.bribevex.ContextEntranceUtils.StaticStartCoroutine(ChannelSDKInterfaceGlobal.RegisterFeiDouBeforeLogin(RedPacketManager.Instance.playerId.ToString(), (username, password) => {
+			com.bribevex.ContextEntranceUtils.StaticStartCoroutine(ChannelSDKInterfaceGlobal.FeiDouLoginReport(username, password));
         }, () => { LogManager.LogWarning("register fail"); }));
     }
 

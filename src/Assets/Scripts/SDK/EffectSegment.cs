@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using com.bribevex.Common;
-using com.bribevex.Context.SpecialEffect;
 using com.bribevex.Context.UI;
 using com.bribevex.SDK.Cameras;
 using UnityEngine;

@@ -1,10 +1,6 @@
 using com.bribevex.Common;
 using com.bribevex.Context;
-using com.bribevex.Context.Simulation;
 using com.bribevex.Context.UI;
-using com.bribevex.Context.UI.Prefab;
-using com.bribevex.Context.Worlds;
-using com.bribevex.Context.Worlds.Card;
 
 namespace com.bribevex.SDK
 {

@@ -1,7 +1,6 @@
 using com.bribevex.Common;
 using com.bribevex.Context;
 using com.bribevex.Context.UI;
-using com.bribevex.Context.UI.Prefab;
 using System;
 using System.Collections;
 using System.Collections.Generic;

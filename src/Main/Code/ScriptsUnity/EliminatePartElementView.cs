@@ -21,10 +21,10 @@ namespace com.bribevex.Context.Game.Eliminate
             RectTransform.anchoredPosition = Data.Offset;
             var putIn = !isUsed && data.IsCanPutInBlock();
             EliminateCellState = isUsed
-                ? EliminateCellElementView.EliminateCellState.Used
+                ? EliminateCellElementView.EliminateCellState.Null
                 : (putIn
-                    ? EliminateCellElementView.EliminateCellState.CanPutIn
-                    : EliminateCellElementView.EliminateCellState.UnCanPutIn);
+                    ? EliminateCellElementView.EliminateCellState.Sure
+                    : EliminateCellElementView.EliminateCellState.Ready);
             SetState(EliminateCellState);
             for (int i = 0; i < Cells.Length; i++)
             {
@@ -41,12 +41,12 @@ namespace com.bribevex.Context.Game.Eliminate
         public void SetState(EliminateCellElementView.EliminateCellState state)
         {
             EliminateCellState = state;
-            SDK.GameObjectHelper.SetActiveSilent(Transform.gameObject, state != EliminateCellElementView.EliminateCellState.NoShow);
-            if (state != EliminateCellElementView.EliminateCellState.NoShow)
+            SDK.GameObjectHelper.SetActiveSilent(Transform.gameObject, state != EliminateCellElementView.EliminateCellState.Null);
+            if (state != EliminateCellElementView.EliminateCellState.Null)
             {
                 for (int i = 0; i < Data.CellDatas.Count; i++)
                 {
-                    Cells[i].Refresh(Data, EliminateCellState,true);
+                    Cells[i].Refresh(Data, EliminateCellState,true,false);
                 }
             }
         }

@@ -23,7 +23,7 @@ namespace com.bribevex.Context.Game.Eliminate
                     {
                         ManagerMediator.AudioManager.PlayAudio(AudioId.Button);
                         UISignalManager.CloseUISignal.Dispatch(View.UIName);
-                        UISignalManager.CloseUISignal.Dispatch(ManagerMediator.ConfigManager.GameConstantsConfig.MaxTiLiCount == 10 ? UIDefine.Name.Level : UIDefine.Name.DragonGoldTown);
+                        UISignalManager.CloseUISignal.Dispatch(ManagerMediator.ConfigManager.GameConstantsConfig.MaxTiLiCount == 10 ? UIDefine.Name.EliminateMain2 : UIDefine.Name.EliminateMain);
                     }
                 },
                 {

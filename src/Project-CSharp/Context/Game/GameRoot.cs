@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using com.bribevex.Common;
 using com.bribevex.Context.UI;
-using com.bribevex.SDK.UpdateUI;
 
 namespace com.bribevex.Context.Game
 {

@@ -10,12 +10,8 @@ using com.bribevex.Context.Game.GuangBo;
 using com.bribevex.Context.Game.Login;
 using com.bribevex.Context.Game.Player;
 using com.bribevex.Context.Game.Scene;
-using com.bribevex.Context.Game.Backpack;
 using com.bribevex.Context.UI;
 using com.bribevex.Context.Game.SharpPuzzle;
-using com.bribevex.Context.Game.Assistant;
-using com.bribevex.Context.Game.WeaponTrumpCard;
-using com.bribevex.Context.Game.DianKuMaTou;
 using com.bribevex.Context.Game.ZhenYing;
 
 namespace com.bribevex.Context.Game
@@ -41,7 +37,7 @@ namespace com.bribevex.Context.Game
             InjectionBinder.Bind<SDK.UnitySDKManager>().ToValue(UnitySingletonPersistent<SDK.UnitySDKManager>.Instance).ToSingleton().CrossContext();
             
             //通用UI上下文
-            ContextUtils.StartContext<UIRoot>();
+            ContextUtils.StartContext<UIRoot>(ContextView.transform, null);
             ContextUtils.StartContext<GuangBoRoot>(ContextView.transform , Singleton<GuangBoModel>.Instance);
             ContextUtils.StartContext<LoginRoot>(ContextView.transform , Singleton<LoginModel>.Instance);
             ContextUtils.StartContext<PlayerRoot>(ContextView.transform, Singleton<PlayerModel>.Instance);

@@ -3,7 +3,6 @@ using UnityEngine;
 using strange.extensions.command.impl;
 using com.bribevex.Common;
 using com.bribevex.SDK;
-using Signals;
 using com.bribevex.Context.UI;
 
 namespace com.bribevex.Context.Game

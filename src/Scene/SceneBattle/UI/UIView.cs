@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using com.bribevex.Common;
 using com.bribevex.Context.Game;
 using com.bribevex.Context.Game.GuangBo;
@@ -86,6 +87,11 @@ namespace com.bribevex.Context
                     }
 
                     return defaultValue;
+                }
+
+                public T GetParam<T>(int index = 0)
+                {
+                    return GetParam(index, default(T));
                 }
 
                 public void SetParam<T>(int index, T value)
@@ -210,7 +216,7 @@ namespace com.bribevex.Context
 
                 Singleton<UIModel>.Instance.CachedUIViewDict.Add(UIName, cachedUiView);
 
-                if (UIData.CacheType != UIDefine.CacheType.AlwaysNotDestroyed)
+                if (UIData.CacheType != UIConfig.CacheType.Cache0)
                 {
                     return;
                 }
@@ -655,7 +661,7 @@ namespace com.bribevex.Context
                 ActorController = ManagerMediator.ActorObjectManager.CreateUI3DActor(modelId,
                     Singleton<UIModel>.Instance.GetUI3DActorCamera(UIName),
                     new TransformHelper.TransformData(transformData));
-                yield return ActorController.InstantiateAsync(true);
+                yield return ActorController.InstantiateAsync(true, ManagerMediator.PrefabPoolManager);
                 rawImage.texture = UI3DRenderTexture;
                 rawImage.gameObject.SetActiveSilent(true);
             }
@@ -678,7 +684,7 @@ namespace com.bribevex.Context
                 ActorController = ManagerMediator.ActorObjectManager.CreateUI3DActor(prefabResourcePath,
                     Singleton<UIModel>.Instance.GetUI3DActorCamera(UIName),
                     new TransformHelper.TransformData(transformData));
-                yield return ActorController.InstantiateAsync(true);
+                yield return ActorController.InstantiateAsync(true, ManagerMediator.PrefabPoolManager);
                 rawImage.texture = UI3DRenderTexture;
                 rawImage.gameObject.SetActiveSilent(true);
             }

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using com.bribevex.Common;
 using com.bribevex.nativecode.ios;
-using com.bribevex.ChannelSDKInterface;
 using com.bribevex.Context.Game.Login;
 using UnityEngine.UI;
 

@@ -36,7 +36,7 @@ namespace com.bribevex.Common
             Time.timeScale = 0;
             //场景上的
             foreach (Transform componentsByName in TransformHelper.GetComponentsByNames<Transform>(ContextEntranceUtils.EntranceRoot.transform,
-                "BFX_", "UIFX_", "SceneFX_", "ScenesFX_"))
+                new[] { "BFX_", "UIFX_", "SceneFX_", "ScenesFX_" }, false, true, true))
             {
                 if (componentsByName.parent.name.StartsWith("SceneFX_") || componentsByName.parent.name.StartsWith("ScenesFX_"))
                 {
@@ -58,7 +58,7 @@ namespace com.bribevex.Common
             }
 
             foreach (Transform componentsByName in TransformHelper.GetComponentsByNames<Transform>(UnitySDKManager.Instance.transform,
-                "BFX_", "UIFX_", "SceneFX_", "ScenesFX_"))
+                new[] { "BFX_", "UIFX_", "SceneFX_", "ScenesFX_" }, false, true, true))
             {
                 if (componentsByName.parent.name.StartsWith("SceneFX_") || componentsByName.parent.name.StartsWith("ScenesFX_"))
                 {

@@ -369,7 +369,7 @@ namespace com.bribevex.SDK
             var images = rectTransform.GetComponentsInChildren<Image>(true);
             foreach (var tmpImage in images)
             {
-                tmpImage.DoColor(Color.white, isYaHei ? Color.gray : Color.white, time);
+                TweenBase.DoColor(tmpImage, Color.white, isYaHei ? Color.gray : Color.white, time);
             }
         }
 

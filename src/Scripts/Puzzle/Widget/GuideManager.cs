@@ -34,7 +34,7 @@ namespace com.bribevex.Context.Game.SharpPuzzle.Widget
         public void Begin()
         {
             
-            if (CurrentType < GuideType.Count && _guides.ContainsKey(CurrentType))
+            if (CurrentType < GuideType.EndGuide && _guides.ContainsKey(CurrentType))
             {
                 _guides[CurrentType].Show();
             }
@@ -42,18 +42,18 @@ namespace com.bribevex.Context.Game.SharpPuzzle.Widget
 
         public void Touch(GuideHandleType handleType, PointerEventData eventData)
         {
-            if (CurrentType < GuideType.Count && _guides.ContainsKey(CurrentType))
+            if (CurrentType < GuideType.EndGuide && _guides.ContainsKey(CurrentType))
             {
                 if (_guides[CurrentType].Done(handleType, eventData))
                 {
                     CurrentType += 1;
                     UnitySingletonPersistent<UnitySDKManager>.Instance.GameRecord.Role.GuideProgress++;
 
-                    if (CurrentType >= GuideType.Count)
+                    if (CurrentType >= GuideType.EndGuide)
                     {
                         UnitySingletonPersistent<UnitySDKManager>.Instance.GameRecord.Role.FirstGame = false;
                         
-                        UnitySingletonPersistent<UnitySDKManager>.Instance.GameRecord.Role.GuideProgress = (int)GuideType.Count;
+                        UnitySingletonPersistent<UnitySDKManager>.Instance.GameRecord.Role.GuideProgress = (int)GuideType.EndGuide;
                     }
                 }
             }
@@ -61,18 +61,18 @@ namespace com.bribevex.Context.Game.SharpPuzzle.Widget
         
         public void Action()
         {
-            if (CurrentType < GuideType.Count && _guides.ContainsKey(CurrentType))
+            if (CurrentType < GuideType.EndGuide && _guides.ContainsKey(CurrentType))
             {
                 if (_guides[CurrentType].Done())
                 {
                     CurrentType += 1;
                     UnitySingletonPersistent<UnitySDKManager>.Instance.GameRecord.Role.GuideProgress++;
 
-                    if (CurrentType >= GuideType.Count)
+                    if (CurrentType >= GuideType.EndGuide)
                     {
                         UnitySingletonPersistent<UnitySDKManager>.Instance.GameRecord.Role.FirstGame = false;
                         
-                        UnitySingletonPersistent<UnitySDKManager>.Instance.GameRecord.Role.GuideProgress = (int)GuideType.Count;
+                        UnitySingletonPersistent<UnitySDKManager>.Instance.GameRecord.Role.GuideProgress = (int)GuideType.EndGuide;
                         DataServer.ReportGuideDone("1");
                     }
                     

@@ -16,7 +16,6 @@ using com.bribevex.Context.UI;
 using com.bribevex.ChannelSDK;
 using com.bribevex.SDK.RedPacket;
 using DG.Tweening;
-using UnityEngine.UI.Extensions;
 
 using UnityEngine.SceneManagement;
 

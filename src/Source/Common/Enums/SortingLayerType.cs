@@ -74,5 +74,7 @@ namespace com.bribevex.Common
 
         /// <summary> 3D默认+1. </summary>
         DefaultPlus13D, 
+
+        Count,
     }
 }

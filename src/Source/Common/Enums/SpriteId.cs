@@ -608,5 +608,15 @@ namespace com.bribevex.Common
         
 		Image_ZhuanPan_ZhuanPan = 302,
         
+        // 消除界面用图（Sprite 表需有同 id 的行）
+        OpenSound = 303,
+        CloseSound = 304,
+        Eat2 = 305,
+        Eat3 = 306,
+        Eat4 = 307,
+        HintTitleYellow = 308,
+        HintTitleRed = 309,
+        Panel_Eliminate_DiaoLuoChongWu_Shu_A = 310,
+        Panel_Eliminate_DiaoLuoChongWu_Shu_B = 311,
     }
 }

@@ -440,12 +440,12 @@ namespace com.bribevex.Context.Game.SharpPuzzle
                 if (Y > 0 && _view.SharpPuzzleDropView.UsingCells.ContainsKey(_view.Model.CurrentSharpPuzzleData.CellArray[Y - 1][X + i]))
                 {
                     SharpPuzzleCellElementView item = _view.SharpPuzzleDropView.UsingCells[_view.Model.CurrentSharpPuzzleData.CellArray[Y - 1][X + i]];
-                    neighbors.InsertToDic(item.GetIndexString(), item);
+                    Helper.InsertToDic(neighbors, item.GetIndexString(), item);
                 }
                 if (Y < ManagerMediator.ConfigManager.GameConstantsConfig.CellColumnMaxCount - 1 && _view.SharpPuzzleDropView.UsingCells.ContainsKey(_view.Model.CurrentSharpPuzzleData.CellArray[Y + 1][X + i]))
                 {
                     SharpPuzzleCellElementView item = _view.SharpPuzzleDropView.UsingCells[_view.Model.CurrentSharpPuzzleData.CellArray[Y + 1][X + i]];
-                    neighbors.InsertToDic(item.GetIndexString(), item);
+                    Helper.InsertToDic(neighbors, item.GetIndexString(), item);
                 }
             }
             return neighbors;
@@ -482,7 +482,7 @@ namespace com.bribevex.Context.Game.SharpPuzzle
 
         public void CommonEffect(UIDynamicEffectName effectName)
         {
-            UIDynamicEffect view = ManagerMediator.UIDynamicEffectManager.Open(effectName, Transform);
+            IUIDynamicEffectController view = ManagerMediator.UIDynamicEffectManager.Open(effectName, Transform);
             view.Play(delegate (GameObject viewGameObject)
             {
                 if (viewGameObject == null)
@@ -498,7 +498,7 @@ namespace com.bribevex.Context.Game.SharpPuzzle
 
         public void CommonPointEffect(UIDynamicEffectName effectName)
         {
-            UIDynamicEffect view = ManagerMediator.UIDynamicEffectManager.Open(effectName, Transform);
+            IUIDynamicEffectController view = ManagerMediator.UIDynamicEffectManager.Open(effectName, Transform);
             view.Play(delegate (GameObject viewGameObject)
             {
                 if (viewGameObject == null)
@@ -557,7 +557,7 @@ namespace com.bribevex.Context.Game.SharpPuzzle
         public int ScoreEffect(int combo, int scoreRatio)
         {
             int score = BlockType * combo * scoreRatio;
-            UIDynamicEffect view = ManagerMediator.UIDynamicEffectManager.Open(UIDynamicEffectName.ScoreEffect, _view.SharpPuzzleDropView.Transform);
+            IUIDynamicEffectController view = ManagerMediator.UIDynamicEffectManager.Open(UIDynamicEffectName.ScoreEffect, _view.SharpPuzzleDropView.Transform);
             view.Play(delegate (GameObject viewGameObject)
             {
                 if (viewGameObject == null)

@@ -63,7 +63,7 @@ namespace com.bribevex.Context.UI
             UIToggleWrapContent.Init(isSingleToggle, OnSetElementToggle
                 , defaultSingleSelectedIndex
                 , singleIsCanAllNoSelect);
-            InitUIWrapContent(isReinit: isNeedDestroyWhenDespawn);
+            InitUIWrapContent(isNeedDestroyWhenDespawn: isNeedDestroyWhenDespawn);
             if (null != _onSelectedChanged)
                 _onSelectedChanged();
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Ext;
 using com.bribevex.nativecode;
 using UnityEngine;
 namespace com.bribevex.Common {

@@ -1,5 +1,4 @@
 using System;
-using System.Ext;
 namespace com.bribevex.Common {
 	[Serializable]
 	public class TuZhuangConfig : JsonData {

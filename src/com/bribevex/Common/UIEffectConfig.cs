@@ -1,4 +1,3 @@
-using System.Ext;
 namespace com.bribevex.Common {
 	public class UIEffectConfig : JsonData {
 		public float FuBenStageCombatSettlementFirstStarTime;

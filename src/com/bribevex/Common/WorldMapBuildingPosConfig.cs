@@ -1,5 +1,4 @@
 using System;
-using System.Ext;
 using UnityEngine;
 namespace com.bribevex.Common {
 	[Serializable]

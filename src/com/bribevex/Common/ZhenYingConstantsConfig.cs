@@ -1,4 +1,3 @@
-using System.Ext;
 namespace com.bribevex.Common {
 	public class ZhenYingConstantsConfig : JsonData {
 		public int YUAN_SHUAI_XUAN_JU_NEED_JUN_TUAN_LEVEL;

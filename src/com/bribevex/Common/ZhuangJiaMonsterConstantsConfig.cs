@@ -1,4 +1,3 @@
-using System.Ext;
 namespace com.bribevex.Common {
 	public class ZhuangJiaMonsterConstantsConfig : JsonData {
 		public int BATTLE_SCENE_ID;

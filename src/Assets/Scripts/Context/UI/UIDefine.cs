@@ -51,6 +51,14 @@ namespace com.bribevex.Context.UI {
 			RealNameAuthentication,
 			IdiomGetSomethingSuccess,
 			EditorBuilder,
+			None,
+			ChatView,
+			AddFriendView,
+			BagView,
+			NotificationView,
+			ListFriendView,
+			TipsListView,
+			GwView,
 		}
 
 		public enum OpenType {

@@ -1,14 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DataPacker.ChecksumPacker;
 using DG.Tweening;
 using UnityEngine;
 using Wintellect.PowerCollections;
 using com.bribevex.Common;
-using com.bribevex.ConfigBase;
 using com.bribevex.Context;
-using com.bribevex.Context.Game.Battle;
 using com.bribevex.Context.Game.Scene;
 using com.bribevex.Context.UI;
 
@@ -505,7 +502,7 @@ namespace com.bribevex.SDK
         public TransformHelper.TransformData GetCameraDefaultData()
         {
             PrefabInstanceData prefabInstanceData = _sceneConfig.GetPrefabInstanceData(SceneSubConfig.SceneConfigType.Public, 2, 0);
-            return prefabInstanceData == null ? default(TransformHelper.TransformData) : prefabInstanceData.C;
+            return prefabInstanceData == null ? default(TransformHelper.TransformData) : prefabInstanceData.TransformData;
         }
         #endregion
 

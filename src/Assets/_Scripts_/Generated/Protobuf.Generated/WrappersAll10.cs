@@ -559,11 +559,9 @@ namespace com.bribevex.Context.UI {
 
     public class ShowOrHideSceneBackgroundCommand : UIBaseCommand
     {
-        [CanBeNull]
         [Inject]
         public bool ShowOrHide { get; set; }
 
-        [CanBeNull]
         [Inject]
         public SpriteId SceneBackSpriteId { get; set; }
 

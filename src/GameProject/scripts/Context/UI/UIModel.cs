@@ -1,8 +1,6 @@
-using com.bribevex.common;
 using com.bribevex.Common;
 using com.bribevex.SDK;
 using com.bribevex.SDK.UI;
-using com.bribevex.Context.Scene;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,7 +8,6 @@ using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.UI;
 using Wintellect.PowerCollections;
-using FiniteStateMachine;
 
 namespace com.bribevex.Context.UI {
     /// <summary>
@@ -329,7 +326,7 @@ namespace com.bribevex.Context.UI {
                     return showParam;
                 }
             }
-            var newShowParam = new UIView.ShowParam();
+            var newShowParam = new UIView.ShowParam(null);
             _stateKeepParams.Add(id, newShowParam);
             return newShowParam;
         }

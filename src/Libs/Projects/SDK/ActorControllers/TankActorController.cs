@@ -157,7 +157,7 @@ namespace com.bribevex.SDK
         {
             Transform baseShadowTransform = this.GetModelPointTransform(BodyPoint.Shadow_Base);
 
-            SceneType sceneType = Singleton<SceneModel>.Instance.Template != null ? Singleton<SceneModel>.Instance.Template.DayType : SceneType.Invalid;
+            DayType sceneType = Singleton<SceneModel>.Instance.Template != null ? Singleton<SceneModel>.Instance.Template.DayType : TypeUtils.GetEnumInvalid<DayType>();
         }
 
         public void DestroyShadow()

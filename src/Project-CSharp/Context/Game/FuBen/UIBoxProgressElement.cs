@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using com.bribevex.Common;
 using com.bribevex.SDK;
 using com.bribevex.SDK.UI;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using strange.extensions.command.impl;
 using com.bribevex.Common;
-using Signals;
 
 namespace com.bribevex.Context.Game.SharpPuzzle
 {

@@ -502,7 +502,7 @@ namespace com.bribevex.SDK.UI
                 yield return null;
             }
 
-            yield return _elementPrefabPool.SpawnAsync(parent: parent, completeAction: delegate(GameObject go)
+            yield return _elementPrefabPool.SpawnAsync(true, parent: parent, action: delegate(GameObject go)
             {
                 if (null == go)
                 {

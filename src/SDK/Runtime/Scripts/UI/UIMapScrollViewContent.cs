@@ -45,6 +45,10 @@ namespace com.bribevex.SDK.UI
 
         private int _firstScrollDataIndex = -1;
         private Func<int, int> _onGetElementIndexFunc;
+        [SerializeField]
+        private Vector2[] _cellMultiSize;//每种元素的宽高
+        private Vector2[] _cellPositions;//每块的位置
+        private Vector2 _totalSize;//内容的总宽高
 
         public Vector2 GetElementSizeByIndex(int dataIndex)
         {

@@ -1,7 +1,4 @@
-using Common;
 using com.bribevex.Context.UI;
-using com.bribevex.Context.UI.UIDefine.Common;
-using com.bribevex.Context.UI.UIEffect;
 using com.bribevex.SDK;
 using com.bribevex.SDK.RedPacket;
 using com.bribevex.SDK.UI;
@@ -9,7 +6,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using com.bribevex.Common;
-using com.bribevex.SDK.Log;
 
 namespace com.bribevex.Context.Game.SharpPuzzle
 {

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using com.bribevex.Common;
 using com.bribevex.Context.UI;
-using com.bribevex.Context.UI.Model;
-using com.bribevex.Context.UI.UIDefine.Arena;
-using com.bribevex.Context.UI.UIDefine.Common;
 using com.bribevex.SDK;
 using com.bribevex.SDK.UI;
 

@@ -1,7 +1,5 @@
 using com.bribevex.Common;
-using com.bribevex.Context.Data;
 using com.bribevex.SDK;
-using com.bribevex.SDK.Log;
 using com.bribevex.SDK.UI;
 using UnityEngine;
 using UnityEngine.UI;

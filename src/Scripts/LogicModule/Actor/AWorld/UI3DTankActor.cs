@@ -1,5 +1,4 @@
 using com.bribevex.Common;
-using com.bribevex.Network.Quickwind.ActiityResources;
 using UnityEngine;
 
 namespace com.bribevex.SDK
@@ -10,6 +9,8 @@ namespace com.bribevex.SDK
     public class UI3DTankActor : TankActor
     {
         public Camera Camera { get; private set; }
+
+        public TransformHelper.TransformData UITransformData { get; private set; }
 
         /// <summary>
         /// 初始化坦克模型

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using com.bribevex.Common;
-using com.bribevex.Common.Obsolete;
 using com.bribevex.SDK;
-using com.bribevex.Net.Obsolete;
 
 namespace com.bribevex.Common
 {

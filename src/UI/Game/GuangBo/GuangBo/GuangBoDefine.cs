@@ -1,10 +1,8 @@
 namespace com.bribevex.Context.Game.GuangBo
 {
     using System.Collections.Generic;
-    using com.bribevex.Common.Protocol.CS.MailServer;
     using com.bribevex.Context.UI;
     using com.bribevex.Common;
-    using com.bribevex.Common.Protocol.CS;
 
     public class GuangBoDefine
     {

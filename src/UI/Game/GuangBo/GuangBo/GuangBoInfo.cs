@@ -1,5 +1,4 @@
 using com.bribevex.Common;
-using com.bribevex.Common.Protocol.CS.MailServer;
 using com.bribevex.Context.UI;
 using System.Collections.Generic;
 

@@ -214,7 +214,7 @@ namespace com.bribevex.Context.Game.Login
         {
             Singleton<LogManager>.Instance.StartWatch();
             var cameraPoint = ManagerMediator.DynamicSceneManager
-                .GetPointData(SceneSubConfig.SceneConfigType.Login);
+                .GetPointData(SceneSubConfig.SceneConfigType.Login, (int)SceneSubConfig.LoginPointType.Camera);
             var cameraTrans = ManagerMediator.SceneCamera.gameObject;
             cameraPoint.Format(cameraTrans);
             ManagerMediator.SceneCamera.fieldOfView = ManagerMediator.ConfigManager.ClientGameConfig

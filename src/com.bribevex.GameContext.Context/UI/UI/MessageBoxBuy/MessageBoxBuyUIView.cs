@@ -1,4 +1,5 @@
 using com.bribevex.SDK.UI;
+using UnityEngine;
 using UnityEngine.UI;
 
 namespace com.bribevex.Context.UI

@@ -29,12 +29,12 @@ namespace com.bribevex.SDK.UI
                         RSpriteLoader.SetSprite(_up, spriteIds[i]);
                     }
                     _down.fillAmount = 1;
-                    _up.fillAmount = Math.Min(1, current.SafeDivideFloat(eachSectionMaxValue[i]));
+                    _up.fillAmount = Math.Min(1, ((float)current).SafeDivideFloat(eachSectionMaxValue[i]));
                 }else{
                     if(spriteIds!=null){
                         RSpriteLoader.SetSprite(_down, spriteIds[i]);
                     }
-                    _down.fillAmount = Math.Min(1, current.SafeDivideFloat(eachSectionMaxValue[i]));
+                    _down.fillAmount = Math.Min(1, ((float)current).SafeDivideFloat(eachSectionMaxValue[i]));
                 }
                 if (_percentValueRect != null)
                 {

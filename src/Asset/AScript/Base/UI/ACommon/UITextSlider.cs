@@ -44,7 +44,7 @@ namespace com.bribevex.SDK.UI
                 }
             }
 
-            value = (float)current.SafeDivideDouble(max);
+            value = (float)((double)current).SafeDivideDouble(max);
 
             if (null != _percentRect)
             {
@@ -56,7 +56,7 @@ namespace com.bribevex.SDK.UI
 
             if (_pre != null)
             {
-                float x = GetComponent<RectTransform>().sizeDelta.x * Mathf.Clamp(pre.SafeDivideFloat(max),0,1);
+                float x = GetComponent<RectTransform>().sizeDelta.x * Mathf.Clamp(((float)pre).SafeDivideFloat(max),0,1);
                 _pre.sizeDelta = new Vector2(x, _pre.sizeDelta.y);
             }
         }

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using com.bribevex.Common;
-using com.bribevex.ResCommon;
 using UnityEngine;
 using UnityEngine.Networking;
 using com.bribevex.nativecode;

@@ -94,8 +94,8 @@ namespace com.bribevex.Common
 
         public void MapData(ITableSerializer s, int lineIndex)
         {
-            s.Parse(lineIndex, out MatterId);
-            s.Parse(lineIndex, out Prob);
+            s.Parse(lineIndex, ref MatterId);
+            s.Parse(lineIndex, ref Prob);
         }
 
         public bool Valid => -1 != MatterId;
@@ -126,7 +126,7 @@ namespace com.bribevex.Common
         public void MapData(ITableSerializer s, int lineIndex)
         {
             TimeStr = string.Empty;
-            s.Parse(lineIndex, out TimeStr);
+            s.Parse(lineIndex, ref TimeStr);
 
             if (string.IsNullOrEmpty(TimeStr))
             {
@@ -153,8 +153,8 @@ namespace com.bribevex.Common
 
         public void MapData(ITableSerializer s, int lineIndex)
         {
-            s.Parse(lineIndex, out First);
-            s.Parse(lineIndex, out Second);
+            s.Parse(lineIndex, ref First);
+            s.Parse(lineIndex, ref Second);
         }
 
         public void SkipField(ITableSerializer s, int lineIndex)
@@ -197,8 +197,8 @@ namespace com.bribevex.Common
         {
             IsWeek = true;
             var time = string.Empty;
-            s.Parse(lineIndex, out WeekDay);
-            s.Parse(lineIndex, out time);
+            s.Parse(lineIndex, ref WeekDay);
+            s.Parse(lineIndex, ref time);
             if (string.IsNullOrEmpty(time))
             {
                 Valid = false;

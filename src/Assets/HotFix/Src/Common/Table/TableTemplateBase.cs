@@ -23,7 +23,7 @@ namespace com.bribevex.Common
 
         public virtual void MapData(ITableSerializer s)
         {
-            s.Parse(LineIndex, out _templateId);
+            s.Parse(LineIndex, ref _templateId);
         }
 
         public virtual void PostImportData()
@@ -44,8 +44,8 @@ namespace com.bribevex.Common
         {
             base.MapData(s);
 
-            s.Parse(LineIndex, out GroupId);
-            s.Parse(LineIndex, out DangWeiId);
+            s.Parse(LineIndex, ref GroupId);
+            s.Parse(LineIndex, ref DangWeiId);
         }
 
         public override void PostImportData()

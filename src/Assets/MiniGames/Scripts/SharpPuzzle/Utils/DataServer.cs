@@ -2,7 +2,6 @@ using UnityEngine;
 using com.bribevex.ChannelSDK;
 using com.bribevex.Common;
 using DataPacker;
-using com.bribevex.Context.Game.SharpPuzzle.MsgBody;
 
 namespace com.bribevex.Context.Game.SharpPuzzle.Utils
 {

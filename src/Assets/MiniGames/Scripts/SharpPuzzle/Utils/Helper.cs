@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using com.bribevex.Common;
 using com.bribevex.SDK;
-using com.bribevex.Context.Game.SharpPuzzle.Widget.Effect;
 using DG.Tweening;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using com.bribevex.Common;
 using com.bribevex.Context.UI;
-using com.bribevex.Data;
 using com.bribevex.SDK.Curvy;
 using DG.Tweening;
 using UnityEngine;
@@ -249,13 +248,13 @@ namespace com.bribevex.SDK.Cameras {
 
         public void CameraStartToLookAt(Transform lookAtTarget)
         {
-            CameraLookAt cameraLookAt = gameObject.TouchComponent<CameraLookAt>();
-            cameraLookAt.SetTarget(lookAtTarget);
+            CameraLookAtController cameraLookAt = gameObject.TouchComponent<CameraLookAtController>();
+            cameraLookAt.LookAt = lookAtTarget;
         }
 
         public void CameraStopLookAt()
         {
-            gameObject.RemoveComponent<CameraLookAt>();
+            gameObject.RemoveComponent<CameraLookAtController>();
         }
 
         public void PlayCameraAnimator(string cameraAnimatorResourcePath, float animatorTime)

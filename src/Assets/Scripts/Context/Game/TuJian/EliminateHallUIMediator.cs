@@ -1,7 +1,5 @@
 using com.bribevex.Common;
 using com.bribevex.Context.UI;
-using com.bribevex.Context.UI.UIPrefab;
-using com.bribevex.Context.UI.UIPrefab.BottomBar;
 using com.bribevex.SDK;
 using com.bribevex.SDK.Audio;
 using com.bribevex.SDK.UI;
@@ -52,13 +50,13 @@ namespace com.bribevex.Context.Game.Eliminate
                             ManagerMediator.TaskQueueManager.DelayAction(() =>
                             {
                                 UIModel.UIBlockRaycastShow = false;
-                                Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(new OpenUICommand.CommandParam{ UIName = ManagerMediator.ConfigManager.GameConstantsConfig.MaxTiLiCount == 10 ? UIDefine.Name.EliminatePlayingClassic : UIDefine.Name.EliminatePlayingThreeTimes});
+                                Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(new OpenUICommand.CommandParam{ UIName = ManagerMediator.ConfigManager.GameConstantsConfig.MaxTiLiCount == 10 ? UIDefine.Name.EliminateMain2 : UIDefine.Name.EliminateMain});
                             }, 1.1f);
                             Model.SetTiLi(-1);
                         }
                         else
                         {
-                            Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(new OpenUICommand.CommandParam{ UIName = ManagerMediator.ConfigManager.GameConstantsConfig.MaxTiLiCount == 10 ? UIDefine.Name.EliminatePlayingClassic : UIDefine.Name.EliminatePlayingThreeTimes});
+                            Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(new OpenUICommand.CommandParam{ UIName = ManagerMediator.ConfigManager.GameConstantsConfig.MaxTiLiCount == 10 ? UIDefine.Name.EliminateMain2 : UIDefine.Name.EliminateMain});
                         }
 
                         if (!Model.Role.BeginnerGuidFirstPlayGame)

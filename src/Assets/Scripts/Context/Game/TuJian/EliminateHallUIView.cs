@@ -43,7 +43,7 @@ namespace com.bribevex.Context.Game.Eliminate
         [AutoUIInject("TurntableView/CloseTurntable")] public EventTriggerListener CloseTurntable;
         [AutoUIInject("TurntableView/TurntableRemainTimes")] public Text TurntableRemainTimes;
         [AutoUIInject("RedPacketButtonElementView")] public RedPacketButtonElementView RedPacketButtonView;
-        [AutoUIInject("IdiomUITitleElementView")] public UI.UITitleElementView UITitleView;
+        [AutoUIInject("IdiomUITitleElementView")] public UITitleElementView UITitleView;
         [AutoUIInject("Scenes/Scene?", 1, (int)EliminateHallSceneElementView.enScene.Max)] public EliminateHallSceneElementView[] EliminateHallSceneViews;
         [AutoUIInject("BeginnerGuid/?", 0, 3)] public GameObject[] BeginnerGuids;
 
@@ -198,7 +198,7 @@ namespace com.bribevex.Context.Game.Eliminate
 
                 });
 
-                Model.Role.RandomSceneMaskIds = Model.Role.RandomSceneMaskIds.Random(Model.Role.RandomSceneMaskIds.Count);
+                Model.Role.RandomSceneMaskIds = MathUtils.Random(Model.Role.RandomSceneMaskIds, Model.Role.RandomSceneMaskIds.Count);
                 Model.SaveData();
                 ManagerMediator.TaskQueueManager.DelayAction(() =>
                 {

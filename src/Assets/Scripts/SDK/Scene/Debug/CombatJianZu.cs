@@ -1,6 +1,5 @@
 using System;
 
-using DataPacker.ChecksumPacker;
 using UnityEngine;
 using com.bribevex.Common;
 using com.bribevex.Context;

@@ -1,5 +1,4 @@
 using System;
-using DataPacker.ChecksumPacker;
 using UnityEngine;
 using com.bribevex.Common;
 using com.bribevex.Context;

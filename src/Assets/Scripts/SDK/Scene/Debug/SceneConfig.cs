@@ -3,13 +3,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using DataPacker.ChecksumPacker;
 using UnityEngine;
 using Wintellect.PowerCollections;
 using com.bribevex.Common;
-using com.bribevex.ConfigBase;
 using com.bribevex.Context;
-using com.bribevex.Context.Game.Battle;
 using com.bribevex.Context.Game.Scene;
 using Object = UnityEngine.Object;
 
@@ -121,15 +118,15 @@ namespace com.bribevex.SDK
                 dict.Clear();
                 for (var i = 0; i < _prefabInstanceDatas.Keys.Count; i++)
                 {
-                    var newPrefabPool = ManagerMediator.ScenePreloadedPrefabPoolManager.NewPrefabPool(_prefabInstanceDatas.Values[i].ResourcePath, 
-                        parent, null, _prefabLightmapDatas.ContainsKey(_prefabInstanceDatas.Values[i].ResourcePath) ? _prefabLightmapDatas[_prefabInstanceDatas.Values[i].ResourcePath] : null, false, -1, PrefabPoolManager.PrefabPriority.Medium);
+                    var newPrefabPool = ManagerMediator.ScenePreloadedPrefabPoolManager.NewPrefabPool(_prefabInstanceDatas.Values[i].PrefabResourcePath, 
+                        parent, null, _prefabLightmapDatas.ContainsKey(_prefabInstanceDatas.Values[i].PrefabResourcePath) ? _prefabLightmapDatas[_prefabInstanceDatas.Values[i].PrefabResourcePath] : null, false, -1, PrefabPoolManager.PrefabPriority.Medium);
                     while (!newPrefabPool.IsCompleted)
                     {
                         yield return null;
                     }
                     if (!newPrefabPool.IsSuccess || null == newPrefabPool.BaseInstance)
                     {
-                        LogManager.LogError("预设池生成失败", _prefabInstanceDatas.Values[i].ResourcePath);
+                        LogManager.LogError("预设池生成失败", _prefabInstanceDatas.Values[i].PrefabResourcePath);
                         continue;
                     }
                     //预加载一些无法在合批中加载的效果资源
@@ -141,7 +138,7 @@ namespace com.bribevex.SDK
                     //增加引用计数
                     SceneModel.Instance.UsePreloadedPrefabPool(newPrefabPool.Name);
                     //保存当前预设池
-                    dict[_prefabInstanceDatas.Keys[i]] = new Pair<PrefabPool, TransformHelper.TransformData>(newPrefabPool, _prefabInstanceDatas.Values[i].C);
+                    dict[_prefabInstanceDatas.Keys[i]] = new Pair<PrefabPool, TransformHelper.TransformData>(newPrefabPool, _prefabInstanceDatas.Values[i].TransformData);
                 }
             }
             //去掉小数点多余的位数

@@ -647,7 +647,7 @@ namespace com.bribevex.SDK.RedPacket{
 		/// </summary>
 		/// <param name="obj"></param>
 		/// <param name="state"></param>
-		private Tween ObjShowAnim(Transform obj,bool state) {
+		private DG.Tweening.Tween ObjShowAnim(Transform obj,bool state) {
 			if(state){ 
 				obj.gameObject.SetActive(true); 
 				obj.localScale = Vector3.one * 0.5f; 

@@ -114,7 +114,7 @@ namespace com.bribevex.SDK.Cameras
                            currentPos,
                            worldPos,
                            ManagerMediator.ConfigManager.ClientGameConfig.HallCameraSwipeMoveTime,
-                           completion: (() => { MoveCameraTo(index, true); }));
+                           onStop: (() => { MoveCameraTo(index, true); }));
         }
     }
 }

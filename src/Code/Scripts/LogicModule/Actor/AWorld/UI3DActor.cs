@@ -1,4 +1,3 @@
-using com.bribevex.Network.Quickwind.ActiityResources;
 using UnityEngine;
 
 namespace com.bribevex.SDK
@@ -10,6 +9,8 @@ namespace com.bribevex.SDK
     public class UI3DActor : Actor
     {
         public Camera Camera { get; private set; }
+
+        public TransformHelper.TransformData UITransformData { get; private set; }
 
         /// <summary>
         /// 通过 ModelId 初始化UI模型

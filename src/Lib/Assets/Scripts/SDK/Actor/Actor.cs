@@ -4,7 +4,6 @@ using com.bribevex.Common;
 using com.bribevex.SDK.Curvy;
 using com.bribevex.SDK.Audio;
 using UnityEngine;
-using Table;
 using Object = System.Object;
 using Random = System.Random;
 

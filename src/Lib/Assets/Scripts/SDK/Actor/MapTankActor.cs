@@ -1,6 +1,5 @@
 using com.bribevex.Common;
 using UnityEngine;
-using Table;
 
 namespace com.bribevex.SDK
 {

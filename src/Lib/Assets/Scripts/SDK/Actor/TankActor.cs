@@ -1,5 +1,4 @@
 using com.bribevex.Common;
-using Table;
 using UnityEngine;
 
 namespace com.bribevex.SDK

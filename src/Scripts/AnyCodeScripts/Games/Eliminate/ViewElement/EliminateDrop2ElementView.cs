@@ -31,13 +31,13 @@ namespace com.bribevex.Context.Game.Eliminate
                     if (template != null)
                     {
                         Cells[i].Init(_view);
-                        Cells[i].Refresh(template, EliminateCellElementView.EliminateCellState.Sure);
+                        Cells[i].Refresh(template, EliminateCellElementView.EliminateCellState.Sure, false, false);
                     }
                 }
                 else
                 {
                     Cells[i].Init(_view);
-                    Cells[i].Refresh(template, EliminateCellElementView.EliminateCellState.Null);
+                    Cells[i].Refresh(template, EliminateCellElementView.EliminateCellState.Null, false, false);
                 }
             }
         }
@@ -46,7 +46,7 @@ namespace com.bribevex.Context.Game.Eliminate
         {
             for (int i = 0; i < cellDatas.Count; i++)
             {
-                Cells[cellDatas[i].Index].Refresh(partData, cellState);
+                Cells[cellDatas[i].Index].Refresh(partData, cellState, false, false);
                 if (cellState == EliminateCellElementView.EliminateCellState.Sure)
                 {
                     cellDatas[i].PartsTemplateId = partData.Template.TemplateId;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using com.bribevex.Context.UI;
 using com.bribevex.Context.Game.Scene;
 using com.bribevex.Common;
@@ -152,7 +153,7 @@ namespace com.bribevex.Context.Game.GuangBo
                 Singleton<GuangBoSignalManager>.Instance.CommandSignalManager.GuangBoColumnSignal.Dispatch(info);
                 SingleChannelGuangBoInfos.RemoveAt(0);
             }
-            else if (currentPlayGuangBoType == GuangBoDefine.GuangBoChannelType.Default &&
+            else if (currentPlayGuangBoType == GuangBoDefine.GuangBoChannelType.Main &&
                 SingleChannelGuangBoInfos.Count == 0 && DefaultChannelGuangBoInfos.Count != 0)
             {
                 if (DefaultChannelGuangBoInfos.Count == _defaultGuangBoInfoIndex)
@@ -177,7 +178,7 @@ namespace com.bribevex.Context.Game.GuangBo
                 _defaultGuangBoInfoIndex++;
             }
             else if (WorldChannelGuangBoInfos.Count == 0 &&
-                SingleChannelGuangBoInfos.Count == 0 && currentPlayGuangBoType != GuangBoDefine.GuangBoChannelType.Default)
+                SingleChannelGuangBoInfos.Count == 0 && currentPlayGuangBoType != GuangBoDefine.GuangBoChannelType.Main)
             {
                 _currentPlayingGuangBoInfo = null;
                 Singleton<CountDownTimeManager>.Instance.RemoveFromTimeCalc(ToString());

@@ -2,7 +2,6 @@ using UnityEngine;
 using com.bribevex.Context.UI;
 using com.bribevex.Common;
 using strange.extensions.signal.impl;
-using com.bribevex.Service.Game.GuangBo;
 
 namespace com.bribevex.Context.Game.GuangBo
 {

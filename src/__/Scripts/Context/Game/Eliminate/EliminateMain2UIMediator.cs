@@ -53,7 +53,7 @@ namespace com.bribevex.Context.Game.Eliminate
                 },
                 {View.EliminatePassConditionView.PassConditionClick, () =>
                 {
-                    View.EliminatePassConditionView.PlayPassCondition();
+                    View.EliminatePassConditionView.PlayPassCondition(true, true);
                 }
                 },
                 {View.BeginnerGuid3Click, () =>
@@ -68,7 +68,7 @@ namespace com.bribevex.Context.Game.Eliminate
                                 highIntegral, null, null, () =>
                                 {
                                     View.GameOver(true);
-                                });
+                                }, 0f);
                         }
                     }
                     View.TouchBeginnerGuid(1);
@@ -81,7 +81,7 @@ namespace com.bribevex.Context.Game.Eliminate
                         View.BeginnerGuid4ClickTimes++;
                         if (View.BeginnerGuid4ClickTimes >= View.BeginnerGuid4Hints.Length)
                         {
-                            View.EliminatePassConditionView.PlayPassCondition();
+                            View.EliminatePassConditionView.PlayPassCondition(true, true);
                             Model.Role.BeginnerGuidFirstEnterLevel = true;
                             Model.SaveData();
                         }

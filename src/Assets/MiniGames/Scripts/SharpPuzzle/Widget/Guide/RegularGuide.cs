@@ -1,12 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
-using com.bribevex.Context.Game.SharpPuzzle.Widget.SharpPuzzleDropMask;
 using com.bribevex.Context.Game.SharpPuzzle.Utils;
 using UnityEngine.EventSystems;
 using com.bribevex.Common;
 using com.bribevex.SDK;
 using com.bribevex.Context.Game.SharpPuzzle.Widget;
-using com.bribevex.Context.Game.SharpPuzzle.Widget.Red;
 using com.bribevex.Context.UI;
 using DG.Tweening;
 

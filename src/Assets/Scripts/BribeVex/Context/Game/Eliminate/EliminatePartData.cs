@@ -17,6 +17,8 @@ namespace com.bribevex.Context.Game.Eliminate
         public int YMaxCoordinate;
         public int XMinCoordinate;
         public int YMinCoordinate;
+        // 在零件框（3x3）中居中显示的偏移
+        public Vector2 Offset;
 
         public EliminatePartData(TableTemplateParts template)
         {

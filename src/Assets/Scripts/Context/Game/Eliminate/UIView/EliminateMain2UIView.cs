@@ -619,7 +619,7 @@ namespace com.bribevex.Context.Game.Eliminate
                 }
                 Model.NextLevel(isCompleteTarget, isPassLevel);
                 Model.SaveData();
-                ManagerMediator.AudioManager.PlayAudio(isCompleteTarget | isPassLevel ? AudioId.Victory : AudioId.Failure);
+                ManagerMediator.AudioManager.PlayAudio(isCompleteTarget | isPassLevel ? AudioId.SettlementSuccess : AudioId.SettlementFailed);
                 Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(new OpenUICommand.CommandParam
                 {
                     UIName = UIDefine.Name.EliminateSettlement,

@@ -192,7 +192,7 @@ namespace com.bribevex.Context.Game.Eliminate
                         ManagerMediator.TaskQueueManager.DelayAction(() =>
                         {
                             int gold = ManagerMediator.ConfigManager.GameConstantsConfig.ActorLevelGolds[growupActorLevel - 1];
-                            _view.SetGold(oldGold, gold);
+                            _view.SetGold(oldGold, gold, true);
                             oldGold += gold;
                         }, 0.3f);
                         if (cellIndex + 1 >= foodCount)

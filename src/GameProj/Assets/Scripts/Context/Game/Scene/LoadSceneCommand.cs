@@ -27,7 +27,7 @@ namespace com.bribevex.Context.Game.Scene
         {
             Model.LoadSceneTaskQueue = null;
             SignalManager.CommandSignalManager.OnLoadSceneFinishStep1Signal.Dispatch();
-            if (ContextEntrance.GameRootEntrance == ContextEntranceUtils.Entrance ||
+            if (Entrance.Game == ContextEntranceUtils.Entrance ||
                 SceneType.Combat != Model.Template.SceneType || Model.Template.SceneType == SceneType.Login)
             {
                 Singleton<SceneSignalManager>.Instance.CommandSignalManager.ShowOrHideSceneLoadingSignal.Dispatch(false);

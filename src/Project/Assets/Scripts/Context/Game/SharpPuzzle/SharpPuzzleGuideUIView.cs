@@ -5,9 +5,7 @@ using com.bribevex.Context;
 using com.bribevex.Context.UI;
 using com.bribevex.Context.Game.SharpPuzzle.Utils;
 using com.bribevex.SDK;
-using Spine.Unity;
 using com.bribevex.SDK.UI;
-using com.bribevex.SDK.GameCenter;
 using com.bribevex.SDK.RedPacket;
 using com.bribevex.ChannelSDK;
 

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using com.bribevex.Context.Game.SharpPuzzle.Utils;
 using com.bribevex.ChannelSDK;
-using com.bribevex.Context.UI.OpenUICommand;
 using com.bribevex.Context.UI;
+using com.bribevex.SDK;
 
 namespace com.bribevex.Context.Game.SharpPuzzle
 {

@@ -6,10 +6,8 @@ using com.bribevex.Context;
 using com.bribevex.Context.UI;
 using com.bribevex.Context.Game.SharpPuzzle.Utils;
 using com.bribevex.SDK;
-using Spine.Unity;
 using com.bribevex.SDK.UI;
 using System.Collections;
-using com.bribevex.SDK.GameCenter;
 using com.bribevex.SDK.RedPacket;
 using com.bribevex.ChannelSDK;
 
@@ -43,19 +41,19 @@ namespace com.bribevex.Context.Game.SharpPuzzle
         public void Init()
         {
             var config = Helper.GetConfig<TableTemplatePuzzleItem>((int)Model.currentItemType+1);
-            ItemIcon.SetSprite("Item_" + (int)Model.currentItemType);
-            ItemNum.SetText("0");
-            VideoNum.SetText(Model.CurrentSharpPuzzleData.adItems[(int)Model.currentItemType].ToString());
-            Title.SetText(config.Name);
-            Content.SetText(config.Desc);
+            RSpriteLoader.SetSprite(ItemIcon, "Item_" + (int)Model.currentItemType);
+            LanguageManager.SetText(ItemNum, "0");
+            LanguageManager.SetText(VideoNum, Model.CurrentSharpPuzzleData.adItems[(int)Model.currentItemType].ToString());
+            LanguageManager.SetText(Title, config.Name);
+            LanguageManager.SetText(Content, config.Desc);
         }
 
         public void AddItem()
         {
             if (Model.CurrentSharpPuzzleData.adItems.Length >= 3 && Model.CurrentSharpPuzzleData.adItems[(int)Model.currentItemType] > 0)
             {
-                VideoNum.SetText((Model.CurrentSharpPuzzleData.adItems[(int)Model.currentItemType]-1).ToString());
-                ItemNum.SetText((Model.CurrentSharpPuzzleData.items[(int)Model.currentItemType]+1).ToString());
+                LanguageManager.SetText(VideoNum, (Model.CurrentSharpPuzzleData.adItems[(int)Model.currentItemType]-1).ToString());
+                LanguageManager.SetText(ItemNum, (Model.CurrentSharpPuzzleData.items[(int)Model.currentItemType]+1).ToString());
                 Singleton<SharpPuzzleSignalManager>.Instance.ViewSignalManager.AddItemSignal.Dispatch();
             }
         }

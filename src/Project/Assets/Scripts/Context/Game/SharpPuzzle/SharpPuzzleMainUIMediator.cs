@@ -1,11 +1,9 @@
 using com.bribevex.Common;
 using UnityEngine;
 using UnityEngine.UI;
-using com.bribevex.Network;
 using System.Collections.Generic;
 using System;
 using com.bribevex.SDK;
-using com.bribevex.Payment;
 using com.bribevex.SDK.Audio;
 using com.bribevex.Context.Game.SharpPuzzle.Utils;
 using com.bribevex.SDK.RedPacket;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using com.bribevex.Common;
-using com.bribevex.Service.Game.GuangBo;
 using com.bribevex.SDK;
 
 namespace com.bribevex.Context.Game.GuangBo
@@ -16,6 +15,7 @@ namespace com.bribevex.Context.Game.GuangBo
     /// </summary>
     public class TopNoticeCommand : GuangBoBaseCommand
     {
+        [Inject]
         public String Content { get; set; }
 
         public Int32 time = 0;

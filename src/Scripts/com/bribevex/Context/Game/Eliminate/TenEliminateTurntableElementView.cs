@@ -1,8 +1,7 @@
 using com.bribevex.Common;
 using com.bribevex.Context.UI;
-using com.bribevex.Net.Obsolete;
 using com.bribevex.SDK;
-using com.bribevex.SDK.UI.EventTriggerListener;
+using static com.bribevex.SDK.UI.EventTriggerListener;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,8 +3,7 @@ namespace com.bribevex.Context.Game.Eliminate
     using UnityEngine.UI;
     using com.bribevex.Common;
     using com.bribevex.Context.UI;
-    using Com.Bribevex.Context.UI;
-    using com.bribevex.Context.UI.OpenMessageBoxCommand;
+    using static com.bribevex.Context.UI.OpenMessageBoxCommand;
     using com.bribevex.SDK.UI;
     using com.bribevex.ChannelSDK;
     using UnityEngine;

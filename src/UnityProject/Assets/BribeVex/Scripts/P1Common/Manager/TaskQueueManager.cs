@@ -1,4 +1,6 @@
 using System;
+using System.Linq;
+using com.bribevex.Core;
 using Wintellect.PowerCollections;
 
 namespace com.bribevex.Common

@@ -47,7 +47,7 @@ namespace com.bribevex.SDK
 
         private void Awake()
         {
-            if (ContextEntranceUtils.Entrance == ContextEntrance.Client)
+            if (ContextEntranceUtils.Entrance == Common.Entrance.Game)
             {
                 return;
             }

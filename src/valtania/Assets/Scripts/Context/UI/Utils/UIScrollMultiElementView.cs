@@ -19,7 +19,7 @@ namespace com.bribevex.Context.UI
         
         protected void InitUIWrapContent(System.Action setUpdateContentSize = null, bool isReinit = false)
         {
-            UiMultiWrapContent.Init(GetElementPrefabResourcePath(), ElementCount(),OnInitializeElement,OnDestroyElement, setUpdateContentSize:setUpdateContentSize, GetElementIndexFunc, false,isReinit:isReinit);
+            UiMultiWrapContent.Init(GetElementPrefabResourcePath(), ElementCount(),OnInitializeElement,OnDestroyElement, setUpdateContentSizeAction:setUpdateContentSize, GetElementIndexFunc, false,isReinit:isReinit);
         }
 
         protected void AddUIWrapContent(int addDataCount = 1)

@@ -1,5 +1,4 @@
 using com.bribevex.Common;
-using com.bribevex.Context.GameScope;
 using com.bribevex.Context.UI;
 using com.bribevex.SDK.UI;
 using UnityEngine;

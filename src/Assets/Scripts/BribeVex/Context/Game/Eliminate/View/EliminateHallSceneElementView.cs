@@ -4,12 +4,19 @@ using com.bribevex.SDK;
 using com.bribevex.SDK.UI;
 using UnityEngine;
 using UnityEngine.UI;
-using GameObjectHelper = com.bribevex.Common.GameObjectHelper;
+using GameObjectHelper = com.bribevex.SDK.GameObjectHelper;
 
 namespace com.bribevex.Context.Game.Eliminate
 {
     public class EliminateHallSceneElementView : UIElementView
     {
+        // 大厅场景 = TableTemplateHallScene.GroupId（ChangJing1~4），Max 为场景个数
+        public enum enScene
+        {
+            SteamyForest = 3,
+            Max = 4,
+        }
+
         [AutoUIInject("BG/Bg1")] public Image Bg1;
         [AutoUIInject("BG/Bg2")] public Image Bg2;
         [AutoUIInject("Parts")] public Transform Parts;

@@ -2,7 +2,7 @@ using com.bribevex.Context.UI;
 
 namespace com.bribevex.Context.Game.Login
 {
-    public abstract class LoginBaseCommand : Command.CommandBase
+    public abstract class LoginBaseCommand : CommandBase
     {
         [Inject]
         public LoginModel Model { get; set; }

@@ -1,6 +1,6 @@
 namespace com.bribevex.Context.Game.Login
 {
-    public class LoginStartCommand : Command.CommandBase
+    public class LoginStartCommand : CommandBase
     {
         public override void Execute()
         {

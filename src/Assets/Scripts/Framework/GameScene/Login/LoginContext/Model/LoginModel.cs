@@ -3,13 +3,14 @@ using System.Collections;
 using System.Collections.Generic;
 using com.bribevex.ChannelSDK;
 using com.bribevex.Common;
-using com.bribevex.Common.ServerListConfig;
-using com.bribevex.Common.SystemSetting;
+using static com.bribevex.Common.ServerListConfig;
+using static com.bribevex.Common.SystemSetting;
 using UnityEngine;
 using UnityEngine.Networking;
 
 namespace com.bribevex.Context.Game.Login
 {
+    using UI = com.bribevex.Context.UI;
     public class LoginModel : Singleton<LoginModel>, IModelSingleton
     {
         public SDKData       SDKData;

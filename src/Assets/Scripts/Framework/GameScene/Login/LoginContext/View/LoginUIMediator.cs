@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using com.bribevex.Common;
 using com.bribevex.ChannelSDK;
-using com.bribevex.Config;
-using com.bribevex.Config.Common;
 using com.bribevex.Context.UI;
-using com.bribevex.Context.UI.OpenUICommand;
-using com.bribevex.Protocol.Message;
+using static com.bribevex.Context.UI.OpenUICommand;
 using UnityEngine;
 using DG.Tweening;
 

@@ -126,7 +126,7 @@ namespace com.bribevex.Context.Game.Eliminate
             ManagerMediator.TaskQueueManager.LoopAction(() =>
             {
                 Tip.PerformActing();
-                Tip.transform.DoRotate(5, 0.05f, 0.3f, 1, 1);
+                TweenBase.DoRotate(Tip.transform, 5, 0.05f, 0.3f, 1, 1);
             }, () => 2.6f, true, _gruopName);
 
             if (IdiomSDKManager.readyNative())
@@ -174,7 +174,7 @@ namespace com.bribevex.Context.Game.Eliminate
                     return;
                 }
 
-                LanguageManager.SetText(TipValue, ManagerMediator.TextDict.GetString(hallScene.SceneLevel == 1 ? TextDictType.TextDict0120 : TextDictType.TextDict0121));
+                LanguageManager.SetText(TipValue, ManagerMediator.TextDict.GetString(hallScene.SceneLevel == 1 ? TextDictType.ToUnlock : TextDictType.ToUpgrade));
             }
             GameObjectHelper.SetActiveSilent(BeginnerGuid, canUpgrade && !Model.Role.BeginnerGuidFirstUpgadeScene);
         }

@@ -150,7 +150,7 @@ namespace com.bribevex.Context.Game.Eliminate
         {
             if (isCanGet)
             {
-                _sequence = BoxIcon.transform.DoRotate(10, 0.05f, 0.3f, 1, -1);
+                _sequence = TweenBase.DoRotate(BoxIcon.transform, 10, 0.05f, 0.3f, 1, -1);
             }
         }
 

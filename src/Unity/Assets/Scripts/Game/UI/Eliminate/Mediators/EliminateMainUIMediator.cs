@@ -2,7 +2,6 @@ namespace com.bribevex.Context.Game.Eliminate
 {
 
     using com.bribevex.Context.UI;
-    using com.bribevex.Context.UI.OpenDialogActionListCommand;
     using com.bribevex.Common;
     using UnityEngine;
     using System;

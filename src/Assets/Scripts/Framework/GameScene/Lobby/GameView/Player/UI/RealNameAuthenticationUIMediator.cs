@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 namespace com.bribevex.Context.Game.Player
 {
+    using UI = com.bribevex.Context.UI;
     public class RealNameAuthenticationUIMediator : PlayerBaseUIMediator
     {
         [Inject]

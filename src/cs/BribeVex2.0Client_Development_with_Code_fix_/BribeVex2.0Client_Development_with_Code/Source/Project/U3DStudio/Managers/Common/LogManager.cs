@@ -1,4 +1,3 @@
-#if UNITY_5 || UNITY_5_3_OR_NEWER
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,7 +13,6 @@ using com.bribevex.Context.UI;
 using com.bribevex.Common;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Server.Middleware;
 using com.bribevex.SDK;
 
 namespace com.bribevex.Common
@@ -1275,4 +1273,3 @@ namespace com.bribevex.Common
         }
     }
 }
-#endif

@@ -1,0 +1,14 @@
+namespace com.bribevex.SDK.Curvy
+{
+    /// <summary>
+    /// 样条线插值方式
+    /// </summary>
+    public enum CurvyInterpolation
+    {
+        /// <summary> 折线 </summary>
+        Linear,
+
+        /// <summary> Kochanek-Bartels曲线, 由CurvySpline.Bias调整偏向 </summary>
+        TCB
+    }
+}

@@ -1,0 +1,9 @@
+namespace com.bribevex.Common
+{
+    /// <summary>
+    /// Json容器接口.
+    /// </summary>
+    public interface IJsonContainer<T>
+    {
+    }
+}

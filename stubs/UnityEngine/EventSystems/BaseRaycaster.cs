@@ -1,0 +1,45 @@
+// Stand-in for Unity's UnityEngine.EventSystems.BaseRaycaster (headless engine for .NET; not Unity's code).
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class BaseRaycaster : UIBehaviour
+    {
+        internal static readonly List<BaseRaycaster> s_Raycasters = new List<BaseRaycaster>();
+
+        public abstract Camera eventCamera { get; }
+
+        public virtual int sortOrderPriority
+        {
+            get { return int.MinValue; }
+        }
+
+        public virtual int renderOrderPriority
+        {
+            get { return int.MinValue; }
+        }
+
+        public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            if (!s_Raycasters.Contains(this))
+            {
+                s_Raycasters.Add(this);
+            }
+        }
+
+        protected override void OnDisable()
+        {
+            s_Raycasters.Remove(this);
+            base.OnDisable();
+        }
+
+        public override string ToString()
+        {
+            return "Name: " + gameObject.name + "\neventCamera: " + eventCamera + "\nsortOrderPriority: "
+                + sortOrderPriority + "\nrenderOrderPriority: " + renderOrderPriority;
+        }
+    }
+}

@@ -1,0 +1,482 @@
+// Stand-in for Unity's UnityEngine.GameObject (headless engine for .NET; not Unity's code).
+using System;
+using System.Collections.Generic;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions
+    {
+        RequireReceiver = 0,
+        DontRequireReceiver = 1
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> m_Components = new List<Component>();
+        internal Transform m_Transform;
+        internal bool m_ActiveSelf = true;
+        internal bool m_DontDestroyOnLoad;
+        internal bool m_Placeholder;
+        internal bool m_Dying;
+        internal bool m_IsAsset;
+        [ThreadStatic]
+        private static bool s_AssetMode;
+        internal int m_SceneHandle;
+        private string m_Tag = "Untagged";
+
+        public GameObject()
+            : this("New Game Object")
+        {
+        }
+
+        public GameObject(string name)
+            : this(name, false, null)
+        {
+        }
+
+        public GameObject(string name, params Type[] components)
+            : this(name, false, components)
+        {
+        }
+
+        internal GameObject(string name, bool rectTransform, Type[] components)
+        {
+            base.SetObjectName(name);
+            bool wantsRect = rectTransform;
+            if (components != null)
+            {
+                foreach (Type t in components)
+                {
+                    wantsRect |= typeof(RectTransform).IsAssignableFrom(t);
+                }
+            }
+            m_Transform = (Transform)Component.Create(wantsRect ? typeof(RectTransform) : typeof(Transform), this);
+            m_Components.Add(m_Transform);
+            m_SceneHandle = SceneManager.ActiveHandle;
+            m_IsAsset = s_AssetMode;
+            if (!m_IsAsset)
+            {
+                EngineLoop.Register(this);
+            }
+            if (components != null)
+            {
+                foreach (Type t in components)
+                {
+                    if (!typeof(Transform).IsAssignableFrom(t))
+                    {
+                        AddComponent(t);
+                    }
+                }
+            }
+        }
+
+        public GameObject gameObject { get { return this; } }
+        public Transform transform { get { return m_Transform; } }
+        public bool activeSelf { get { return m_ActiveSelf; } }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (m_Destroyed || !m_ActiveSelf || m_IsAsset)
+                {
+                    return false;
+                }
+                Transform parent = m_Transform.m_Parent;
+                return ReferenceEquals(parent, null) || parent.m_GameObject.activeInHierarchy;
+            }
+        }
+
+        internal bool ActiveForQuery
+        {
+            get
+            {
+                if (m_Destroyed || !m_ActiveSelf)
+                {
+                    return false;
+                }
+                Transform parent = m_Transform.m_Parent;
+                return ReferenceEquals(parent, null) || parent.m_GameObject.ActiveForQuery;
+            }
+        }
+
+        internal static GameObject CreatePlaceholder(string name, Transform parent)
+        {
+            bool previous = s_AssetMode;
+            s_AssetMode = parent == null || parent.m_GameObject.m_IsAsset;
+            try
+            {
+                GameObject go = new GameObject(name, true, null);
+                go.m_Placeholder = true;
+                if (parent != null)
+                {
+                    go.m_Transform.SetParent(parent, false);
+                }
+                return go;
+            }
+            finally
+            {
+                s_AssetMode = previous;
+            }
+        }
+
+        public int layer { get; set; }
+
+        public string tag
+        {
+            get { return m_Tag; }
+            set { m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
+        }
+
+        public Scene scene
+        {
+            get { return new Scene(m_DontDestroyOnLoad ? SceneManager.DontDestroyHandle : m_SceneHandle); }
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return m_Tag == tag;
+        }
+
+        public void SetActive(bool value)
+        {
+            if (m_Destroyed || m_ActiveSelf == value)
+            {
+                return;
+            }
+            bool parentActive = ReferenceEquals(m_Transform.m_Parent, null) || m_Transform.m_Parent.m_GameObject.activeInHierarchy;
+            m_ActiveSelf = value;
+            if (parentActive)
+            {
+                if (value)
+                {
+                    EngineLoop.ActivateHierarchy(this);
+                }
+                else
+                {
+                    EngineLoop.DeactivateHierarchy(this);
+                }
+            }
+        }
+
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
+
+        public Component AddComponent(Type componentType)
+        {
+            if (m_Destroyed)
+            {
+                throw new InvalidOperationException("AddComponent on a destroyed GameObject " + name);
+            }
+            if (componentType == null || !typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract)
+            {
+                Debug.LogError("AddComponent asking for invalid type " + componentType);
+                return null;
+            }
+            if (typeof(Transform).IsAssignableFrom(componentType))
+            {
+                if (typeof(RectTransform).IsAssignableFrom(componentType) && !(m_Transform is RectTransform))
+                {
+                    m_Transform = m_Transform.ReplaceWithRect();
+                    m_Components[0] = m_Transform;
+                    return m_Transform;
+                }
+                return componentType.IsInstanceOfType(m_Transform) ? m_Transform : null;
+            }
+            foreach (object attr in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                RequireComponent req = (RequireComponent)attr;
+                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                {
+                    if (t != null && FindComponent(t) == null && !t.IsAbstract)
+                    {
+                        AddComponent(t);
+                    }
+                }
+            }
+            Component c = Component.Create(componentType, this);
+            m_Components.Add(c);
+            if (activeInHierarchy)
+            {
+                EngineLoop.Activate(c);
+            }
+            return c;
+        }
+
+        internal Component FindComponent(Type type)
+        {
+            foreach (Component c in m_Components)
+            {
+                if (type.IsInstanceOfType(c) && !c.m_Destroyed)
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        internal Component GetOrCreate(Type type)
+        {
+            Component c = FindComponent(type);
+            if (c == null && m_Placeholder && !m_Destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
+            {
+                c = AddComponent(type);
+            }
+            return c;
+        }
+
+        public T GetComponent<T>()
+        {
+            return (T)(object)GetComponent(typeof(T));
+        }
+
+        public Component GetComponent(Type type)
+        {
+            return GetOrCreate(type);
+        }
+
+        public Component GetComponent(string type)
+        {
+            foreach (Component c in m_Components)
+            {
+                if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type))
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public bool TryGetComponent<T>(out T component)
+        {
+            component = (T)(object)FindComponent(typeof(T));
+            return component != null;
+        }
+
+        public T[] GetComponents<T>()
+        {
+            List<T> result = new List<T>();
+            CollectComponents(typeof(T), result, false, true);
+            return result.ToArray();
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            List<Component> result = new List<Component>();
+            CollectComponents(type, result, false, true);
+            return result.ToArray();
+        }
+
+        public void GetComponents<T>(List<T> results)
+        {
+            results.Clear();
+            CollectComponents(typeof(T), results, false, true);
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return GetComponentInChildren<T>(false);
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+        }
+
+        public Component GetComponentInChildren(Type type)
+        {
+            return GetComponentInChildren(type, false);
+        }
+
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            List<Component> found = new List<Component>();
+            CollectComponents(type, found, true, includeInactive);
+            if (found.Count > 0)
+            {
+                return found[0];
+            }
+            return ActiveForQuery || includeInactive ? GetOrCreate(type) : null;
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return GetComponentsInChildren<T>(false);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            List<T> result = new List<T>();
+            CollectComponents(typeof(T), result, true, includeInactive);
+            return result.ToArray();
+        }
+
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
+        {
+            result.Clear();
+            CollectComponents(typeof(T), result, true, includeInactive);
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+        {
+            List<Component> result = new List<Component>();
+            CollectComponents(type, result, true, includeInactive);
+            return result.ToArray();
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            return (T)(object)GetComponentInParent(typeof(T));
+        }
+
+        public Component GetComponentInParent(Type type)
+        {
+            for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
+            {
+                if (!t.m_GameObject.ActiveForQuery)
+                {
+                    continue;
+                }
+                Component c = t.m_GameObject.FindComponent(type);
+                if (c != null)
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            List<T> result = new List<T>();
+            for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
+            {
+                t.m_GameObject.CollectComponents(typeof(T), result, false, includeInactive);
+            }
+            return result.ToArray();
+        }
+
+        internal void CollectComponents<T>(Type type, List<T> result, bool recursive, bool includeInactive)
+        {
+            if (!includeInactive && !ActiveForQuery)
+            {
+                return;
+            }
+            foreach (Component c in m_Components)
+            {
+                if (!c.m_Destroyed && type.IsInstanceOfType(c))
+                {
+                    result.Add((T)(object)c);
+                }
+            }
+            if (recursive)
+            {
+                foreach (Transform child in m_Transform.m_Children.ToArray())
+                {
+                    child.m_GameObject.CollectComponents(type, result, true, includeInactive);
+                }
+            }
+        }
+
+        public void SendMessage(string methodName)
+        {
+            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        }
+
+        public void SendMessage(string methodName, SendMessageOptions options)
+        {
+            SendMessage(methodName, null, options);
+        }
+
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool received = false;
+            foreach (Component c in m_Components.ToArray())
+            {
+                if (c is MonoBehaviour && !c.m_Destroyed)
+                {
+                    received |= Messages.Send(c, methodName, value);
+                }
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            }
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                return null;
+            }
+            if (name.IndexOf('/') >= 0)
+            {
+                string path = name.TrimStart('/');
+                int slash = path.IndexOf('/');
+                string rootName = slash < 0 ? path : path.Substring(0, slash);
+                foreach (GameObject go in EngineLoop.AllGameObjects())
+                {
+                    if (ReferenceEquals(go.m_Transform.m_Parent, null) && go.name == rootName && go.activeInHierarchy)
+                    {
+                        if (slash < 0)
+                        {
+                            return go;
+                        }
+                        Transform t = go.m_Transform.FindPath(path.Substring(slash + 1), false);
+                        if (t != null && t.gameObject.activeInHierarchy)
+                        {
+                            return t.gameObject;
+                        }
+                    }
+                }
+                return null;
+            }
+            foreach (GameObject go in EngineLoop.AllGameObjects())
+            {
+                if (go.name == name && go.activeInHierarchy)
+                {
+                    return go;
+                }
+            }
+            return null;
+        }
+
+        public static GameObject FindWithTag(string tag)
+        {
+            return FindGameObjectWithTag(tag);
+        }
+
+        public static GameObject FindGameObjectWithTag(string tag)
+        {
+            GameObject[] all = FindGameObjectsWithTag(tag);
+            return all.Length > 0 ? all[0] : null;
+        }
+
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            List<GameObject> result = new List<GameObject>();
+            foreach (GameObject go in EngineLoop.AllGameObjects())
+            {
+                if (go.m_Tag == tag && go.activeInHierarchy)
+                {
+                    result.Add(go);
+                }
+            }
+            return result.ToArray();
+        }
+
+        internal override void DestroyNow()
+        {
+            EngineLoop.DestroyGameObject(this);
+        }
+    }
+}

@@ -1,0 +1,28 @@
+// Stand-in for Unity's UnityEngine.Handheld: a phone that shows no movie (headless engine for .NET; not Unity's code).
+namespace UnityEngine
+{
+    public enum FullScreenMovieControlMode
+    {
+        Full = 0,
+        Minimal = 1,
+        CancelOnInput = 2,
+        Hidden = 3
+    }
+
+    public enum FullScreenMovieScalingMode
+    {
+        None = 0,
+        AspectFit = 1,
+        AspectFill = 2,
+        Fill = 3
+    }
+
+    public static class Handheld
+    {
+        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
+        {
+            Debug.Log("Handheld.PlayFullScreenMovie: " + path + " (no screen here: skipped)");
+            return true;
+        }
+    }
+}
