@@ -224,6 +224,7 @@ namespace UnityEngine
             if (c == null && m_Placeholder && !m_Destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
             {
                 c = AddComponent(type);
+                PrefabFile.SerializedDefaults(c);
             }
             return c;
         }

@@ -11,6 +11,17 @@ namespace UnityEngine
     {
         private sealed class UnityFieldResolver : DefaultContractResolver
         {
+            // Unity writes a [Serializable] class by its fields even when it is enumerable; only arrays and List<T> are JSON arrays.
+            protected override JsonContract CreateContract(Type objectType)
+            {
+                bool isList = objectType.IsArray || (objectType.IsGenericType && objectType.GetGenericTypeDefinition() == typeof(List<>));
+                if (!isList && objectType.IsDefined(typeof(SerializableAttribute), false) && typeof(System.Collections.IEnumerable).IsAssignableFrom(objectType) && objectType != typeof(string))
+                {
+                    return CreateObjectContract(objectType);
+                }
+                return base.CreateContract(objectType);
+            }
+
             protected override IList<JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
             {
                 List<JsonProperty> result = new List<JsonProperty>();

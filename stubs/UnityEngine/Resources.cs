@@ -134,6 +134,11 @@ namespace UnityEngine
         private static Object Create(string path, Type type)
         {
             string name = Path.GetFileName(path.TrimEnd('/'));
+            string prefabFile = FindFile(path.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase) ? path : path + ".prefab");
+            if (prefabFile != null && (type == typeof(Object) || type == typeof(GameObject)))
+            {
+                return PrefabFile.Load(prefabFile, Path.GetFileNameWithoutExtension(name));
+            }
             if (type == typeof(Object) || type == typeof(TextAsset))
             {
                 string file = FindFile(path);

@@ -179,6 +179,7 @@ namespace com.bribevex.shell
             Singleton<UIManager>.Instance.Init(_canvasGo, _shellLoadingView, _shellMessageBoxView);
             UpdateEvent += new Action<float>(Singleton<CommonManager>.Instance.Tick);
             UpdateEvent += new Action<float>(UnitySingletonPersistent<ShellUnitySDKManager>.Instance.Tick);
+            yield return Singleton<DataManager>.Instance.RegisterAsync();
             yield return InitNext();
         }
 

@@ -421,7 +421,7 @@ namespace com.bribevex.Common
 		/// </summary>
 		public static string GuangBoDownloadUrl
 		{
-			get { return "http://192.168.0.165/guangbo.json"; }
+			get { return CombinePath(ManagerMediator.ConfigManager.ClientConfig.CDNServerBaseURL, "guangbo.json"); }
 		}
 
 		/// <summary>

@@ -12,6 +12,7 @@ using com.bribevex.Context.Game.Player;
 using com.bribevex.Context.Game.Scene;
 using com.bribevex.Context.UI;
 using com.bribevex.Context.Game.SharpPuzzle;
+using com.bribevex.Context.Game.Eliminate;
 using com.bribevex.Context.Game.ZhenYing;
 
 namespace com.bribevex.Context.Game
@@ -43,6 +44,7 @@ namespace com.bribevex.Context.Game
             ContextUtils.StartContext<PlayerRoot>(ContextView.transform, Singleton<PlayerModel>.Instance);
             ContextUtils.StartContext<SceneRoot>(ContextView.transform , Singleton<SceneModel>.Instance);
             ContextUtils.StartContext<SharpPuzzleRoot>(ContextView.transform , Singleton<SharpPuzzleModel>.Instance);
+            ContextUtils.StartContext<EliminateRoot>(ContextView.transform , Singleton<EliminateModel>.Instance);
 
             //等待一帧，防止Root类未UnityAwake,这样会导致启动上下文与Root类失去引用
             yield return null;

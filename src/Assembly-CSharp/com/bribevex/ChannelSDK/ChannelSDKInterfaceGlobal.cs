@@ -103,7 +103,7 @@ namespace com.bribevex.ChannelSDK
             form.AddField("deviceversion", UnitySingletonPersistent<PlatformDevice>.Instance.OperatingSystem.ToLower());
             form.AddField("deviceudid", UnitySingletonPersistent<PlatformDevice>.Instance.Udid.ToLower());
 
-            UnityWebRequest request = UnityWebRequest.Post("http://api.feidou.com/client.thirdreg.php", form);
+            UnityWebRequest request = UnityWebRequest.Post(PathUtils.CombinePath(ManagerMediator.ConfigManager.ChannelConfig.FeiDouServerBaseURL, "client.thirdreg.php"), form);
             yield return request.Send();
             if (request.isNetworkError)
             {
@@ -198,7 +198,7 @@ namespace com.bribevex.ChannelSDK
                 "(", UnitySingletonPersistent<PlatformDevice>.Instance.Udid.ToLower(), ")",
                 "(", appVersion, ")");
 
-            UnityWebRequest request = UnityWebRequest.Post("http://api.feidou.com/client.starts.php", form);
+            UnityWebRequest request = UnityWebRequest.Post(PathUtils.CombinePath(ManagerMediator.ConfigManager.ChannelConfig.FeiDouServerBaseURL, "client.starts.php"), form);
             yield return request.Send();
             if (request.isNetworkError)
             {
@@ -303,7 +303,7 @@ namespace com.bribevex.ChannelSDK
             
             // 平台登录
             
-            UnityWebRequest request = UnityWebRequest.Post("http://api.feidou.com/local.login.php", form);
+            UnityWebRequest request = UnityWebRequest.Post(PathUtils.CombinePath(ManagerMediator.ConfigManager.ChannelConfig.FeiDouServerBaseURL, "local.login.php"), form);
             yield return request.Send();
             if (request.isNetworkError)
             {
@@ -375,7 +375,7 @@ namespace com.bribevex.ChannelSDK
             }
             
             //平台获取数据
-            UnityWebRequest request = UnityWebRequest.Post("http://api.feidou.com/client.getdata.php", form);
+            UnityWebRequest request = UnityWebRequest.Post(PathUtils.CombinePath(ManagerMediator.ConfigManager.ChannelConfig.FeiDouServerBaseURL, "client.getdata.php"), form);
             yield return request.Send();
 
             if (request.isNetworkError)

@@ -9,5 +9,6 @@ namespace com.bribevex.Common
         public int FeiDouThirdRegGameId;
         public int FeiDouThirdRegServerId;
         public string FeiDouThirdRegKey; 
+        public string FeiDouServerBaseURL;
     }
 }

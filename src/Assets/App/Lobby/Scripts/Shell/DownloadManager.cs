@@ -66,7 +66,7 @@ namespace com.bribevex.shell
         }
         private string _appInfoUrl
         {
-            get { return PathUtils.CombinePath("https://update.example", "block", "config", "android", "appinfo.json") + _nowTime; }
+            get { return PathUtils.CombinePath(_cdnServerBaseURL, "block", "config", "android", "appinfo.json") + _nowTime; }
         }
 
         private Dictionary<DownloadState, IDownloadStateDispatcher> _dispatcheres;
