@@ -4,7 +4,8 @@
 //     name line         the table name, e.g. "audio" (the key of TableLoader.s_TableDefines)
 //     count line        row count and column count, tab-separated, e.g. "3\t8"
 //     row lines         one line a row, its cells tab-separated; every row is a data row and
-//                       column 0 is the row id; an empty cell means "no value"
+//                       column 0 is the row id; an empty cell means "no value"; row 0's cell
+//                       count is the reference (TableSerializer skips a row with another count)
 // Inside a cell "\t", "\n" and "\\" stand for a tab, a line break and a backslash.
 // The reader keeps each distinct cell string once in StringCache; a table's content is its rows,
 // each row a list of indices into StringCache.
@@ -58,12 +59,8 @@ namespace DataPacker
                 var rows = new List<List<UInt16>>(rowCount);
                 for (var row = 0; row < rowCount; ++row)
                 {
+                    // A row with another cell count is kept as it is: TableSerializer.CheckRow refuses it.
                     var cells = ReadLine(ref lineIndex).Split('\t');
-                    if (cells.Length != columnCount)
-                    {
-                        throw Error(lineIndex, "table " + name + " expects " + columnCount + " cells, found " + cells.Length);
-                    }
-
                     var indices = new List<UInt16>(cells.Length);
                     foreach (var cell in cells)
                     {

@@ -22,6 +22,18 @@ namespace UnityEngine
                 return base.CreateContract(objectType);
             }
 
+            // Unity makes a class that has no parameterless constructor without running any constructor.
+            protected override JsonObjectContract CreateObjectContract(Type objectType)
+            {
+                JsonObjectContract contract = base.CreateObjectContract(objectType);
+                if (!objectType.IsValueType && !objectType.IsAbstract && objectType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+                {
+                    contract.DefaultCreator = () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(objectType);
+                    contract.DefaultCreatorNonPublic = false;
+                }
+                return contract;
+            }
+
             protected override IList<JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization)
             {
                 List<JsonProperty> result = new List<JsonProperty>();

@@ -286,7 +286,8 @@ class Handler(BaseHTTPRequestHandler):
 
 
 def main():
-    port = int(sys.argv[1] if len(sys.argv) > 1 else os.environ.get("STUB_SERVER_PORT", DEFAULT_PORT))
+    args = [a for a in sys.argv[1:] if not a.startswith("--")]
+    port = int(args[0] if args else os.environ.get("STUB_SERVER_PORT", DEFAULT_PORT))
     reset()
     server = ThreadingHTTPServer((HOST, port), Handler)
     server.daemon_threads = True
@@ -302,6 +303,12 @@ def main():
     signal.signal(signal.SIGINT, stop)
     print("stub server listening on http://%s:%d/" % (HOST, server.server_address[1]), flush=True)
     try:
+        if "--exit-with-stdin" in sys.argv:
+            # a test run hands it a pipe: when that process ends, the pipe closes and the server goes too
+            def watch_stdin():
+                sys.stdin.read()
+                os.kill(os.getpid(), signal.SIGTERM)
+            threading.Thread(target=watch_stdin, daemon=True).start()
         server.serve_forever()
     except KeyboardInterrupt:
         pass

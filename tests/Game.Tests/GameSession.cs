@@ -22,6 +22,7 @@ namespace Game.Tests
                 return;
             }
             s_Started = true;
+            TestHost.Frames(0);
             StubServer.Stop();
             Example.FirstScene.Load();
             var box = Singleton<com.bribevex.shell.UIManager>.Instance.ShellMessageBoxUiView;

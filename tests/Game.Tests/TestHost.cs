@@ -19,12 +19,30 @@ namespace Game.Tests
         public static readonly string RepoRoot = FindRoot();
         public static readonly string DataPath = Path.Combine(Path.GetTempPath(), "bribevex-tests-" + Environment.ProcessId);
 
+        // The tests use the fixed port of stubs/server: one test run at a time on a machine.
+        private static readonly FileStream s_RunLock = TakeRunLock();
+
         static TestHost()
         {
             Directory.CreateDirectory(DataPath);
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
             Environment.SetEnvironmentVariable("RESOURCES_PATH", Path.Combine(RepoRoot, "src", "Resources"));
             EngineLoop.Speed = 0f;
+        }
+
+        private static FileStream TakeRunLock()
+        {
+            while (true)
+            {
+                try
+                {
+                    return new FileStream(Path.Combine(Path.GetTempPath(), "bribevex-tests.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                }
+                catch (IOException)
+                {
+                    System.Threading.Thread.Sleep(500);
+                }
+            }
         }
 
         private static string FindRoot([CallerFilePath] string path = "")
@@ -62,12 +80,14 @@ namespace Game.Tests
 
         public static void Start()
         {
+            TestHost.Frames(0);
             if (s_Process != null && !s_Process.HasExited)
             {
                 return;
             }
-            s_Process = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(TestHost.RepoRoot, "stubs", "server", "server.py") + "\" 8765")
+            s_Process = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(TestHost.RepoRoot, "stubs", "server", "server.py") + "\" 8765 --exit-with-stdin")
             {
+                RedirectStandardInput = true,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
             });

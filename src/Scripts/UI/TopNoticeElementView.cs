@@ -26,6 +26,7 @@ public class TopNoticeElementView : AutoInjectUI
 
     public void InitUiInfo(string conent)
     {
+        txt_content.text = conent;
     }
 
 }

@@ -24,7 +24,7 @@ public abstract class UIScrollElementView : UIElementView, IUIContentElementView
 
     public override void OnRegister()
     {
-        UIWrapContent = Transform.gameObject.GetComponentInChildren<UIScrollViewContent>();
+        UIWrapContent = Transform.gameObject.GetComponentInChildren<UIScrollViewContent>(true);
     }
 
     /// <param name="setUpdateContentSize">可以动态修改contentsize大小 当显示内容会改变时采用该方法</param>

@@ -76,8 +76,8 @@ namespace com.bribevex.SDK
         {
             for (var current = tweenTransform; null != current; current = current.parent)
             {
-                var group = current.GetComponent<TweenGroup>();
-                if (null != group)
+                TweenGroup group;
+                if (current.TryGetComponent(out group))
                 {
                     return group;
                 }

@@ -45,6 +45,7 @@ namespace com.bribevex.Context.Game
             ContextUtils.StartContext<SceneRoot>(ContextView.transform , Singleton<SceneModel>.Instance);
             ContextUtils.StartContext<SharpPuzzleRoot>(ContextView.transform , Singleton<SharpPuzzleModel>.Instance);
             ContextUtils.StartContext<EliminateRoot>(ContextView.transform , Singleton<EliminateModel>.Instance);
+            ContextUtils.StartContext<EditorBuilder.EditorBuilderRoot>(ContextView.transform, null);
 
             //等待一帧，防止Root类未UnityAwake,这样会导致启动上下文与Root类失去引用
             yield return null;

@@ -300,16 +300,16 @@ namespace com.bribevex.Context
             {
                 LogManager.Instance.StartWatch(LogManager.StopWatchType.UI);
 
-
+                bool isViewStartedEver = _isViewStartedEver;
+                ShowParams = new ShowParam(showParams);
+                IsBackOpen = isBackOpen;
                 RefreshSortingLayerType();
                 Canvas.gameObject.SetActiveSilent(true);
                 transform.gameObject.SetActiveSilent(true);
                 IsBlocksRaycasts = true;
 
                 IsActive = true;
-                ShowParams = new ShowParam(showParams);
-                IsBackOpen = isBackOpen;
-                if (_isViewStartedEver)
+                if (isViewStartedEver)
                 {
                     try
                     {

@@ -234,6 +234,10 @@ namespace com.bribevex.Context.UI {
 				Name.RealNameAuthentication,
 				new KeyValuePair<Type, GameObject>(typeof(RealNameAuthenticationUIView),
 					null)
+			},
+			{
+				Name.EditorBuilder,
+				new KeyValuePair<Type, GameObject>(typeof(EditorBuilder.EditorBuilderUIView), null)
 			}
 		};
 

@@ -81,6 +81,10 @@ namespace com.bribevex.Context.UI
                 UIModel.WaitServerResponse = TransformHelper.GetComponentByName<Transform>(
                     UIModel.Canvases[SortingLayerType.UITop.ToString()].transform, "WaitServerResponse").gameObject;
 
+                UIModel.GuangBoColumn = TransformHelper.GetComponentByName<Transform>(
+                    UIModel.Canvases[SortingLayerType.UITop.ToString()].transform, "GuangBoColumn").gameObject;
+                UIModel.TopNotice = TransformHelper.GetComponentByName<Transform>(
+                    UIModel.Canvases[SortingLayerType.UITop.ToString()].transform, "TopNotice").gameObject.TouchAutoInjectUI<TopNoticeElementView>();
                 UIModel.UIPrefabRoot = TransformHelper.GetComponentByName<Transform>(uiCanvases.transform, "UIPrefabRoot");
 
                 RInstancePrefabLoader.Load(

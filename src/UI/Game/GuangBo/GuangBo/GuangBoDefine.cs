@@ -13,7 +13,8 @@ namespace com.bribevex.Context.Game.GuangBo
 				GuangBoChannelType.Main,
 				new List<UIDefine.Name>
 				{
-                        UIDefine.Name.HallMain
+                        UIDefine.Name.HallMain,
+                        UIDefine.Name.SharpPuzzleHall
 				}
 			},
 			{

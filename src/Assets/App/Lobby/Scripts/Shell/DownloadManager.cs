@@ -89,6 +89,7 @@ namespace com.bribevex.shell
             _dispatcheres = new Dictionary<DownloadState, IDownloadStateDispatcher>
             {
                 {DownloadState.DownLoadingAppInfo, new DownloadingAppInfoStateDispatcher(this)},
+                {DownloadState.DownloadingAffiche, new DownloadingAfficheStateDispatcher(this)},
             };
 
             _patchVersionFilePath = PathUtils.CombinePath(PathUtils.ArchivePath, PatchVersionFileName);

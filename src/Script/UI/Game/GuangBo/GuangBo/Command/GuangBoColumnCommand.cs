@@ -19,14 +19,14 @@ namespace com.bribevex.Context.Game.GuangBo
 
             if (null != UIModel.GuangBoColumn)
             {
-                Tween tween = UIModel.GuangBoColumn.GetComponentInChildren<Tween>();
+                Tween tween = UIModel.GuangBoColumn.GetComponentInChildren<Tween>(true);
                 if (tween == null)
                 {
                     LogManager.LogError("tween == null");
                     return;
                 }
 
-                Text text = UIModel.GuangBoColumn.GetComponentInChildren<Text>();
+                Text text = UIModel.GuangBoColumn.GetComponentInChildren<Text>(true);
                 if (null ==text)
                 {
                     LogManager.LogError("null == text");

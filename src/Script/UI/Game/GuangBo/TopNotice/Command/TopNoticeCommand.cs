@@ -36,7 +36,7 @@ namespace com.bribevex.Context.Game.GuangBo
             {
                 Singleton<CountDownTimeManager>.Instance.RemoveFromTimeCalc("TopNoticeCommand");
 
-                tween = UIModel.TopNotice.GetComponentInChildren<Tween>();
+                tween = UIModel.TopNotice.GetComponentInChildren<Tween>(true);
                 if (tween == null)
                 {
                     LogManager.LogError("tween == null");

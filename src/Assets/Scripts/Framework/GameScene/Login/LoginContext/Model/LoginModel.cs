@@ -162,6 +162,12 @@ namespace com.bribevex.Context.Game.Login
 
         public void GotoLogin()
         {
+            foreach (var perModel in ContextUtils.AllModelSingletons)
+            {
+                perModel.OnHumanLoginBefore();
+                perModel.OnHumanLogin();
+                perModel.OnHumanLoginAfter();
+            }
             Singleton<UI.UISignalManager>.Instance.OpenUISignal.Dispatch(new UI.OpenUICommand.CommandParam()
             {
                 UIName = UI.UIDefine.Name.SharpPuzzleHall,

@@ -128,8 +128,8 @@ namespace com.bribevex.Common
             // 设置分类日志路径
             _logFilePath = new [] 
             { 
-                Path.ChangeExtension(Path.Combine(_logStorePath, LogType.Assert.ToString()), "log"),
                 Path.ChangeExtension(Path.Combine(_logStorePath, LogType.Error.ToString()), "log"),
+                Path.ChangeExtension(Path.Combine(_logStorePath, LogType.Assert.ToString()), "log"),
                 Path.ChangeExtension(Path.Combine(_logStorePath, LogType.Warning.ToString()), "log"),
                 Path.ChangeExtension(Path.Combine(_logStorePath, LogType.Log.ToString()), "log"),
                 Path.ChangeExtension(Path.Combine(_logStorePath, LogType.Exception.ToString()), "log") 
@@ -713,7 +713,7 @@ namespace com.bribevex.Common
                     {
                         FileMove(
                             _logFilePath[(int)type],
-                            Path.ChangeExtension(string.Format("{0}_{1}", Path.ChangeExtension(_logFilePath[(int)type], ""), _logFileCount[(int)type]++), "log"));
+                            Path.ChangeExtension(string.Format("{0}_{1}", Path.ChangeExtension(_logFilePath[(int)type], null), _logFileCount[(int)type]++), "log"));
                     }
                 }
             }
@@ -755,7 +755,21 @@ namespace com.bribevex.Common
 
         private string MergeAllLogFileIntoOne(string filePath)
         {
-            return "";
+            if (!Directory.Exists(filePath))
+            {
+                return "";
+            }
+            using (FileStream merged = GetTempFile())
+            {
+                string[] files = Directory.GetFiles(filePath);
+                Array.Sort(files, StringComparer.Ordinal);
+                foreach (string file in files)
+                {
+                    byte[] bytes = File.ReadAllBytes(file);
+                    merged.Write(bytes, 0, bytes.Length);
+                }
+                return merged.Name;
+            }
         }
 
         private void DirectoryCreate(string dirName)
