@@ -435,6 +435,8 @@ namespace Game.Tests
 
         private static string Begin()
         {
+            // other tests may have switched the record's account (a new role object): take the record's role up as the start does
+            Model.LoadData();
             string saved = JsonUtility.ToJson(Model.Role);
             Model.Role.BeginnerGuidFirstPlayGame = true;
             Model.Role.BeginnerGuidFirstEliminateOneLine = true;
