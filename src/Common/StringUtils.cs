@@ -32,7 +32,7 @@ namespace com.bribevex.Common
             {
                 return result;
             }
-            return (int)ToFloat(value);
+            return float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float number) ? (int)number : -1;
         }
 
         public static uint ToUInt(string value)

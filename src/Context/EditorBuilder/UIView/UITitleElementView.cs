@@ -62,7 +62,7 @@ namespace com.bribevex.Context.UI
 				        if (Singleton<EliminateModel>.Instance.Role.TiLi >= ManagerMediator.ConfigManager.GameConstantsConfig.MaxTiLiCount)
 				        {
 					        LanguageManager.SetText(TiLiState,ManagerMediator.TextDict.GetString(TextDictType.AlreadyFull));
-							Singleton<CountDownTimeManager>.Instance.RemoveFromTimeCalc(ToString());
+							Singleton<CountDownTimeManager>.Instance.RemoveFromTimeCalc(_timeKey);
 							return;
 				        }
 
