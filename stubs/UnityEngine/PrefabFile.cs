@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.Loader;
 using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
@@ -135,7 +136,10 @@ namespace UnityEngine
 
         private static Type FindType(string name)
         {
-            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            // the game's own copies first: the load context of this engine, then the rest of the process
+            var assemblies = new List<Assembly>(AssemblyLoadContext.GetLoadContext(typeof(PrefabFile).Assembly).Assemblies);
+            assemblies.AddRange(AppDomain.CurrentDomain.GetAssemblies());
+            foreach (Assembly assembly in assemblies)
             {
                 Type type = assembly.GetType(name) ?? assembly.GetType("UnityEngine." + name) ?? assembly.GetType("UnityEngine.UI." + name);
                 if (type != null)

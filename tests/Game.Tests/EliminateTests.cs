@@ -49,12 +49,10 @@ namespace Game.Tests
                 // two holes in every row and column: the single fits but clears nothing, then neither 3x3 fits
                 Deal(10, (x, y) => x != y && y != (x + 1) % 10, 1, 13, 13);
 
-                // the game is saved as it goes: the start's load brings the same board, score and pieces back
-                string before = JsonUtility.ToJson(Model.CurrentEliminateData);
-                Model.CurrentEliminateData.Reset();
-                Model.LoadData();
+                // the game is saved as it goes: the program started again loads the same board, score and pieces
+                var restarted = new RestartedGame();
+                Assert.Equal(JsonUtility.ToJson(Model.CurrentEliminateData), restarted.Json(restarted.Instance(typeof(EliminateModel).FullName), "CurrentEliminateData"));
                 Assert.Equal(80, Model.GetRemainEliminateCellDatas().Count);
-                Assert.Equal(before, JsonUtility.ToJson(Model.CurrentEliminateData));
                 Place(view, view.EliminatePartRectTransformss, view.CheckPoint, view.SelectedEliminatePart, view.EliminateDropView.RectTransform, 0, 0, 0);
                 Assert.True(GameSession.IsShown(UIDefine.Name.EliminateThenPlay));
                 var thenPlay = UnityEngine.Object.FindObjectOfType<EliminateThenPlayUIView>();

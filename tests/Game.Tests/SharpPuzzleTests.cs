@@ -145,14 +145,13 @@ namespace Game.Tests
             Assert.True(ManagerMediator.GameRecord.Role.BestScore >= 240);
             Assert.Equal(new[] { "0_9_3_6" }, view.SharpPuzzleDropView.UsingCells.Keys.Where(k => k.EndsWith("_6")).ToArray());
 
-            string[] board = Data.CellArray.Select(r => string.Join(",", r)).ToArray();
             Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(new OpenUICommand.CommandParam { UIName = UIDefine.Name.SharpPuzzleHall });
             TestHost.Frames(0.5f);
-            Model.CurrentSharpPuzzleData = null;
-            ManagerMediator.GameRecord.RoleId = ManagerMediator.GameRecord.RoleId;
-            Model.OnLoadData();
-            Assert.Equal(board, Data.CellArray.Select(r => string.Join(",", r)).ToArray());
-            Assert.Equal(240, Data.Score);
+            var saved = Newtonsoft.Json.Linq.JObject.Parse(JsonUtility.ToJson(Data));
+            var restarted = new RestartedGame();
+            var loaded = Newtonsoft.Json.Linq.JObject.Parse(restarted.Json(restarted.Instance(typeof(SharpPuzzleModel).FullName), "CurrentSharpPuzzleData"));
+            Assert.Equal(saved["CellRows"].ToString(), loaded["CellRows"].ToString());
+            Assert.Equal(240, (int)loaded["Score"]);
             Click(Find<SharpPuzzleHallUIView>().EnterGame);
             Assert.True(Settle());
             Assert.Contains(view.SharpPuzzleDropView.UsingCells.Keys, k => k.StartsWith("0_") && k.EndsWith("_3_6"));
