@@ -6,9 +6,7 @@ using UnityEngine.UI;
 
 namespace Example
 {
-    /// <summary>
-    /// The host's part: the objects of the game's first scene, with Shell's serialized fields set as the scene sets them.
-    /// </summary>
+    // The host's part: the objects of the game's first scene, with Shell's serialized fields set as the scene sets them.
     public static class FirstScene
     {
         public static Shell Load()

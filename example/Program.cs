@@ -5,10 +5,8 @@ using Object = UnityEngine.Object;
 
 namespace Example
 {
-    /// <summary>
-    /// Starts the game as the Unity player would: loads the first scene, then runs frames at about 30 a second
-    /// until Application.Quit or the number of seconds given on the command line.
-    /// </summary>
+    // Starts the game as the Unity player would: loads the first scene, then runs frames at about 30 a second
+    // until Application.Quit or the number of seconds given on the command line.
     public static class Program
     {
         public static void Main(string[] args)
@@ -16,7 +14,6 @@ namespace Example
             float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : float.MaxValue;
             FirstScene.Load();
             EngineLoop.Run(seconds, 1f / 30f);
-            Console.WriteLine("frames run: " + Time.frameCount);
             foreach (var canvas in Object.FindObjectsOfType<Canvas>())
             {
                 foreach (Transform view in canvas.transform)

@@ -47,11 +47,6 @@ namespace com.bribevex.Common
             return true;
         }
 
-        public bool ContainsKey(TKey key)
-        {
-            return IndexOf(key) >= 0;
-        }
-
         public bool TryGetValue(TKey key, out TValue value)
         {
             var index = IndexOf(key);

@@ -57,9 +57,9 @@ namespace com.bribevex.Common
         private static void CreateDirectoryOf(string path)
         {
             var directory = Path.GetDirectoryName(path);
-            if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
+            if (!string.IsNullOrEmpty(directory))
             {
-                Directory.CreateDirectory(directory);
+                PathUtils.DirectoryCreate(directory);
             }
         }
     }

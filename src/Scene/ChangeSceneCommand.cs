@@ -7,7 +7,6 @@ using com.bribevex.SDK.Audio;
 using com.bribevex.Context.UI;
 using DataPacker;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 
 namespace com.bribevex.Context.Game.Scene

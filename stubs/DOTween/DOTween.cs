@@ -20,17 +20,12 @@ namespace DG.Tweening
 
     public enum RotateMode
     {
-        Fast,
-        FastBeyond360,
-        WorldAxisAdd,
-        LocalAxisAdd
+        Fast
     }
 
     public enum LogBehaviour
     {
-        Default,
-        Verbose,
-        ErrorsOnly
+        Verbose
     }
 
     public interface IDOTweenInit

@@ -34,10 +34,7 @@ namespace DG.Tweening
                 q => q.eulerAngles, (a, b, k) =>
                 {
                     Vector3 diff = b - a;
-                    if (mode == RotateMode.Fast)
-                    {
-                        diff = new Vector3(ShortAngle(diff.x), ShortAngle(diff.y), ShortAngle(diff.z));
-                    }
+                    diff = new Vector3(ShortAngle(diff.x), ShortAngle(diff.y), ShortAngle(diff.z));
                     return Quaternion.Euler(a + diff * k);
                 });
             return Targeted(DOTween.Add(t), target);
@@ -71,11 +68,7 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetId<T>(this T t, object objectId) where T : Tween
-        {
-            t.id = objectId;
-            return t;
-        }
+        public static T SetId<T>(this T t, object objectId) where T : Tween => With(t, () => t.id = objectId);
 
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
@@ -101,59 +94,29 @@ namespace DG.Tweening
             return t.SetLoops(loops);
         }
 
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween => With(t, () => t.easeType = ease);
+
+        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween => With(t, () => t.isIndependentUpdate = isIndependentUpdate);
+
+        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween => With(t, () => t.autoKill = autoKillOnCompletion);
+
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween => With(t, () => t.onComplete = action);
+
+        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween => With(t, () => t.onUpdate = action);
+
+        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween => With(t, () => t.onStepComplete = action);
+
+        private static T With<T>(T t, Action set)
         {
-            t.easeType = ease;
+            set();
             return t;
         }
 
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        {
-            t.isIndependentUpdate = isIndependentUpdate;
-            return t;
-        }
+        public static Sequence Append(this Sequence s, Tween t) => With(s, () => s.Insert(s.Duration, t, true));
 
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween
-        {
-            t.autoKill = autoKillOnCompletion;
-            return t;
-        }
+        public static Sequence Join(this Sequence s, Tween t) => With(s, () => s.Insert(s.LastStart, t, false));
 
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onComplete = action;
-            return t;
-        }
-
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onUpdate = action;
-            return t;
-        }
-
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onStepComplete = action;
-            return t;
-        }
-
-        public static Sequence Append(this Sequence s, Tween t)
-        {
-            s.Insert(s.Duration, t, true);
-            return s;
-        }
-
-        public static Sequence Join(this Sequence s, Tween t)
-        {
-            s.Insert(s.LastStart, t, false);
-            return s;
-        }
-
-        public static Sequence AppendInterval(this Sequence s, float interval)
-        {
-            s.AddInterval(interval);
-            return s;
-        }
+        public static Sequence AppendInterval(this Sequence s, float interval) => With(s, () => s.AddInterval(interval));
     }
 
     public static class TweenExtensions

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 
 namespace DG.Tweening
 {
@@ -157,7 +156,7 @@ namespace DG.Tweening
     {
     }
 
-    public class TweenerCore<T1, T2, TPlugOptions> : Tweener where TPlugOptions : struct, IPlugOptions
+    public class TweenerCore<T1, T2, TPlugOptions> : Tweener
     {
         private readonly DOGetter<T1> getter;
         private readonly DOSetter<T1> setter;
@@ -313,22 +312,15 @@ namespace DG.Tweening.Core
 
 namespace DG.Tweening.Plugins.Options
 {
-    public interface IPlugOptions
+    public struct FloatOptions
     {
     }
 
-    public struct FloatOptions : IPlugOptions
+    public struct VectorOptions
     {
-        public bool snapping;
     }
 
-    public struct VectorOptions : IPlugOptions
+    public struct QuaternionOptions
     {
-        public bool snapping;
-    }
-
-    public struct QuaternionOptions : IPlugOptions
-    {
-        public RotateMode rotateMode;
     }
 }

@@ -27,11 +27,7 @@ namespace Wintellect.PowerCollections
                 && EqualityComparer<TSecond>.Default.Equals(Second, other.Second);
         }
 
-        public override bool Equals(object obj) => obj is Pair<TFirst, TSecond> other && Equals(other);
-
         public override int GetHashCode() => HashCode.Combine(First, Second);
-
-        public override string ToString() => $"First: {First}, Second: {Second}";
     }
 
     // Kept sorted by key; enumerates in key order.

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Application, RuntimePlatform and NetworkReachability (headless engine for .NET; not Unity's code).
+// Stand-in for Unity's UnityEngine.Application and RuntimePlatform (headless engine for .NET; not Unity's code).
 using System;
 using System.IO;
 
@@ -6,22 +6,12 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
         OSXPlayer = 1,
         WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
         LinuxPlayer = 13,
-        LinuxEditor = 16,
         WebGLPlayer = 17
-    }
-
-    public enum NetworkReachability
-    {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
-        ReachableViaLocalAreaNetwork = 2
     }
 
     public static class Application
@@ -45,7 +35,6 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static bool isMobilePlatform { get { return false; } }
         public static int targetFrameRate { get; set; } = -1;
-        public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static RuntimePlatform platform
         {
@@ -142,13 +131,6 @@ namespace UnityEngine
             {
                 Console.Error.WriteLine("Exception in a log handler: " + e);
             }
-        }
-
-        internal static void ResetState()
-        {
-            s_QuitRequested = false;
-            targetFrameRate = -1;
-            internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
     }
 }

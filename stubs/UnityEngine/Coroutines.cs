@@ -43,35 +43,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private float m_WaitUntil = -1f;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_WaitUntil < 0f)
-                {
-                    m_WaitUntil = Time.realtimeSinceStartup + waitTime;
-                }
-                if (Time.realtimeSinceStartup < m_WaitUntil)
-                {
-                    return true;
-                }
-                m_WaitUntil = -1f;
-                return false;
-            }
-        }
-    }
-
     public sealed class WaitUntil : CustomYieldInstruction
     {
         private readonly Func<bool> m_Predicate;
@@ -99,67 +70,12 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         private volatile bool m_IsDone;
-        private float m_Progress;
-        private Action<AsyncOperation> m_Completed;
-
-        public AsyncOperation()
-        {
-            allowSceneActivation = true;
-        }
 
         public virtual bool isDone { get { return m_IsDone; } }
-        public virtual float progress { get { return m_IsDone ? 1f : m_Progress; } }
-        public bool allowSceneActivation { get; set; }
-        public int priority { get; set; }
-
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (m_IsDone)
-                {
-                    value(this);
-                    return;
-                }
-                m_Completed += value;
-            }
-            remove
-            {
-                m_Completed -= value;
-            }
-        }
-
-        protected void SetProgress(float value)
-        {
-            m_Progress = value;
-        }
 
         protected internal void Complete()
         {
-            if (m_IsDone)
-            {
-                return;
-            }
-            m_Progress = 1f;
             m_IsDone = true;
-            if (EngineLoop.IsMainThread)
-            {
-                RaiseCompleted();
-            }
-            else
-            {
-                EngineLoop.Post(RaiseCompleted);
-            }
-        }
-
-        private void RaiseCompleted()
-        {
-            Action<AsyncOperation> handlers = m_Completed;
-            m_Completed = null;
-            if (handlers != null)
-            {
-                handlers(this);
-            }
         }
     }
 
@@ -214,11 +130,11 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine, Coroutine coroutine, string method)
+        internal static void Stop(MonoBehaviour owner, IEnumerator routine, string method)
         {
             foreach (Coroutine co in s_Running)
             {
-                if (ReferenceEquals(co.m_Owner, owner) && (co == coroutine || (routine != null && co.m_Root == routine) || (method != null && co.m_Method == method)))
+                if (ReferenceEquals(co.m_Owner, owner) && ((routine != null && co.m_Root == routine) || (method != null && co.m_Method == method)))
                 {
                     co.m_Done = true;
                 }
@@ -234,15 +150,6 @@ namespace UnityEngine
                     co.m_Done = true;
                 }
             }
-        }
-
-        internal static void Clear()
-        {
-            foreach (Coroutine co in s_Running)
-            {
-                co.m_Done = true;
-            }
-            s_Running.Clear();
         }
 
         private static void Step(Coroutine co)

@@ -6,12 +6,8 @@ namespace UnityEngine
 {
     public enum ScreenOrientation
     {
-        Unknown = 0,
         Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5
+        LandscapeLeft = 3
     }
 
     public static class SleepTimeout
@@ -68,22 +64,14 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
         Escape = 27,
-        Space = 32,
         A = 97,
         D = 100,
         S = 115,
@@ -92,10 +80,7 @@ namespace UnityEngine
         DownArrow = 274,
         RightArrow = 275,
         LeftArrow = 276,
-        RightShift = 303,
         LeftShift = 304,
-        RightControl = 305,
-        LeftControl = 306,
         Mouse0 = 323,
         Mouse1 = 324,
         Mouse2 = 325
@@ -104,9 +89,7 @@ namespace UnityEngine
     public static class Input
     {
         private static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
-        private static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         private static int s_EdgeFrame = -1;
 
         public static Vector3 mousePosition { get; set; }
@@ -127,32 +110,21 @@ namespace UnityEngine
             if (s_EdgeFrame != target)
             {
                 s_EdgeFrame = target;
-                s_Down.Clear();
                 s_Up.Clear();
             }
-            if (down && s_Held.Add(key))
+            if (down)
             {
-                s_Down.Add(key);
+                s_Held.Add(key);
             }
-            else if (!down && s_Held.Remove(key))
+            else if (s_Held.Remove(key))
             {
                 s_Up.Add(key);
             }
         }
 
-        public static void SetAxis(string axisName, float value)
-        {
-            s_Axes[axisName] = value;
-        }
-
         public static bool GetKey(KeyCode key)
         {
             return s_Held.Contains(key);
-        }
-
-        public static bool GetKeyDown(KeyCode key)
-        {
-            return s_EdgeFrame == Time.frameCount && s_Down.Contains(key);
         }
 
         public static bool GetKeyUp(KeyCode key)
@@ -165,11 +137,6 @@ namespace UnityEngine
             return GetKey(KeyCode.Mouse0 + button);
         }
 
-        public static bool GetMouseButtonDown(int button)
-        {
-            return GetKeyDown(KeyCode.Mouse0 + button);
-        }
-
         public static bool GetMouseButtonUp(int button)
         {
             return GetKeyUp(KeyCode.Mouse0 + button);
@@ -177,19 +144,22 @@ namespace UnityEngine
 
         public static float GetAxis(string axisName)
         {
-            float value;
-            return s_Axes.TryGetValue(axisName, out value) ? value : 0f;
+            switch (axisName)
+            {
+                case "Horizontal":
+                    return KeyAxis(KeyCode.RightArrow, KeyCode.D) - KeyAxis(KeyCode.LeftArrow, KeyCode.A);
+                case "Vertical":
+                    return KeyAxis(KeyCode.UpArrow, KeyCode.W) - KeyAxis(KeyCode.DownArrow, KeyCode.S);
+                case "Mouse ScrollWheel":
+                    return 0f;
+                default:
+                    throw new ArgumentException("Input Axis " + axisName + " is not setup.");
+            }
         }
 
-        internal static void ResetState()
+        private static float KeyAxis(KeyCode key, KeyCode alternative)
         {
-            s_Held.Clear();
-            s_Down.Clear();
-            s_Up.Clear();
-            s_Axes.Clear();
-            s_EdgeFrame = -1;
-            touches = new Touch[0];
-            mousePosition = Vector3.zero;
+            return GetKey(key) || GetKey(alternative) ? 1f : 0f;
         }
     }
 

@@ -4,7 +4,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -129,46 +128,6 @@ namespace UnityEngine
             }
         }
 
-        public static void SendApplicationPause(bool paused)
-        {
-            SendToAll("OnApplicationPause", paused);
-        }
-
-        public static void SendApplicationFocus(bool focused)
-        {
-            SendToAll("OnApplicationFocus", focused);
-        }
-
-        public static void Reset()
-        {
-            foreach (GameObject go in s_Objects)
-            {
-                foreach (Component c in go.m_Components)
-                {
-                    ForgetComponent(c);
-                }
-                go.m_Destroyed = true;
-            }
-            s_Objects.Clear();
-            s_Behaviours.Clear();
-            s_PendingStart.Clear();
-            s_Invokes.Clear();
-            s_Destroys.Clear();
-            Action ignored;
-            while (s_Posted.TryDequeue(out ignored))
-            {
-            }
-            Coroutines.Clear();
-            s_FixedAccumulator = 0f;
-            s_QuitHandled = false;
-            Time.ResetClock();
-            Application.ResetState();
-            Input.ResetState();
-            PlayerPrefs.Unload();
-            Resources.ClearCache();
-            SceneManager.ResetState();
-        }
-
         internal static void Register(GameObject go)
         {
             s_Objects.Add(go);
@@ -197,7 +156,7 @@ namespace UnityEngine
                 {
                     return index;
                 }
-                if (!o.m_Destroyed && ReferenceEquals(o.m_Transform.m_Parent, null) && o.m_SceneHandle == go.m_SceneHandle)
+                if (!o.m_Destroyed && ReferenceEquals(o.m_Transform.m_Parent, null) && o.m_DontDestroyOnLoad == go.m_DontDestroyOnLoad)
                 {
                     index++;
                 }
@@ -392,11 +351,11 @@ namespace UnityEngine
             s_Invokes.RemoveAll(e => e.Cancelled);
         }
 
-        internal static bool IsInvoking(MonoBehaviour target, string method)
+        internal static bool IsInvoking(MonoBehaviour target)
         {
             foreach (InvokeEntry e in s_Invokes)
             {
-                if (!e.Cancelled && ReferenceEquals(e.Target, target) && (method == null || e.Method == method))
+                if (!e.Cancelled && ReferenceEquals(e.Target, target))
                 {
                     return true;
                 }

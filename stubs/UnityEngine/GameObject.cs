@@ -1,16 +1,9 @@
 // Stand-in for Unity's UnityEngine.GameObject (headless engine for .NET; not Unity's code).
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions
-    {
-        RequireReceiver = 0,
-        DontRequireReceiver = 1
-    }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> m_Components = new List<Component>();
@@ -22,7 +15,6 @@ namespace UnityEngine
         internal bool m_IsAsset;
         [ThreadStatic]
         private static bool s_AssetMode;
-        internal int m_SceneHandle;
         private string m_Tag = "Untagged";
 
         public GameObject()
@@ -53,7 +45,6 @@ namespace UnityEngine
             }
             m_Transform = (Transform)Component.Create(wantsRect ? typeof(RectTransform) : typeof(Transform), this);
             m_Components.Add(m_Transform);
-            m_SceneHandle = SceneManager.ActiveHandle;
             m_IsAsset = s_AssetMode;
             if (!m_IsAsset)
             {
@@ -127,11 +118,6 @@ namespace UnityEngine
         {
             get { return m_Tag; }
             set { m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
-        }
-
-        public Scene scene
-        {
-            get { return new Scene(m_DontDestroyOnLoad ? SceneManager.DontDestroyHandle : m_SceneHandle); }
         }
 
         public bool CompareTag(string tag)
@@ -239,18 +225,6 @@ namespace UnityEngine
             return GetOrCreate(type);
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public bool TryGetComponent<T>(out T component)
         {
             component = (T)(object)FindComponent(typeof(T));
@@ -264,19 +238,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> result = new List<Component>();
-            CollectComponents(type, result, false, true);
-            return result.ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            CollectComponents(typeof(T), results, false, true);
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);
@@ -285,11 +246,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
         }
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -315,19 +271,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-        {
-            result.Clear();
-            CollectComponents(typeof(T), result, true, includeInactive);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> result = new List<Component>();
-            CollectComponents(type, result, true, includeInactive);
-            return result.ToArray();
-        }
-
         public T GetComponentInParent<T>()
         {
             return (T)(object)GetComponentInParent(typeof(T));
@@ -350,16 +293,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> result = new List<T>();
-            for (Transform t = m_Transform; !ReferenceEquals(t, null); t = t.m_Parent)
-            {
-                t.m_GameObject.CollectComponents(typeof(T), result, false, includeInactive);
-            }
-            return result.ToArray();
-        }
-
         internal void CollectComponents<T>(Type type, List<T> result, bool recursive, bool includeInactive)
         {
             if (!includeInactive && !ActiveForQuery)
@@ -380,75 +313,6 @@ namespace UnityEngine
                     child.m_GameObject.CollectComponents(type, result, true, includeInactive);
                 }
             }
-        }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (Component c in m_Components.ToArray())
-            {
-                if (c is MonoBehaviour && !c.m_Destroyed)
-                {
-                    received |= Messages.Send(c, methodName, value);
-                }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public static GameObject Find(string name)
-        {
-            if (string.IsNullOrEmpty(name))
-            {
-                return null;
-            }
-            if (name.IndexOf('/') >= 0)
-            {
-                string path = name.TrimStart('/');
-                int slash = path.IndexOf('/');
-                string rootName = slash < 0 ? path : path.Substring(0, slash);
-                foreach (GameObject go in EngineLoop.AllGameObjects())
-                {
-                    if (ReferenceEquals(go.m_Transform.m_Parent, null) && go.name == rootName && go.activeInHierarchy)
-                    {
-                        if (slash < 0)
-                        {
-                            return go;
-                        }
-                        Transform t = go.m_Transform.FindPath(path.Substring(slash + 1), false);
-                        if (t != null && t.gameObject.activeInHierarchy)
-                        {
-                            return t.gameObject;
-                        }
-                    }
-                }
-                return null;
-            }
-            foreach (GameObject go in EngineLoop.AllGameObjects())
-            {
-                if (go.name == name && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
         }
 
         public static GameObject FindWithTag(string tag)

@@ -36,22 +36,12 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine)
         {
-            Coroutines.Stop(this, routine, null, null);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutines.Stop(this, null, routine, null);
+            Coroutines.Stop(this, routine, null);
         }
 
         public void StopCoroutine(string methodName)
         {
-            Coroutines.Stop(this, null, null, methodName);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
+            Coroutines.Stop(this, null, methodName);
         }
 
         public void Invoke(string methodName, float time)
@@ -76,12 +66,7 @@ namespace UnityEngine
 
         public bool IsInvoking()
         {
-            return EngineLoop.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return EngineLoop.IsInvoking(this, methodName);
+            return EngineLoop.IsInvoking(this);
         }
 
         public static void print(object message)

@@ -73,9 +73,7 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key) { return Get(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-        public static float GetFloat(string key) { return Get(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public static string GetString(string key) { return Get(key, ""); }
         public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
@@ -124,14 +122,6 @@ namespace UnityEngine
                 string temp = path + ".tmp";
                 File.WriteAllText(temp, root.ToString(Formatting.Indented));
                 File.Move(temp, path, true);
-            }
-        }
-
-        internal static void Unload()
-        {
-            lock (s_Lock)
-            {
-                s_Values = null;
             }
         }
     }

@@ -202,11 +202,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public static ResourceRequest LoadAsync(string path)
-        {
-            return LoadAsync(path, typeof(Object));
-        }
-
         public static ResourceRequest LoadAsync<T>(string path) where T : Object
         {
             return LoadAsync(path, typeof(T));
@@ -251,14 +246,6 @@ namespace UnityEngine
             {
                 m_Asset = asset;
                 Complete();
-            }
-        }
-
-        internal static void ClearCache()
-        {
-            lock (s_Cache)
-            {
-                s_Cache.Clear();
             }
         }
     }

@@ -42,16 +42,5 @@ namespace UnityEngine
             unscaledTime += unscaledDeltaTime;
             time += deltaTime;
         }
-
-        internal static void ResetClock()
-        {
-            time = 0f;
-            deltaTime = 0f;
-            unscaledTime = 0f;
-            unscaledDeltaTime = 0f;
-            frameCount = 0;
-            s_TimeScale = 1f;
-            fixedDeltaTime = 0.02f;
-        }
     }
 }

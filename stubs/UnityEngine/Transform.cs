@@ -82,12 +82,6 @@ namespace UnityEngine
             set { rotation = FromToRotation(Vector3.right, value); }
         }
 
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-            set { rotation = FromToRotation(Vector3.up, value); }
-        }
-
         public Vector3 forward
         {
             get { return rotation * Vector3.forward; }
@@ -168,7 +162,6 @@ namespace UnityEngine
             m_Parent = p;
             if (ReferenceEquals(p, null))
             {
-                m_GameObject.m_SceneHandle = oldRoot.m_SceneHandle;
                 m_GameObject.m_DontDestroyOnLoad = oldRoot.m_DontDestroyOnLoad;
             }
             else
@@ -285,19 +278,6 @@ namespace UnityEngine
             SetSiblingIndex(0);
         }
 
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in m_Children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
-        }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             for (Transform t = this; !ReferenceEquals(t, null); t = t.m_Parent)
@@ -305,11 +285,6 @@ namespace UnityEngine
                 p = t.m_LocalRotation * Vector3.Scale(t.m_LocalScale, p) + t.LocalPos;
             }
             return p;
-        }
-
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -332,26 +307,6 @@ namespace UnityEngine
             return Quaternion.Inverse(rotation) * direction;
         }
 
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Translate(float x, float y, float z, Space relativeTo)
-        {
-            Translate(new Vector3(x, y, z), relativeTo);
-        }
-
         public void Rotate(Vector3 eulers)
         {
             Rotate(eulers, Space.Self);
@@ -367,33 +322,6 @@ namespace UnityEngine
             else
             {
                 rotation = q * rotation;
-            }
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
-        {
-            Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            Rotate(axis, angle, Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            if (relativeTo == Space.Self)
-            {
-                localRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
-            }
-            else
-            {
-                rotation = Quaternion.AngleAxis(angle, axis) * rotation;
             }
         }
 

@@ -6,10 +6,9 @@
 #   red packet   POST /redpack/<requestType> JSON (redPackInfo, redPackRand, redPackGain, redPackDraw,
 #                redPackDrawRecord, redPackReport); rewards answer "none" unless a test sets otherwise
 #   log upload   POST /logupload multipart (udid, file), stored under a temp folder
-#   test control GET /__control/ping, /__control/uploads, /__control/redpack;
-#                POST /__control/appinfo, /__control/cdn?path=..., /__control/redpack,
-#                /__control/feidou, /__control/reset
-# Usage: python3 server.py [port]   (else env STUB_SERVER_PORT, else 8765; 0 picks a free port)
+#   test control GET /__control/ping; POST /__control/appinfo, /__control/redpack, /__control/feidou,
+#                /__control/reset
+# Usage: python3 server.py [port]   (else 8765)
 import email.parser
 import email.policy
 import hashlib
@@ -31,7 +30,8 @@ DEFAULT_PORT = 8765
 CDN_ROOT = os.path.join(os.path.dirname(os.path.abspath(__file__)), "cdn")
 APPINFO_PATH = "/block/config/android/appinfo.json"
 MAX_BODY = 64 * 1024 * 1024
-REDPACK_KEY = os.environ.get("STUB_REDPACK_KEY", "YOUR_SIGN_KEY")
+REDPACK_KEY = "YOUR_SIGN_KEY"
+FEIDOU_KEY = "stub-feidou-key"
 
 # Fields, in order, that make each red-packet request's md5 sign (before the key).
 REDPACK_SIGN_FIELDS = {
@@ -51,11 +51,11 @@ state = {}
 def reset():
     state.clear()
     state.update(
-        cdn={},  # url path -> bytes served instead of the file, or None for "not found"
-        redpack=dict(redPackExist=False, amount=0, redPackTotal=0, drawSuccess=False, completed=False),
+        cdn={},  # url path -> bytes served instead of the file
+        redpack=dict(redPackExist=False, amount=0, redPackTotal=0, drawSuccess=False),
         record=None,
         players={},  # request id -> player id
-        feidou=dict(key=os.environ.get("STUB_FEIDOU_KEY", "stub-feidou-key"), refuse=[]),
+        refuse=[],  # FeiDou api names that answer an error
         accounts={},  # thirdaccount -> (uid, username, password)
         users={},  # username -> (uid, password)
     )
@@ -77,9 +77,6 @@ def cs_str(value):
 class Handler(BaseHTTPRequestHandler):
     server_version = "StubServer/1.0"
     protocol_version = "HTTP/1.1"
-
-    def log_message(self, fmt, *args):
-        sys.stderr.write("[stub-server] %s\n" % (fmt % args))
 
     def answer(self, code, body=b"", ctype="text/plain; charset=utf-8"):
         if isinstance(body, str):
@@ -116,52 +113,39 @@ class Handler(BaseHTTPRequestHandler):
         pairs = urllib.parse.parse_qsl(body.decode("utf-8", "replace"), keep_blank_values=True)
         return dict(pairs), {}
 
-    def path_parts(self):
-        url = urllib.parse.urlsplit(self.path)
-        return urllib.parse.unquote(url.path), dict(urllib.parse.parse_qsl(url.query))
+    def url_path(self):
+        return urllib.parse.unquote(urllib.parse.urlsplit(self.path).path)
 
     def do_HEAD(self):
         self.do_GET()
 
     def do_GET(self):
-        path, query = self.path_parts()
+        path = self.url_path()
         if path == "/__control/ping":
             return self.answer(200, "pong")
-        if path == "/__control/uploads":
-            root = self.server.upload_dir
-            found = [os.path.relpath(os.path.join(d, f), root).replace(os.sep, "/")
-                     for d, _, names in os.walk(root) for f in names]
-            return self.answer(200, {"dir": root, "files": sorted(found)})
-        if path == "/__control/redpack":
-            with lock:
-                return self.answer(200, dict(state["redpack"], record=state["record"]))
         self.serve_cdn(path)
 
     def serve_cdn(self, path):
         with lock:
-            overridden = path in state["cdn"]
             data = state["cdn"].get(path)
-        if not overridden:
+        if data is None:
             full = os.path.realpath(os.path.join(CDN_ROOT, path.lstrip("/")))
             if full.startswith(os.path.realpath(CDN_ROOT) + os.sep) and os.path.isfile(full):
                 with open(full, "rb") as f:
                     data = f.read()
         if data is None:
             return self.answer(404, "not found")
-        if path.endswith(".json"):
-            port = str(self.server.server_address[1])
-            data = data.replace(b"127.0.0.1:%d" % DEFAULT_PORT, b"127.0.0.1:" + port.encode())
         ctype = mimetypes.guess_type(path)[0] or "application/octet-stream"
         self.answer(200, data, ctype + ("; charset=utf-8" if ctype.startswith("text/") or ctype.endswith("json") else ""))
 
     def do_POST(self):
-        path, query = self.path_parts()
+        path = self.url_path()
         try:
             body = self.read_body()
         except ValueError as e:
             return self.answer(413, str(e))
         if path.startswith("/__control/"):
-            return self.control(path, query, body)
+            return self.control(path, body)
         if path.startswith("/redpack/"):
             return self.redpack(path[len("/redpack/"):], body)
         if path.endswith(".php"):
@@ -170,9 +154,9 @@ class Handler(BaseHTTPRequestHandler):
             return self.logupload(body)
         self.answer(404, "not found")
 
-    def control(self, path, query, body):
+    def control(self, path, body):
         try:
-            doc = json.loads(body.decode("utf-8")) if path != "/__control/cdn" and body else {}
+            doc = json.loads(body.decode("utf-8")) if body else {}
         except ValueError:
             return self.answer(400, "bad json")
         with lock:
@@ -180,16 +164,10 @@ class Handler(BaseHTTPRequestHandler):
                 reset()
             elif path == "/__control/appinfo":
                 state["cdn"][APPINFO_PATH] = body
-            elif path == "/__control/cdn" and query.get("path", "").startswith("/"):
-                state["cdn"][query["path"]] = None if query.get("missing") == "1" else body
             elif path == "/__control/redpack" and isinstance(doc, dict):
-                for k, v in doc.items():
-                    kind = type(state["redpack"].get(k))
-                    if kind not in (bool, int) or type(v) is not kind and not (kind is int and type(v) is float):
-                        return self.answer(400, "bad field " + k)
-                state["redpack"].update((k, type(state["redpack"][k])(v)) for k, v in doc.items())
+                state["redpack"].update((k, v) for k, v in doc.items() if k in state["redpack"])
             elif path == "/__control/feidou" and isinstance(doc, dict):
-                state["feidou"].update((k, v) for k, v in doc.items() if k in state["feidou"])
+                state["refuse"] = list(doc.get("refuse", state["refuse"]))
             else:
                 return self.answer(404, "unknown control")
         self.answer(200, "OK")
@@ -197,7 +175,7 @@ class Handler(BaseHTTPRequestHandler):
     def feidou(self, name, body):
         form, _ = self.read_form(body)
         with lock:
-            if name in state["feidou"]["refuse"]:
+            if name in state["refuse"]:
                 return self.answer(200, "ERROR:refused")
             if name == "client.getdata.php":
                 if form.get("type") != "ip":
@@ -221,7 +199,7 @@ class Handler(BaseHTTPRequestHandler):
             if name == "local.login.php":
                 f = lambda k: form.get(k, "")
                 sign = md5(f("timestamp") + f("username") + f("ip") + f("gameid") + f("serverid")
-                           + f("password") + f("logintype") + state["feidou"]["key"])
+                           + f("password") + f("logintype") + FEIDOU_KEY)
                 if sign != f("sign"):
                     return self.answer(200, "ERROR:sign error")
                 account = state["users"].get(f("username"))
@@ -266,7 +244,7 @@ class Handler(BaseHTTPRequestHandler):
                 rec = state["record"]
                 if rec is None:
                     return self.answer(200, {"recordExist": False, "createTime": 0, "amount": 0, "orderId": "", "completed": False})
-                return self.answer(200, dict(rec, recordExist=True, completed=rp["completed"]))
+                return self.answer(200, dict(rec, recordExist=True, completed=False))
             return self.answer(200, {"success": True})  # redPackReport: noted, credits nothing
 
     def logupload(self, body):
@@ -287,14 +265,12 @@ class Handler(BaseHTTPRequestHandler):
 
 def main():
     args = [a for a in sys.argv[1:] if not a.startswith("--")]
-    port = int(args[0] if args else os.environ.get("STUB_SERVER_PORT", DEFAULT_PORT))
+    port = int(args[0]) if args else DEFAULT_PORT
     reset()
     server = ThreadingHTTPServer((HOST, port), Handler)
     server.daemon_threads = True
     server.block_on_close = False
-    own_dir = not os.environ.get("STUB_SERVER_UPLOAD_DIR")
-    server.upload_dir = tempfile.mkdtemp(prefix="stub-server-uploads-") if own_dir else os.environ["STUB_SERVER_UPLOAD_DIR"]
-    os.makedirs(server.upload_dir, exist_ok=True)
+    server.upload_dir = tempfile.mkdtemp(prefix="stub-server-uploads-")
 
     def stop(signum, frame):
         raise KeyboardInterrupt
@@ -314,8 +290,7 @@ def main():
         pass
     finally:
         server.server_close()
-        if own_dir:
-            shutil.rmtree(server.upload_dir, ignore_errors=True)
+        shutil.rmtree(server.upload_dir, ignore_errors=True)
         print("stub server stopped", flush=True)
 
 

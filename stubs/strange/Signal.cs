@@ -72,8 +72,6 @@ namespace strange.extensions.signal.impl
 
         public void AddListener(Action<T1, T2> callback) => _listeners = AddUnique(_listeners, callback);
 
-        public void RemoveListener(Action<T1, T2> callback) => _listeners -= callback;
-
         public void RemoveAllListeners() => _listeners = null;
 
         public void Dispatch(T1 value1, T2 value2)

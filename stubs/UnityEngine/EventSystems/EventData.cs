@@ -3,40 +3,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
-    public abstract class AbstractEventData
+    public class BaseEventData
     {
-        protected bool m_Used;
-
-        public virtual bool used
-        {
-            get { return m_Used; }
-        }
-        public virtual void Use()
-        {
-            m_Used = true;
-        }
-    }
-
-    public class BaseEventData : AbstractEventData
-    {
-        private readonly EventSystem m_EventSystem;
-
-        public BaseEventData(EventSystem eventSystem)
-        {
-            m_EventSystem = eventSystem;
-        }
-
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set
-            {
-                if (m_EventSystem != null)
-                {
-                    m_EventSystem.SetSelectedGameObject(value, this);
-                }
-            }
-        }
     }
 
     public struct RaycastResult
@@ -49,9 +17,6 @@ namespace UnityEngine.EventSystems
         public int depth;
         public int sortingLayer;
         public int sortingOrder;
-        public Vector3 worldPosition;
-        public Vector3 worldNormal;
-        public Vector2 screenPosition;
 
         public GameObject gameObject
         {
@@ -62,21 +27,9 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton
-        {
-            Left = 0,
-            Right = 1,
-            Middle = 2
-        }
-
-        private GameObject m_PointerPress;
-
         public GameObject pointerEnter { get; set; }
-        public GameObject lastPress { get; private set; }
-        public GameObject rawPointerPress { get; set; }
+        public GameObject pointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
-        public GameObject pointerClick { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
         public RaycastResult pointerPressRaycast { get; set; }
         public List<GameObject> hovered = new List<GameObject>();
         public bool eligibleForClick { get; set; }
@@ -86,30 +39,14 @@ namespace UnityEngine.EventSystems
         public Vector2 pressPosition { get; set; }
         public float clickTime { get; set; }
         public int clickCount { get; set; }
-        public Vector2 scrollDelta { get; set; }
         public bool useDragThreshold { get; set; }
         public bool dragging { get; set; }
-        public InputButton button { get; set; }
 
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        public PointerEventData()
         {
             eligibleForClick = false;
             pointerId = -1;
             useDragThreshold = true;
-        }
-
-        public GameObject pointerPress
-        {
-            get { return m_PointerPress; }
-            set
-            {
-                if (m_PointerPress == value)
-                {
-                    return;
-                }
-                lastPress = m_PointerPress;
-                m_PointerPress = value;
-            }
         }
 
         public Camera pressEventCamera

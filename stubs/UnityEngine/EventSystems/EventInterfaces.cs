@@ -55,11 +55,6 @@ namespace UnityEngine.EventSystems
         void OnDrop(PointerEventData eventData);
     }
 
-    public interface IScrollHandler : IEventSystemHandler
-    {
-        void OnScroll(PointerEventData eventData);
-    }
-
     public interface IUpdateSelectedHandler : IEventSystemHandler
     {
         void OnUpdateSelected(BaseEventData eventData);
@@ -73,15 +68,5 @@ namespace UnityEngine.EventSystems
     public interface IDeselectHandler : IEventSystemHandler
     {
         void OnDeselect(BaseEventData eventData);
-    }
-
-    public interface ISubmitHandler : IEventSystemHandler
-    {
-        void OnSubmit(BaseEventData eventData);
-    }
-
-    public interface ICancelHandler : IEventSystemHandler
-    {
-        void OnCancel(BaseEventData eventData);
     }
 }

@@ -37,7 +37,7 @@ namespace UnityEngine.EventSystems
 
         public void SetSelectedGameObject(GameObject selected)
         {
-            SetSelectedGameObject(selected, new BaseEventData(this));
+            SetSelectedGameObject(selected, new BaseEventData());
         }
 
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
@@ -121,11 +121,6 @@ namespace UnityEngine.EventSystems
             return a.index.CompareTo(b.index);
         }
 
-        public bool IsPointerOverGameObject()
-        {
-            return PointerDriver.Pointer != null && PointerDriver.Pointer.pointerEnter != null;
-        }
-
         protected override void OnEnable()
         {
             base.OnEnable();
@@ -146,7 +141,7 @@ namespace UnityEngine.EventSystems
             }
             if (m_CurrentSelected != null)
             {
-                ExecuteEvents.Execute(m_CurrentSelected, new BaseEventData(this), ExecuteEvents.updateSelectedHandler);
+                ExecuteEvents.Execute(m_CurrentSelected, new BaseEventData(), ExecuteEvents.updateSelectedHandler);
             }
             PointerDriver.Tick(this);
         }
@@ -188,11 +183,6 @@ namespace UnityEngine.EventSystems
                 SendPointerMove(Vector2.Lerp(from, to, (float)i / steps));
             }
             PointerDriver.Enqueue(PointerDriver.Kind.Up, null, to);
-        }
-
-        public static void SendScroll(GameObject target, Vector2 scrollDelta)
-        {
-            PointerDriver.Enqueue(PointerDriver.Kind.Scroll, target, scrollDelta);
         }
 
         public static Vector2 ScreenPositionOf(GameObject target)

@@ -14,22 +14,17 @@ namespace UnityEngine.EventSystems
         PointerClick = 4,
         Drag = 5,
         Drop = 6,
-        Scroll = 7,
         UpdateSelected = 8,
         Select = 9,
         Deselect = 10,
-        Move = 11,
         InitializePotentialDrag = 12,
         BeginDrag = 13,
-        EndDrag = 14,
-        Submit = 15,
-        Cancel = 16
+        EndDrag = 14
     }
 
     public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler,
         IPointerUpHandler, IPointerClickHandler, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler,
-        IEndDragHandler, IDropHandler, IScrollHandler, IUpdateSelectedHandler, ISelectHandler, IDeselectHandler,
-        ISubmitHandler, ICancelHandler
+        IEndDragHandler, IDropHandler, IUpdateSelectedHandler, ISelectHandler, IDeselectHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData>
@@ -45,12 +40,6 @@ namespace UnityEngine.EventSystems
 
         [SerializeField]
         private List<Entry> m_Delegates;
-
-        public List<Entry> triggers
-        {
-            get { return m_Delegates ?? (m_Delegates = new List<Entry>()); }
-            set { m_Delegates = value; }
-        }
 
         private void Execute(EventTriggerType id, BaseEventData eventData)
         {
@@ -113,11 +102,6 @@ namespace UnityEngine.EventSystems
             Execute(EventTriggerType.Deselect, eventData);
         }
 
-        public virtual void OnScroll(PointerEventData eventData)
-        {
-            Execute(EventTriggerType.Scroll, eventData);
-        }
-
         public virtual void OnUpdateSelected(BaseEventData eventData)
         {
             Execute(EventTriggerType.UpdateSelected, eventData);
@@ -136,16 +120,6 @@ namespace UnityEngine.EventSystems
         public virtual void OnEndDrag(PointerEventData eventData)
         {
             Execute(EventTriggerType.EndDrag, eventData);
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            Execute(EventTriggerType.Submit, eventData);
-        }
-
-        public virtual void OnCancel(BaseEventData eventData)
-        {
-            Execute(EventTriggerType.Cancel, eventData);
         }
     }
 }

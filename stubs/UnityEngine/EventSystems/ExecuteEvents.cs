@@ -38,8 +38,6 @@ namespace UnityEngine.EventSystems
             (h, d) => h.OnEndDrag(ValidateEventData<PointerEventData>(d));
         public static EventFunction<IDropHandler> dropHandler { get; } =
             (h, d) => h.OnDrop(ValidateEventData<PointerEventData>(d));
-        public static EventFunction<IScrollHandler> scrollHandler { get; } =
-            (h, d) => h.OnScroll(ValidateEventData<PointerEventData>(d));
         public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler { get; } =
             (h, d) => h.OnUpdateSelected(d);
         public static EventFunction<ISelectHandler> selectHandler { get; } =

@@ -9,8 +9,7 @@ namespace UnityEngine.EventSystems
         {
             Down,
             Move,
-            Up,
-            Scroll
+            Up
         }
 
         private struct Step
@@ -104,9 +103,6 @@ namespace UnityEngine.EventSystems
                 case Kind.Up:
                     Release(step.target, step.position);
                     break;
-                case Kind.Scroll:
-                    Scroll(system, step.target, step.position);
-                    break;
             }
         }
 
@@ -120,7 +116,7 @@ namespace UnityEngine.EventSystems
             }
             Input.touches = new[]
             {
-                new Touch { fingerId = 0, position = position, deltaPosition = delta, deltaTime = Time.deltaTime, tapCount = 1, phase = phase.Value }
+                new Touch { position = position, deltaPosition = delta, phase = phase.Value }
             };
             Input.mousePosition = new Vector3(position.x, position.y, 0f);
             if (phase == TouchPhase.Began || phase == TouchPhase.Ended)
@@ -132,7 +128,7 @@ namespace UnityEngine.EventSystems
         private static RaycastResult HitOn(GameObject target, Vector2 position)
         {
             s_Results.Clear();
-            PointerEventData probe = new PointerEventData(EventSystem.current) { position = position };
+            PointerEventData probe = new PointerEventData { position = position };
             if (EventSystem.current != null)
             {
                 EventSystem.current.RaycastAll(probe, s_Results);
@@ -149,8 +145,6 @@ namespace UnityEngine.EventSystems
             {
                 result.gameObject = target;
                 result.module = target.GetComponentInParent<BaseRaycaster>();
-                result.screenPosition = position;
-                result.worldPosition = target.transform.position;
             }
             return result;
         }
@@ -162,15 +156,13 @@ namespace UnityEngine.EventSystems
                 Release(null, Pointer.position);
                 SetTouch(Vector2.zero, Vector2.zero, null);
             }
-            PointerEventData e = new PointerEventData(system);
+            PointerEventData e = new PointerEventData();
             e.pointerId = 0;
-            e.button = PointerEventData.InputButton.Left;
             e.position = position;
             e.pressPosition = position;
             e.eligibleForClick = true;
             e.useDragThreshold = true;
             RaycastResult hit = HitOn(target, position);
-            e.pointerCurrentRaycast = hit;
             e.pointerPressRaycast = hit;
             Pointer = e;
             SetTouch(position, Vector2.zero, TouchPhase.Began);
@@ -198,7 +190,6 @@ namespace UnityEngine.EventSystems
             }
             e.clickTime = now;
             e.pointerPress = pressed;
-            e.rawPointerPress = over;
             e.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(over);
             if (e.pointerDrag != null)
             {
@@ -212,7 +203,6 @@ namespace UnityEngine.EventSystems
             e.delta = position - e.position;
             e.position = position;
             RaycastResult hit = HitOn(over, position);
-            e.pointerCurrentRaycast = hit;
             EnterExit(e, hit.gameObject);
             if (e.pointerDrag == null || !e.IsPointerMoving())
             {
@@ -234,7 +224,6 @@ namespace UnityEngine.EventSystems
                     ExecuteEvents.Execute(e.pointerPress, e, ExecuteEvents.pointerUpHandler);
                     e.eligibleForClick = false;
                     e.pointerPress = null;
-                    e.rawPointerPress = null;
                 }
                 ExecuteEvents.Execute(e.pointerDrag, e, ExecuteEvents.dragHandler);
             }
@@ -258,14 +247,12 @@ namespace UnityEngine.EventSystems
             SetTouch(position, e.delta, TouchPhase.Ended);
             s_Released = true;
             RaycastResult hit = HitOn(target, position);
-            e.pointerCurrentRaycast = hit;
             GameObject over = hit.gameObject;
 
             ExecuteEvents.Execute(e.pointerPress, e, ExecuteEvents.pointerUpHandler);
             GameObject clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
             if (e.pointerPress != null && e.pointerPress == clickHandler && e.eligibleForClick)
             {
-                e.pointerClick = e.pointerPress;
                 s_LastPress = e.pointerPress;
                 s_LastClickTime = e.clickTime;
                 s_LastClickCount = e.clickCount;
@@ -277,7 +264,6 @@ namespace UnityEngine.EventSystems
             }
             e.eligibleForClick = false;
             e.pointerPress = null;
-            e.rawPointerPress = null;
             if (e.pointerDrag != null && e.dragging)
             {
                 ExecuteEvents.Execute(e.pointerDrag, e, ExecuteEvents.endDragHandler);
@@ -286,16 +272,6 @@ namespace UnityEngine.EventSystems
             e.pointerDrag = null;
             EnterExit(e, null);
             Pointer = null;
-        }
-
-        private static void Scroll(EventSystem system, GameObject target, Vector2 scrollDelta)
-        {
-            PointerEventData e = new PointerEventData(system);
-            e.position = EventSystem.ScreenPositionOf(target);
-            e.scrollDelta = scrollDelta;
-            e.pointerCurrentRaycast = HitOn(target, e.position);
-            GameObject handler = ExecuteEvents.GetEventHandler<IScrollHandler>(target);
-            ExecuteEvents.ExecuteHierarchy(handler, e, ExecuteEvents.scrollHandler);
         }
 
         private static void EnterExit(PointerEventData e, GameObject newEnter)

@@ -12,31 +12,11 @@ namespace UnityEngine
             return new Exception("no Android device here");
         }
 
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            throw NoDevice();
-        }
-
         protected AndroidJavaObject()
         {
         }
 
-        public void Call(string methodName, params object[] args)
-        {
-            throw NoDevice();
-        }
-
-        public ReturnType Call<ReturnType>(string methodName, params object[] args)
-        {
-            throw NoDevice();
-        }
-
         public void CallStatic(string methodName, params object[] args)
-        {
-            throw NoDevice();
-        }
-
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
         {
             throw NoDevice();
         }
@@ -80,7 +60,7 @@ namespace UnityEngine
             throw NoDevice();
         }
 
-        public new ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
+        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
         {
             string answer;
             if (typeof(ReturnType) != typeof(string) || args.Length == 0 || !s_AnswersForTest.TryGetValue(_className + "/" + args[0], out answer))

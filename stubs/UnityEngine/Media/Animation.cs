@@ -8,8 +8,6 @@ namespace UnityEngine
     public enum WrapMode
     {
         Default = 0,
-        Once = 1,
-        Clamp = 1,
         Loop = 2,
         PingPong = 4,
         ClampForever = 8
@@ -17,25 +15,11 @@ namespace UnityEngine
 
     public enum PlayMode
     {
-        StopSameLayer = 0,
-        StopAll = 4
+        StopSameLayer = 0
     }
 
     public struct Keyframe
     {
-        public Keyframe(float time, float value)
-            : this(time, value, 0f, 0f)
-        {
-        }
-
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time;
-            this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
-        }
-
         public float time { get; set; }
         public float value { get; set; }
         public float inTangent { get; set; }
@@ -118,44 +102,12 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
-        public float frameRate { get; set; } = 30f;
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; }
     }
 
     public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
-    }
-
-    public struct AnimatorStateInfo
-    {
-        internal int m_Name;
-        internal float m_Time;
-
-        public float length { get; internal set; }
-        public float speed { get; internal set; }
-        public bool loop { get; internal set; }
-
-        public int shortNameHash
-        {
-            get { return m_Name; }
-        }
-
-        public int fullPathHash
-        {
-            get { return m_Name; }
-        }
-
-        public float normalizedTime
-        {
-            get { return length > 0f ? m_Time / length : 0f; }
-        }
-
-        public bool IsName(string name)
-        {
-            return Animator.StringToHash(name) == m_Name || Animator.StringToHash("Base Layer." + name) == m_Name;
-        }
     }
 
     public class Animator : Behaviour
@@ -169,26 +121,12 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
         public float recorderStartTime { get; set; }
         public float playbackTime { get; set; }
 
         public float recorderStopTime
         {
             get { return recorderStartTime + m_RecordedTime; }
-        }
-
-        public static int StringToHash(string name)
-        {
-            unchecked
-            {
-                int hash = (int)2166136261;
-                foreach (char c in name ?? "")
-                {
-                    hash = (hash ^ c) * 16777619;
-                }
-                return hash;
-            }
         }
 
         private AnimationClip ClipOf(string state)
@@ -261,58 +199,9 @@ namespace UnityEngine
             playbackTime = 0f;
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            AnimationClip clip = ClipOf(m_State);
-            bool loop = clip != null && clip.wrapMode == WrapMode.Loop;
-            float length = clip != null ? clip.length : 1f;
-            return new AnimatorStateInfo { m_Name = StringToHash(m_State), m_Time = StateTime, length = length, speed = speed, loop = loop };
-        }
-
-        private T Get<T>(string name)
-        {
-            object value;
-            return m_Parameters.TryGetValue(name, out value) && value is T ? (T)value : default(T);
-        }
-
-        public void SetTrigger(string name)
-        {
-            m_Parameters[name] = true;
-        }
-
-        public void ResetTrigger(string name)
-        {
-            m_Parameters[name] = false;
-        }
-
         public void SetBool(string name, bool value)
         {
             m_Parameters[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            return Get<bool>(name);
-        }
-
-        public void SetFloat(string name, float value)
-        {
-            m_Parameters[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            return Get<float>(name);
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            m_Parameters[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            return Get<int>(name);
         }
     }
 
@@ -333,7 +222,6 @@ namespace UnityEngine
         public string name { get; set; }
         public AnimationClip clip { get; private set; }
         public float speed { get; set; } = 1f;
-        public float weight { get; set; } = 1f;
         public WrapMode wrapMode { get; set; }
 
         public float length

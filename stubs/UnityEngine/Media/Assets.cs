@@ -6,45 +6,8 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
         RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7
-    }
-
-    public enum TextAnchor
-    {
-        UpperLeft = 0,
-        UpperCenter = 1,
-        UpperRight = 2,
-        MiddleLeft = 3,
-        MiddleCenter = 4,
-        MiddleRight = 5,
-        LowerLeft = 6,
-        LowerCenter = 7,
-        LowerRight = 8
-    }
-
-    public enum FontStyle
-    {
-        Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldAndItalic = 3
-    }
-
-    public enum HorizontalWrapMode
-    {
-        Wrap = 0,
-        Overflow = 1
-    }
-
-    public enum VerticalWrapMode
-    {
-        Truncate = 0,
-        Overflow = 1
+        RGBA32 = 4
     }
 
     public class Texture : Object
@@ -192,18 +155,10 @@ namespace UnityEngine
     public class RenderTexture : Texture
     {
         public RenderTexture()
-            : this(256, 256, 24)
         {
+            width = 256;
+            height = 256;
         }
-
-        public RenderTexture(int width, int height, int depth)
-        {
-            this.width = width;
-            this.height = height;
-            this.depth = depth;
-        }
-
-        public int depth { get; set; }
     }
 
     public sealed class Sprite : Object
@@ -217,7 +172,6 @@ namespace UnityEngine
 
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
@@ -236,7 +190,6 @@ namespace UnityEngine
             {
                 texture = texture,
                 rect = rect,
-                pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
                 pixelsPerUnit = pixelsPerUnit,
                 name = texture.name
             };
@@ -294,18 +247,6 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = 2000;
 
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
         private T Get<T>(string name, T fallback)
         {
             object value;
@@ -315,21 +256,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value)
         {
             m_Properties[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            return Get(name, 0f);
-        }
-
-        public void SetInt(string name, int value)
-        {
-            m_Properties[name] = (float)value;
-        }
-
-        public int GetInt(string name)
-        {
-            return (int)Get(name, 0f);
         }
 
         public void SetColor(string name, Color value)
@@ -352,11 +278,6 @@ namespace UnityEngine
             m_Properties[name] = value;
         }
 
-        public Texture GetTexture(string name)
-        {
-            return Get<Texture>(name, null);
-        }
-
         public void SetTextureOffset(string name, Vector2 value)
         {
             m_Properties[name + "_ST.offset"] = value;
@@ -370,16 +291,6 @@ namespace UnityEngine
 
     public class Font : Object
     {
-        public Font()
-        {
-        }
-
-        public Font(string name)
-        {
-            this.name = name;
-        }
-
-        public Material material { get; set; }
     }
 
     public static class Graphics

@@ -4,8 +4,7 @@ namespace UnityEngine
     public enum AudioRolloffMode
     {
         Logarithmic = 0,
-        Linear = 1,
-        Custom = 2
+        Linear = 1
     }
 
     public sealed class AudioClip : Object
@@ -14,21 +13,14 @@ namespace UnityEngine
         {
             samples = 44100;
             frequency = 44100;
-            channels = 1;
         }
 
         public int samples { get; private set; }
         public int frequency { get; private set; }
-        public int channels { get; private set; }
 
         public float length
         {
             get { return frequency > 0 ? (float)samples / frequency : 0f; }
-        }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
         }
     }
 

@@ -7,7 +7,6 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
         public RenderTexture targetTexture { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
@@ -36,11 +35,6 @@ namespace UnityEngine
                 Rect r = rect;
                 return new Rect(r.x * w, r.y * h, r.width * w, r.height * h);
             }
-        }
-
-        public int pixelWidth
-        {
-            get { return (int)pixelRect.width; }
         }
 
         public int pixelHeight
@@ -95,11 +89,6 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             return ViewportToScreenPoint(WorldToViewportPoint(position));
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return ViewportToWorldPoint(ScreenToViewportPoint(position));
         }
 
         public Ray ViewportPointToRay(Vector3 position)

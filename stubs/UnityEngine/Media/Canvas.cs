@@ -63,7 +63,6 @@ namespace UnityEngine
 
         public float planeDistance { get; set; } = 100f;
         public float referencePixelsPerUnit { get; set; } = 100f;
-        public bool pixelPerfect { get; set; }
         public bool overrideSorting { get; set; }
         public int sortingOrder { get; set; }
         public int sortingLayerID { get; set; }
@@ -152,26 +151,9 @@ namespace UnityEngine
     {
         private Color m_Color = Color.white;
 
-        public bool cull { get; set; }
-
-        public void SetColor(Color color)
-        {
-            m_Color = color;
-        }
-
-        public Color GetColor()
-        {
-            return m_Color;
-        }
-
         public void SetAlpha(float alpha)
         {
             m_Color.a = alpha;
-        }
-
-        public float GetAlpha()
-        {
-            return m_Color.a;
         }
     }
 

@@ -23,24 +23,12 @@ namespace UnityEngine
         {
             return origin + m_Direction * distance;
         }
-
-        public override string ToString()
-        {
-            return "Origin: " + origin + ", Dir: " + m_Direction;
-        }
     }
 
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-
-        public Transform transform
-        {
-            get { return collider != null ? collider.transform : null; }
-        }
     }
 
     public static class Physics
@@ -50,11 +38,6 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
@@ -101,7 +84,6 @@ namespace UnityEngine
             d = new Vector3(d.x / Nonzero(scale.x), d.y / Nonzero(scale.y), d.z / Nonzero(scale.z));
             float tMin = float.NegativeInfinity;
             float tMax = float.PositiveInfinity;
-            int axis = 0;
             for (int i = 0; i < 3; i++)
             {
                 float half = size[i] * 0.5f;
@@ -121,11 +103,7 @@ namespace UnityEngine
                     t1 = t2;
                     t2 = t;
                 }
-                if (t1 > tMin)
-                {
-                    tMin = t1;
-                    axis = i;
-                }
+                tMin = Mathf.Max(tMin, t1);
                 tMax = Mathf.Min(tMax, t2);
                 if (tMin > tMax)
                 {
@@ -143,9 +121,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            Vector3 n = Vector3.zero;
-            n[axis] = d[axis] > 0f ? -1f : 1f;
-            hitInfo = new RaycastHit { point = point, distance = distance, collider = this, normal = transform.TransformDirection(n) };
+            hitInfo = new RaycastHit { distance = distance, collider = this };
             return true;
         }
 

@@ -6,14 +6,12 @@ namespace UnityEngine
     public enum FogMode
     {
         Linear = 1,
-        Exponential = 2,
         ExponentialSquared = 3
     }
 
     public enum LightmapsMode
     {
-        NonDirectional = 0,
-        CombinedDirectional = 1
+        NonDirectional = 0
     }
 
     public class Renderer : Component
@@ -21,18 +19,11 @@ namespace UnityEngine
         private Material[] m_SharedMaterials = new Material[0];
         private bool m_Instanced;
 
-        public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public int lightmapIndex { get; set; } = -1;
         public Vector4 lightmapScaleOffset { get; set; } = new Vector4(1f, 1f, 0f, 0f);
         public bool isPartOfStaticBatch { get; internal set; }
-
-        public Material sharedMaterial
-        {
-            get { return m_SharedMaterials.Length > 0 ? m_SharedMaterials[0] : null; }
-            set { m_SharedMaterials = new[] { value }; }
-        }
 
         // As in Unity, reading material(s) gives this renderer its own copies of the shared materials.
         public Material material
@@ -103,21 +94,11 @@ namespace UnityEngine
         {
             m_Positions[index] = position;
         }
-
-        public Vector3 GetPosition(int index)
-        {
-            return m_Positions[index];
-        }
     }
 
     public class TrailRenderer : Renderer
     {
         private readonly List<Vector3> m_Points = new List<Vector3>();
-
-        public void AddPosition(Vector3 position)
-        {
-            m_Points.Add(position);
-        }
 
         public void Clear()
         {
@@ -170,9 +151,7 @@ namespace UnityEngine
         private int m_MaxParticles = 1000;
         private Vector3 m_ShapeScale = Vector3.one;
         private bool m_Playing;
-        private bool m_Paused;
         private float m_StartTime;
-        private float m_PausedAt;
 
         public struct MainModule
         {
@@ -228,32 +207,9 @@ namespace UnityEngine
             get { return new ShapeModule(this); }
         }
 
-        public float time
-        {
-            get
-            {
-                if (!m_Playing)
-                {
-                    return 0f;
-                }
-                float elapsed = (m_Paused ? m_PausedAt : Time.time) - m_StartTime;
-                return m_Loop && m_Duration > 0f ? elapsed % m_Duration : Mathf.Min(elapsed, m_Duration);
-            }
-        }
-
         public bool isPlaying
         {
-            get { return m_Playing && !m_Paused && (m_Loop || Time.time - m_StartTime < m_Duration); }
-        }
-
-        public bool isPaused
-        {
-            get { return m_Playing && m_Paused; }
-        }
-
-        public bool isStopped
-        {
-            get { return !isPlaying && !isPaused; }
+            get { return m_Playing && (m_Loop || Time.time - m_StartTime < m_Duration); }
         }
 
         // Nothing is simulated: no particle is ever alive.
@@ -276,12 +232,7 @@ namespace UnityEngine
         {
             foreach (ParticleSystem ps in Systems(withChildren))
             {
-                if (ps.m_Paused)
-                {
-                    ps.m_StartTime += Time.time - ps.m_PausedAt;
-                    ps.m_Paused = false;
-                }
-                else if (!ps.isPlaying)
+                if (!ps.isPlaying)
                 {
                     ps.m_StartTime = Time.time;
                 }
@@ -299,24 +250,6 @@ namespace UnityEngine
             foreach (ParticleSystem ps in Systems(withChildren))
             {
                 ps.m_Playing = false;
-                ps.m_Paused = false;
-            }
-        }
-
-        public void Pause()
-        {
-            Pause(true);
-        }
-
-        public void Pause(bool withChildren)
-        {
-            foreach (ParticleSystem ps in Systems(withChildren))
-            {
-                if (ps.isPlaying)
-                {
-                    ps.m_Paused = true;
-                    ps.m_PausedAt = Time.time;
-                }
             }
         }
     }

@@ -3,18 +3,12 @@ namespace UnityEngine
 {
     public enum FullScreenMovieControlMode
     {
-        Full = 0,
-        Minimal = 1,
-        CancelOnInput = 2,
         Hidden = 3
     }
 
     public enum FullScreenMovieScalingMode
     {
-        None = 0,
-        AspectFit = 1,
-        AspectFill = 2,
-        Fill = 3
+        AspectFit = 1
     }
 
     public static class Handheld

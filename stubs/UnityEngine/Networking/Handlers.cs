@@ -7,13 +7,6 @@ namespace UnityEngine.Networking
 {
     public class DownloadHandler : IDisposable
     {
-        private bool m_Done;
-
-        public bool isDone
-        {
-            get { return m_Done; }
-        }
-
         public byte[] data
         {
             get { return GetData(); }
@@ -68,7 +61,6 @@ namespace UnityEngine.Networking
                 }
             }
             CompleteContent();
-            m_Done = true;
         }
     }
 
@@ -90,50 +82,6 @@ namespace UnityEngine.Networking
         public override void Dispose()
         {
             m_Stream.Dispose();
-        }
-    }
-
-    public sealed class DownloadHandlerFile : DownloadHandler
-    {
-        private readonly string m_Path;
-        private FileStream m_Stream;
-
-        public DownloadHandlerFile(string path)
-        {
-            m_Path = path;
-        }
-
-        public bool removeFileOnAbort { get; set; }
-
-        protected override void ReceiveContentLength(int contentLength)
-        {
-            string dir = Path.GetDirectoryName(m_Path);
-            if (!string.IsNullOrEmpty(dir))
-            {
-                Directory.CreateDirectory(dir);
-            }
-            m_Stream = new FileStream(m_Path, FileMode.Create, FileAccess.Write);
-        }
-
-        protected override bool ReceiveData(byte[] data, int dataLength)
-        {
-            m_Stream.Write(data, 0, dataLength);
-            return true;
-        }
-
-        protected override void CompleteContent()
-        {
-            m_Stream.Dispose();
-            m_Stream = null;
-        }
-
-        public override void Dispose()
-        {
-            if (m_Stream != null)
-            {
-                m_Stream.Dispose();
-                m_Stream = null;
-            }
         }
     }
 

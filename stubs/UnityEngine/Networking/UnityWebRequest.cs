@@ -12,13 +12,6 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
-
-        public override float progress
-        {
-            get { return isDone ? 1f : webRequest != null ? webRequest.downloadProgress : 0f; }
-        }
-
         internal void Finish()
         {
             Complete();
@@ -46,19 +39,12 @@ namespace UnityEngine.Networking
         };
 
         private readonly Dictionary<string, string> m_RequestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        private Dictionary<string, string> m_ResponseHeaders;
         private CancellationTokenSource m_Cancel;
         private UnityWebRequestAsyncOperation m_Operation;
-        private volatile float m_DownloadProgress = -1f;
         private bool m_Aborted;
 
         public UnityWebRequest()
             : this(null, kHttpVerbGET)
-        {
-        }
-
-        public UnityWebRequest(string url)
-            : this(url, kHttpVerbGET)
         {
         }
 
@@ -95,16 +81,6 @@ namespace UnityEngine.Networking
             get { return result == Result.ConnectionError; }
         }
 
-        public bool isHttpError
-        {
-            get { return result == Result.ProtocolError; }
-        }
-
-        public float downloadProgress
-        {
-            get { return isDone ? 1f : m_DownloadProgress; }
-        }
-
         public static UnityWebRequest Get(string uri)
         {
             return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
@@ -135,17 +111,6 @@ namespace UnityEngine.Networking
             m_RequestHeaders[name] = value;
         }
 
-        public string GetResponseHeader(string name)
-        {
-            string value;
-            return m_ResponseHeaders != null && m_ResponseHeaders.TryGetValue(name, out value) ? value : null;
-        }
-
-        public Dictionary<string, string> GetResponseHeaders()
-        {
-            return m_ResponseHeaders;
-        }
-
         public UnityWebRequestAsyncOperation Send()
         {
             return SendWebRequest();
@@ -157,13 +122,12 @@ namespace UnityEngine.Networking
             {
                 throw new InvalidOperationException("UnityWebRequest has already been sent; its field cannot be changed");
             }
-            m_Operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            m_Operation = new UnityWebRequestAsyncOperation();
             m_Cancel = new CancellationTokenSource();
             if (timeout > 0)
             {
                 m_Cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
             }
-            m_DownloadProgress = 0f;
             string requestUrl = url;
             string verb = string.IsNullOrEmpty(method) ? kHttpVerbGET : method;
             byte[] body = uploadHandler != null ? uploadHandler.data : null;
@@ -179,7 +143,6 @@ namespace UnityEngine.Networking
             public long Code;
             public byte[] Body = new byte[0];
             public long Length;
-            public Dictionary<string, string> Headers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             public Result Result = Result.Success;
             public string Error;
         }
@@ -225,12 +188,10 @@ namespace UnityEngine.Networking
             }
             response.Code = 200;
             response.Length = new FileInfo(path).Length;
-            response.Headers["Content-Length"] = response.Length.ToString();
             if (verb != kHttpVerbHEAD)
             {
                 response.Body = File.ReadAllBytes(path);
             }
-            m_DownloadProgress = 1f;
         }
 
         private async Task SendHttp(Uri uri, string verb, byte[] body, string contentType, Dictionary<string, string> headers,
@@ -257,14 +218,6 @@ namespace UnityEngine.Networking
                 using (HttpResponseMessage reply = await s_Client.SendAsync(message, HttpCompletionOption.ResponseHeadersRead, token))
                 {
                     response.Code = (long)reply.StatusCode;
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in reply.Headers)
-                    {
-                        response.Headers[h.Key] = string.Join(", ", h.Value);
-                    }
-                    foreach (KeyValuePair<string, IEnumerable<string>> h in reply.Content.Headers)
-                    {
-                        response.Headers[h.Key] = string.Join(", ", h.Value);
-                    }
                     long total = reply.Content.Headers.ContentLength ?? -1;
                     response.Length = total;
                     using (Stream stream = await reply.Content.ReadAsStreamAsync(token))
@@ -275,7 +228,6 @@ namespace UnityEngine.Networking
                         while ((read = await stream.ReadAsync(buffer, 0, buffer.Length, token)) > 0)
                         {
                             collected.Write(buffer, 0, read);
-                            m_DownloadProgress = total > 0 ? Math.Min(1f, (float)collected.Length / total) : 0.5f;
                         }
                         response.Body = collected.ToArray();
                     }
@@ -299,7 +251,6 @@ namespace UnityEngine.Networking
                 return;
             }
             responseCode = response.Code;
-            m_ResponseHeaders = response.Headers;
             result = response.Result;
             error = response.Error;
             if (downloadHandler != null && response.Result != Result.ConnectionError)

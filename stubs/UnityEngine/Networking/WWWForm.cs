@@ -86,27 +86,14 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         private readonly UnityWebRequest m_Request;
 
         public WWW(string url)
         {
-            this.url = url;
             m_Request = UnityWebRequest.Get(url);
             m_Request.SendWebRequest();
-        }
-
-        public string url { get; private set; }
-
-        public bool isDone
-        {
-            get { return m_Request.isDone; }
-        }
-
-        public float progress
-        {
-            get { return m_Request.downloadProgress; }
         }
 
         public override bool keepWaiting
@@ -130,24 +117,9 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes
-        {
-            get { return m_Request.isDone && m_Request.downloadHandler != null ? m_Request.downloadHandler.data : new byte[0]; }
-        }
-
-        public string text
-        {
-            get { return m_Request.isDone && m_Request.downloadHandler != null ? m_Request.downloadHandler.text : ""; }
-        }
-
         private static string HttpStatus(long code)
         {
             return ((System.Net.HttpStatusCode)code).ToString();
-        }
-
-        public void Dispose()
-        {
-            m_Request.Dispose();
         }
     }
 }

@@ -101,9 +101,6 @@ namespace UnityEngine.UI
                     gameObject = g.gameObject,
                     module = module,
                     distance = distance,
-                    screenPosition = position,
-                    worldPosition = worldPosition,
-                    worldNormal = -forward,
                     index = results.Count,
                     depth = depth,
                     sortingLayer = current.sortingLayerID,
@@ -189,28 +186,9 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class Mask : UIBehaviour, ICanvasRaycastFilter
     {
-        [SerializeField]
-        private bool m_ShowMaskGraphic = true;
-
-        public bool showMaskGraphic
-        {
-            get { return m_ShowMaskGraphic; }
-            set { m_ShowMaskGraphic = value; }
-        }
-
         public RectTransform rectTransform
         {
             get { return transform as RectTransform; }
-        }
-
-        public Graphic graphic
-        {
-            get { return GetComponent<Graphic>(); }
-        }
-
-        public virtual bool MaskEnabled()
-        {
-            return IsActive() && graphic != null;
         }
 
         public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
@@ -225,14 +203,11 @@ namespace UnityEngine.UI
         public enum FitMode
         {
             Unconstrained,
-            MinSize,
             PreferredSize
         }
 
         [SerializeField]
         private FitMode m_HorizontalFit;
-        [SerializeField]
-        private FitMode m_VerticalFit;
 
         public FitMode horizontalFit
         {
@@ -240,16 +215,6 @@ namespace UnityEngine.UI
             set
             {
                 m_HorizontalFit = value;
-                Fit();
-            }
-        }
-
-        public FitMode verticalFit
-        {
-            get { return m_VerticalFit; }
-            set
-            {
-                m_VerticalFit = value;
                 Fit();
             }
         }
@@ -273,7 +238,6 @@ namespace UnityEngine.UI
                 return;
             }
             FitAxis(rt, RectTransform.Axis.Horizontal, m_HorizontalFit);
-            FitAxis(rt, RectTransform.Axis.Vertical, m_VerticalFit);
         }
 
         private void FitAxis(RectTransform rt, RectTransform.Axis axis, FitMode fit)

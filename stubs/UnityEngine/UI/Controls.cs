@@ -12,13 +12,7 @@ namespace UnityEngine.UI
         {
             LeftToRight,
             RightToLeft,
-            BottomToTop,
             TopToBottom
-        }
-
-        [Serializable]
-        public class SliderEvent : UnityEvent<float>
-        {
         }
 
         [SerializeField]
@@ -29,38 +23,10 @@ namespace UnityEngine.UI
         private bool m_WholeNumbers;
         [SerializeField]
         protected float m_Value;
-        [SerializeField]
-        private SliderEvent m_OnValueChanged = new SliderEvent();
 
         public RectTransform fillRect;
         public RectTransform handleRect;
         public Direction direction = Direction.LeftToRight;
-
-        public SliderEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set
-            {
-                m_MinValue = value;
-                Set(m_Value, true);
-            }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set
-            {
-                m_MaxValue = value;
-                Set(m_Value, true);
-            }
-        }
 
         public bool wholeNumbers
         {
@@ -68,14 +34,14 @@ namespace UnityEngine.UI
             set
             {
                 m_WholeNumbers = value;
-                Set(m_Value, true);
+                Set(m_Value);
             }
         }
 
         public virtual float value
         {
             get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
-            set { Set(value, true); }
+            set { Set(value); }
         }
 
         public float normalizedValue
@@ -84,12 +50,7 @@ namespace UnityEngine.UI
             set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
         }
 
-        public virtual void SetValueWithoutNotify(float input)
-        {
-            Set(input, false);
-        }
-
-        protected virtual void Set(float input, bool sendCallback)
+        protected virtual void Set(float input)
         {
             float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
             if (m_WholeNumbers)
@@ -102,10 +63,6 @@ namespace UnityEngine.UI
             }
             m_Value = newValue;
             UpdateVisuals();
-            if (sendCallback)
-            {
-                m_OnValueChanged.Invoke(newValue);
-            }
         }
 
         private int Axis
@@ -156,13 +113,13 @@ namespace UnityEngine.UI
             {
                 return;
             }
-            float n = Mathf.Clamp01((local - clickRect.rect.position)[Axis] / clickRect.rect.size[Axis]);
+            float n = Mathf.Clamp01((local - clickRect.rect.min)[Axis] / clickRect.rect.size[Axis]);
             normalizedValue = Reversed ? 1f - n : n;
         }
 
         public override void OnPointerDown(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable())
+            if (!IsActive() || !IsInteractable())
             {
                 return;
             }
@@ -172,7 +129,7 @@ namespace UnityEngine.UI
 
         public virtual void OnDrag(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable())
+            if (IsActive() && IsInteractable())
             {
                 UpdateDrag(eventData, eventData.pressEventCamera);
             }
@@ -191,7 +148,6 @@ namespace UnityEngine.UI
         {
             LeftToRight,
             RightToLeft,
-            BottomToTop,
             TopToBottom
         }
 
@@ -232,18 +188,6 @@ namespace UnityEngine.UI
             set { Set(value, true); }
         }
 
-        public float size
-        {
-            get { return m_Size; }
-            set { m_Size = Mathf.Clamp01(value); }
-        }
-
-        public int numberOfSteps
-        {
-            get { return m_NumberOfSteps; }
-            set { m_NumberOfSteps = value; }
-        }
-
         public virtual void SetValueWithoutNotify(float input)
         {
             Set(input, false);
@@ -277,13 +221,13 @@ namespace UnityEngine.UI
             {
                 return;
             }
-            float n = Mathf.Clamp01(((local - area.rect.position)[axis] - area.rect.size[axis] * m_Size * 0.5f) / length);
+            float n = Mathf.Clamp01(((local - area.rect.min)[axis] - area.rect.size[axis] * m_Size * 0.5f) / length);
             value = direction == Direction.RightToLeft || direction == Direction.TopToBottom ? 1f - n : n;
         }
 
         public virtual void OnDrag(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable())
+            if (IsActive() && IsInteractable())
             {
                 UpdateDrag(eventData);
             }
@@ -295,39 +239,8 @@ namespace UnityEngine.UI
         }
     }
 
-    public class InputField : Selectable, IPointerClickHandler, ISubmitHandler
+    public class InputField : Selectable
     {
-        public enum ContentType
-        {
-            Standard,
-            Autocorrected,
-            IntegerNumber,
-            DecimalNumber,
-            Alphanumeric,
-            Name,
-            EmailAddress,
-            Password,
-            Pin,
-            Custom
-        }
-
-        public enum LineType
-        {
-            SingleLine,
-            MultiLineSubmit,
-            MultiLineNewline
-        }
-
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string>
-        {
-        }
-
-        [Serializable]
-        public class OnChangeEvent : UnityEvent<string>
-        {
-        }
-
         [SerializeField]
         protected Text m_TextComponent;
         [SerializeField]
@@ -336,77 +249,16 @@ namespace UnityEngine.UI
         protected string m_Text = string.Empty;
         [SerializeField]
         private int m_CharacterLimit;
-        [SerializeField]
-        private SubmitEvent m_OnEndEdit = new SubmitEvent();
-        [SerializeField]
-        private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-
-        private bool m_Focused;
-
-        public ContentType contentType { get; set; }
-        public LineType lineType { get; set; }
-        public bool readOnly { get; set; }
-
-        public Text textComponent
-        {
-            get { return m_TextComponent; }
-            set
-            {
-                m_TextComponent = value;
-                UpdateLabel();
-            }
-        }
-
-        public Graphic placeholder
-        {
-            get { return m_Placeholder; }
-            set
-            {
-                m_Placeholder = value;
-                UpdateLabel();
-            }
-        }
-
-        public SubmitEvent onEndEdit
-        {
-            get { return m_OnEndEdit; }
-            set { m_OnEndEdit = value; }
-        }
-
-        public OnChangeEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
-
-        public int characterLimit
-        {
-            get { return m_CharacterLimit; }
-            set
-            {
-                m_CharacterLimit = Math.Max(0, value);
-                SetText(m_Text, true);
-            }
-        }
-
-        public bool isFocused
-        {
-            get { return m_Focused; }
-        }
 
         public string text
         {
             get { return m_Text; }
-            set { SetText(value, true); }
+            set { SetText(value); }
         }
 
-        private void SetText(string value, bool sendCallback)
+        private void SetText(string value)
         {
-            string v = value ?? string.Empty;
-            if (lineType == LineType.SingleLine)
-            {
-                v = v.Replace("\0", string.Empty).Replace("\n", string.Empty).Replace("\r", string.Empty);
-            }
+            string v = (value ?? string.Empty).Replace("\0", string.Empty).Replace("\n", string.Empty).Replace("\r", string.Empty);
             if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit)
             {
                 v = v.Substring(0, m_CharacterLimit);
@@ -417,18 +269,13 @@ namespace UnityEngine.UI
             }
             m_Text = v;
             UpdateLabel();
-            if (sendCallback)
-            {
-                m_OnValueChanged.Invoke(m_Text);
-            }
         }
 
         private void UpdateLabel()
         {
             if (m_TextComponent != null)
             {
-                m_TextComponent.text = contentType == ContentType.Password || contentType == ContentType.Pin
-                    ? new string('*', m_Text.Length) : m_Text;
+                m_TextComponent.text = m_Text;
             }
             if (m_Placeholder != null)
             {
@@ -440,62 +287,6 @@ namespace UnityEngine.UI
         {
             base.OnEnable();
             UpdateLabel();
-        }
-
-        protected override void OnDisable()
-        {
-            m_Focused = false;
-            base.OnDisable();
-        }
-
-        public void ActivateInputField()
-        {
-            if (IsActive() && IsInteractable() && !readOnly)
-            {
-                m_Focused = true;
-            }
-        }
-
-        public void DeactivateInputField()
-        {
-            if (!m_Focused)
-            {
-                return;
-            }
-            m_Focused = false;
-            m_OnEndEdit.Invoke(m_Text);
-        }
-
-        public override void OnSelect(BaseEventData eventData)
-        {
-            base.OnSelect(eventData);
-            ActivateInputField();
-        }
-
-        public override void OnDeselect(BaseEventData eventData)
-        {
-            DeactivateInputField();
-            base.OnDeselect(eventData);
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left)
-            {
-                ActivateInputField();
-            }
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            if (m_Focused)
-            {
-                DeactivateInputField();
-            }
-            else
-            {
-                ActivateInputField();
-            }
         }
     }
 }

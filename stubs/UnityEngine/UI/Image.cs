@@ -3,35 +3,11 @@ namespace UnityEngine.UI
 {
     public class Image : MaskableGraphic, ILayoutElement
     {
-        public enum Type
-        {
-            Simple,
-            Sliced,
-            Tiled,
-            Filled
-        }
-
-        public enum FillMethod
-        {
-            Horizontal,
-            Vertical,
-            Radial90,
-            Radial180,
-            Radial360
-        }
-
         [SerializeField]
         private Sprite m_Sprite;
         private Sprite m_OverrideSprite;
         [SerializeField]
         private float m_FillAmount = 1f;
-
-        public Type type { get; set; }
-        public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
-        public bool fillClockwise { get; set; } = true;
-        public int fillOrigin { get; set; }
-        public bool fillCenter { get; set; } = true;
-        public bool preserveAspect { get; set; }
 
         public Sprite sprite
         {
@@ -41,7 +17,7 @@ namespace UnityEngine.UI
                 if (m_Sprite != value)
                 {
                     m_Sprite = value;
-                    SetAllDirty();
+                    SetLayoutDirty();
                 }
             }
         }
@@ -52,23 +28,14 @@ namespace UnityEngine.UI
             set
             {
                 m_OverrideSprite = value;
-                SetAllDirty();
+                SetLayoutDirty();
             }
         }
 
         public float fillAmount
         {
             get { return m_FillAmount; }
-            set
-            {
-                m_FillAmount = Mathf.Clamp01(value);
-                SetVerticesDirty();
-            }
-        }
-
-        public override Texture mainTexture
-        {
-            get { return overrideSprite != null ? overrideSprite.texture : null; }
+            set { m_FillAmount = Mathf.Clamp01(value); }
         }
 
         public float pixelsPerUnit
@@ -100,7 +67,7 @@ namespace UnityEngine.UI
             }
             rectTransform.anchorMax = rectTransform.anchorMin;
             rectTransform.sizeDelta = new Vector2(preferredWidth, preferredHeight);
-            SetAllDirty();
+            SetLayoutDirty();
         }
     }
 
@@ -108,8 +75,6 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         private Texture m_Texture;
-        [SerializeField]
-        private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
 
         public Texture texture
         {
@@ -118,21 +83,6 @@ namespace UnityEngine.UI
             {
                 m_Texture = value;
             }
-        }
-
-        public Rect uvRect
-        {
-            get { return m_UVRect; }
-            set
-            {
-                m_UVRect = value;
-                SetVerticesDirty();
-            }
-        }
-
-        public override Texture mainTexture
-        {
-            get { return m_Texture; }
         }
     }
 }

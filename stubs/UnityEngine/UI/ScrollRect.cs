@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
-    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
+    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public enum MovementType
         {
@@ -37,7 +37,6 @@ namespace UnityEngine.UI
         public float elasticity = 0.1f;
         public bool inertia = true;
         public float decelerationRate = 0.135f;
-        public float scrollSensitivity = 1f;
 
         private Vector2 m_Velocity;
         private bool m_Dragging;
@@ -103,12 +102,6 @@ namespace UnityEngine.UI
         {
             get { return m_OnValueChanged; }
             set { m_OnValueChanged = value; }
-        }
-
-        public Vector2 velocity
-        {
-            get { return m_Velocity; }
-            set { m_Velocity = value; }
         }
 
         protected RectTransform viewRect
@@ -179,11 +172,6 @@ namespace UnityEngine.UI
         public override bool IsActive()
         {
             return base.IsActive() && m_Content != null;
-        }
-
-        public virtual void StopMovement()
-        {
-            m_Velocity = Vector2.zero;
         }
 
         protected void UpdateBounds()
@@ -317,15 +305,12 @@ namespace UnityEngine.UI
 
         public virtual void OnInitializePotentialDrag(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left)
-            {
-                m_Velocity = Vector2.zero;
-            }
+            m_Velocity = Vector2.zero;
         }
 
         public virtual void OnBeginDrag(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive())
+            if (!IsActive())
             {
                 return;
             }
@@ -338,15 +323,12 @@ namespace UnityEngine.UI
 
         public virtual void OnEndDrag(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left)
-            {
-                m_Dragging = false;
-            }
+            m_Dragging = false;
         }
 
         public virtual void OnDrag(PointerEventData eventData)
         {
-            if (!m_Dragging || eventData.button != PointerEventData.InputButton.Left || !IsActive())
+            if (!m_Dragging || !IsActive())
             {
                 return;
             }
@@ -370,39 +352,6 @@ namespace UnityEngine.UI
                 {
                     position.y -= RubberDelta(offset.y, viewSize.y);
                 }
-            }
-            SetContentAnchoredPosition(position);
-        }
-
-        public virtual void OnScroll(PointerEventData data)
-        {
-            if (!IsActive())
-            {
-                return;
-            }
-            UpdateBounds();
-            Vector2 delta = data.scrollDelta;
-            delta.y *= -1f;
-            if (vertical && !horizontal)
-            {
-                if (Mathf.Abs(delta.x) > Mathf.Abs(delta.y))
-                {
-                    delta.y = delta.x;
-                }
-                delta.x = 0f;
-            }
-            if (horizontal && !vertical)
-            {
-                if (Mathf.Abs(delta.y) > Mathf.Abs(delta.x))
-                {
-                    delta.x = delta.y;
-                }
-                delta.y = 0f;
-            }
-            Vector2 position = m_Content.anchoredPosition + delta * scrollSensitivity;
-            if (movementType == MovementType.Clamped)
-            {
-                position += CalculateOffset(position - m_Content.anchoredPosition);
             }
             SetContentAnchoredPosition(position);
         }

@@ -11,8 +11,6 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         private bool m_Interactable = true;
-        [SerializeField]
-        private Graphic m_TargetGraphic;
 
         protected bool isPointerInside { get; set; }
         protected bool isPointerDown { get; set; }
@@ -22,12 +20,6 @@ namespace UnityEngine.UI
         {
             get { return m_Interactable; }
             set { m_Interactable = value; }
-        }
-
-        public Graphic targetGraphic
-        {
-            get { return m_TargetGraphic; }
-            set { m_TargetGraphic = value; }
         }
 
         public virtual bool IsInteractable()
@@ -55,15 +47,6 @@ namespace UnityEngine.UI
             return true;
         }
 
-        protected override void Awake()
-        {
-            base.Awake();
-            if (m_TargetGraphic == null)
-            {
-                m_TargetGraphic = GetComponent<Graphic>();
-            }
-        }
-
         protected override void OnDisable()
         {
             isPointerInside = false;
@@ -83,10 +66,6 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerDown(PointerEventData eventData)
         {
-            if (eventData.button != PointerEventData.InputButton.Left)
-            {
-                return;
-            }
             if (IsInteractable())
             {
                 Select();
@@ -96,10 +75,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerUp(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left)
-            {
-                isPointerDown = false;
-            }
+            isPointerDown = false;
         }
 
         public virtual void OnPointerEnter(PointerEventData eventData)
@@ -123,7 +99,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent
@@ -149,19 +125,11 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left)
-            {
-                Press();
-            }
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
             Press();
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ToggleEvent : UnityEvent<bool>
@@ -176,16 +144,6 @@ namespace UnityEngine.UI
         public Graphic graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
-        public ToggleGroup group
-        {
-            get { return m_Group; }
-            set
-            {
-                SetToggleGroup(value, true);
-                PlayEffect();
-            }
-        }
-
         public bool isOn
         {
             get { return m_IsOn; }
@@ -197,15 +155,11 @@ namespace UnityEngine.UI
             Set(value, false);
         }
 
-        private void SetToggleGroup(ToggleGroup newGroup, bool setMemberValue)
+        private void SetToggleGroup(ToggleGroup newGroup)
         {
             if (m_Group != null)
             {
                 m_Group.UnregisterToggle(this);
-            }
-            if (setMemberValue)
-            {
-                m_Group = newGroup;
             }
             if (newGroup != null && IsActive())
             {
@@ -250,13 +204,13 @@ namespace UnityEngine.UI
         protected override void OnEnable()
         {
             base.OnEnable();
-            SetToggleGroup(m_Group, false);
+            SetToggleGroup(m_Group);
             PlayEffect();
         }
 
         protected override void OnDisable()
         {
-            SetToggleGroup(null, false);
+            SetToggleGroup(null);
             base.OnDisable();
         }
 
@@ -269,14 +223,6 @@ namespace UnityEngine.UI
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left)
-            {
-                InternalToggle();
-            }
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
         {
             InternalToggle();
         }

@@ -15,14 +15,6 @@ namespace UnityEngine.UI
         [SerializeField]
         private int m_FontSize = 14;
 
-        public FontStyle fontStyle { get; set; }
-        public TextAnchor alignment { get; set; }
-        public float lineSpacing { get; set; } = 1f;
-        public bool supportRichText { get; set; } = true;
-        public bool resizeTextForBestFit { get; set; }
-        public HorizontalWrapMode horizontalOverflow { get; set; }
-        public VerticalWrapMode verticalOverflow { get; set; }
-
         public virtual string text
         {
             get { return m_Text; }
@@ -32,7 +24,6 @@ namespace UnityEngine.UI
                 if (m_Text != v)
                 {
                     m_Text = v;
-                    SetVerticesDirty();
                     SetLayoutDirty();
                 }
             }
@@ -48,11 +39,6 @@ namespace UnityEngine.UI
         {
             get { return m_FontSize; }
             set { m_FontSize = value; }
-        }
-
-        public override Texture mainTexture
-        {
-            get { return m_Font != null && m_Font.material != null ? m_Font.material.mainTexture : null; }
         }
 
         public virtual float preferredWidth
@@ -73,19 +59,19 @@ namespace UnityEngine.UI
             get
             {
                 float width = rectTransform != null ? rectTransform.rect.width : 0f;
-                bool wrap = horizontalOverflow == HorizontalWrapMode.Wrap && width > 0f;
+                bool wrap = width > 0f;
                 int lines = 0;
                 foreach (string line in VisibleText.Split('\n'))
                 {
                     lines += wrap ? WrappedLineCount(line, width) : 1;
                 }
-                return lines * m_FontSize * lineSpacing;
+                return lines * m_FontSize;
             }
         }
 
         private string VisibleText
         {
-            get { return supportRichText ? s_RichTag.Replace(m_Text, string.Empty) : m_Text; }
+            get { return s_RichTag.Replace(m_Text, string.Empty); }
         }
 
         private float GlyphWidth(char c)

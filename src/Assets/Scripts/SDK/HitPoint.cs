@@ -5,10 +5,5 @@ namespace com.bribevex.SDK
     /// </summary>
     public enum HitPoint
     {
-        /// <summary> 底盘受击 </summary>
-        Base,
-
-        /// <summary> 炮塔受击 </summary>
-        Turret
     }
 }

@@ -10,14 +10,11 @@ namespace com.bribevex.SDK.UI
     {
         UIDynamicEffectControllerData ControllerData { get; }
         UIDynamicEffectName Name { get; }
-        TweenGroup View { get; set; }
+        TweenGroup View { get; }
         bool Active { get; }
 
         IUIDynamicEffectController Play(Action<GameObject> playStartAction, Action<GameObject> playEndAction = null,
             params object[] param);
-
-        IUIDynamicEffectController Play(Action<GameObject> initAction, Action<GameObject> playStartAction,
-            Action<GameObject> playEndAction, params object[] modeParams);
 
         void Destroy();
     }

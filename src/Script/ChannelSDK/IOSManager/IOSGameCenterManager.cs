@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using com.bribevex.Common;
 using UnityEngine;
@@ -7,11 +6,10 @@ using UnityEngine;
 namespace com.bribevex.ChannelSDK
 {
     /// <summary>
-    /// iOS Game Center: 登录本地玩家, 向排行榜提交更高的分数; 只在iOS设备上可用
+    /// iOS Game Center: 登录本地玩家, 向排行榜提交分数; 只在iOS设备上可用
     /// </summary>
     public static class IOSGameCenterManager
     {
-        private static readonly Dictionary<string, long> s_ReportedScores = new Dictionary<string, long>();
         private static bool s_IsAuthenticated;
 
         [DllImport("__Internal")]
@@ -40,11 +38,6 @@ namespace com.bribevex.ChannelSDK
 
         public static void ReportScore(string leaderboardId, long score)
         {
-            long reported;
-            if (s_ReportedScores.TryGetValue(leaderboardId, out reported) && reported >= score)
-            {
-                return;
-            }
             if (!s_IsAuthenticated)
             {
                 LogManager.LogWarning("Game Center not authenticated, score not reported: ", leaderboardId, score);
@@ -53,7 +46,6 @@ namespace com.bribevex.ChannelSDK
             try
             {
                 GameCenterReportScore(leaderboardId, score);
-                s_ReportedScores[leaderboardId] = score;
             }
             catch (Exception e)
             {

@@ -17,7 +17,6 @@ using com.bribevex.ChannelSDK;
 using com.bribevex.SDK.RedPacket;
 using DG.Tweening;
 
-using UnityEngine.SceneManagement;
 
 namespace com.bribevex.Context.Game.SharpPuzzle
 {

@@ -5,9 +5,6 @@ namespace com.bribevex.SDK.Curvy
     /// </summary>
     public enum CurvyInterpolation
     {
-        /// <summary> 折线 </summary>
-        Linear,
-
         /// <summary> Kochanek-Bartels曲线, 由CurvySpline.Bias调整偏向 </summary>
         TCB
     }

@@ -13,18 +13,9 @@ namespace com.bribevex.SDK.Curvy
         private readonly List<Vector3> _points = new List<Vector3>();
         private readonly List<float> _sampleLengths = new List<float>();
         private bool _isDirty = true;
-        private CurvyInterpolation _interpolation = CurvyInterpolation.TCB;
         private float _bias;
 
-        public CurvyInterpolation Interpolation
-        {
-            get { return _interpolation; }
-            set
-            {
-                _interpolation = value;
-                _isDirty = true;
-            }
-        }
+        public CurvyInterpolation Interpolation { get; set; }
 
         /// <summary>
         /// TCB曲线的偏向: 负值偏向下一个控制点, 正值偏向上一个控制点
@@ -207,10 +198,6 @@ namespace com.bribevex.SDK.Curvy
             float u = f - i;
             Vector3 p1 = _points[i];
             Vector3 p2 = _points[i + 1];
-            if (_interpolation == CurvyInterpolation.Linear)
-            {
-                return Vector3.Lerp(p1, p2, u);
-            }
             Vector3 p0 = i > 0 ? _points[i - 1] : p1;
             Vector3 p3 = i + 2 < count ? _points[i + 2] : p2;
             Vector3 m1 = (1f + _bias) * 0.5f * (p1 - p0) + (1f - _bias) * 0.5f * (p2 - p1);

@@ -116,13 +116,9 @@ namespace com.bribevex.SDK
                 return;
             }
             gameObject.layer = layer;
-            if (!isIncludeChildren)
+            if (isIncludeChildren)
             {
-                return;
-            }
-            foreach (Transform child in gameObject.transform)
-            {
-                SetLayer(child.gameObject, layer, true);
+                gameObject.transform.Recursive<Transform>(child => child.gameObject.layer = layer);
             }
         }
 
@@ -135,10 +131,7 @@ namespace com.bribevex.SDK
             {
                 return;
             }
-            var transform = gameObject.transform;
-            transform.localPosition = Vector3.zero;
-            transform.localRotation = Quaternion.identity;
-            transform.localScale = Vector3.one;
+            gameObject.transform.Reset();
         }
 
         /// <summary>

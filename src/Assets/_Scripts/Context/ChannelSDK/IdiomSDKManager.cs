@@ -13,12 +13,10 @@ namespace com.bribevex.ChannelSDK
         //原生广告是否在显示
         public static bool isShowNative;
 
-        private static bool s_IsInit;
         private static int s_VideosGrantedForTest;
 
         public static void InitSDK()
         {
-            s_IsInit = true;
             LogManager.Log("IdiomSDKManager: ad SDK stand-in, no ads available");
         }
 
@@ -30,7 +28,7 @@ namespace com.bribevex.ChannelSDK
 
         public static void loadVideo()
         {
-            LogManager.Log("IdiomSDKManager.loadVideo: no video source, init:", s_IsInit);
+            LogManager.Log("IdiomSDKManager.loadVideo: no video source");
         }
 
         public static bool isVideoReady()

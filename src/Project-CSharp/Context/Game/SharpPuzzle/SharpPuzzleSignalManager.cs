@@ -9,13 +9,7 @@ namespace com.bribevex.Context.Game.SharpPuzzle
 
     public class SharpPuzzleSignalManager : Singleton<SharpPuzzleSignalManager>
     {
-        public readonly CommandManager CommandSignalManager = new CommandManager();
         public readonly ViewManager ViewSignalManager = new ViewManager();
-        public readonly ServiceManager ServiceSignalManager = new ServiceManager();
-
-        public class CommandManager
-        {
-        }
 
         public class ViewManager
         {
@@ -43,10 +37,6 @@ namespace com.bribevex.Context.Game.SharpPuzzle
             /// 刷新填空界面红包
             /// </summary>
             public readonly Signal<RedPacketButtonParameter> IdiomFillInTheBlankUIRedPacketRefreshSignal = new Signal<RedPacketButtonParameter>();
-        }
-
-        public class ServiceManager
-        {
         }
     }
 }

@@ -169,24 +169,7 @@ namespace com.bribevex.SDK.UI
             {
                 return node;
             }
-            return FindDeep(root, path);
-        }
-
-        private static Transform FindDeep(Transform parent, string name)
-        {
-            foreach (Transform child in parent)
-            {
-                if (child.name == name)
-                {
-                    return child;
-                }
-                var found = FindDeep(child, name);
-                if (null != found)
-                {
-                    return found;
-                }
-            }
-            return null;
+            return root.GetComponentByName<Transform>(path, true);
         }
 
         private List<KeyValuePair<FieldInfo, AutoUIInjectAttribute>> GetInjectFields(Type type)

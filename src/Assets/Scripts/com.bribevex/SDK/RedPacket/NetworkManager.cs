@@ -19,32 +19,22 @@ namespace com.bribevex.SDK.RedPacket
 
         public static void Init()
         {
-            lock (s_BufferedMessages)
-            {
-                s_BufferedMessages.Clear();
-            }
+            s_BufferedMessages.Clear();
         }
 
         public static void SendMessage(string url, string type, byte[] payload, int timeout)
         {
-            UnityMainThreadDispatcher dispatcher = SingletonMonoBehaviour<UnityMainThreadDispatcher>.Instance;
-            dispatcher.Enqueue(() => dispatcher.StartCoroutine(Post(url, type, payload, timeout)));
+            UnitySingletonPersistent<UnityMainThreadDispatcher>.Instance.StartCoroutine(Post(url, type, payload, timeout));
         }
 
         public static bool HasBufferedMessage()
         {
-            lock (s_BufferedMessages)
-            {
-                return s_BufferedMessages.Count > 0;
-            }
+            return s_BufferedMessages.Count > 0;
         }
 
         public static Message GetBufferedMessage()
         {
-            lock (s_BufferedMessages)
-            {
-                return s_BufferedMessages.Count > 0 ? s_BufferedMessages.Dequeue() : null;
-            }
+            return s_BufferedMessages.Count > 0 ? s_BufferedMessages.Dequeue() : null;
         }
 
         public static string GetUDID()
@@ -76,10 +66,7 @@ namespace com.bribevex.SDK.RedPacket
                     yield break;
                 }
 
-                lock (s_BufferedMessages)
-                {
-                    s_BufferedMessages.Enqueue(new Message(type, request.downloadHandler.data ?? new byte[0]));
-                }
+                s_BufferedMessages.Enqueue(new Message(type, request.downloadHandler.data ?? new byte[0]));
             }
         }
     }

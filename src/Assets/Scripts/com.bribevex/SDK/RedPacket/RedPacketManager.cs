@@ -225,7 +225,7 @@ namespace com.bribevex.SDK.RedPacket{
 			successRedPacketInterval = _successRedPacketInterval; 
 			failedRedPacketInterval = _failedRedPacketInterval; 
 			redPacketListener = listener; 
-			print(SingletonMonoBehaviour<UnityMainThreadDispatcher>.Instance.name); 
+			print(UnitySingletonPersistent<UnityMainThreadDispatcher>.Instance.name); 
 			NetworkManager.Init(); 
 			isInit = true; 
 			NetworkManager.errorHandlerAction += () => { 

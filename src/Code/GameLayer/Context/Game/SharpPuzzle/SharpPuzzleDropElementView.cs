@@ -8,7 +8,6 @@ using com.bribevex.SDK;
 using com.bribevex.SDK.UI;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 using Ease = DG.Tweening.Ease;
 using TweenBase = com.bribevex.SDK.TweenBase;

@@ -9,31 +9,31 @@ namespace com.bribevex.SDK
     /// </summary>
     public interface IActor
     {
-        int ModelId { get; set; }
+        int ModelId { get; }
 
         string PrefabResourcePath { get; set; }
 
         PrefabPool PrefabPool { get; set; }
 
-        bool IsInstantiated { get; set; }
+        bool IsInstantiated { get; }
 
         Transform Transform { get; set; }
 
-        Vector3 BornPosition { get; set; }
+        Vector3 BornPosition { get; }
 
-        Quaternion BornRotation { get; set; }
+        Quaternion BornRotation { get; }
 
-        Vector3 BornScale { get; set; }
+        Vector3 BornScale { get; }
 
-        RotateInfo TransformRotateInfo { get; set; }
+        RotateInfo TransformRotateInfo { get; }
 
         ModelHelper ModelHelper { get; set; }
 
         SplineWalker SplineWalker { get; set; }
 
-        List<GameObject> Effects { get; set; }
+        List<GameObject> Effects { get; }
 
-        Dictionary<int, EffectSegment> EffectsWithId { get; set; }
+        Dictionary<int, EffectSegment> EffectsWithId { get; }
 
         float Speed { get; set; }
     }

@@ -9,10 +9,5 @@ namespace com.bribevex.Context.Game.SharpPuzzle
 
         [Inject]
         public SharpPuzzleModel Model { get; set; }
-
-        // --------------------------SignalManager--------------------------
-
-        [Inject]
-        public SharpPuzzleSignalManager SignalManager { get; set; }
     }
 }

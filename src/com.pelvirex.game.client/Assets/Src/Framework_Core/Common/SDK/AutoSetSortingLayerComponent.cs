@@ -10,17 +10,13 @@ namespace com.bribevex.SDK
     {
         public void AutoReset()
         {
-            var parentCanvas = null == transform.parent ? null : transform.parent.GetComponentInParent<Canvas>();
-            if (null == parentCanvas)
+            var parentRectTransform = null == transform.parent ? null : transform.parent.GetComponentInParent<RectTransform>();
+            if (null == parentRectTransform)
             {
                 LogManager.LogError("不在UI下，不能设置排序层", name);
                 return;
             }
-            if (!parentCanvas.isRootCanvas && !parentCanvas.overrideSorting && null != parentCanvas.rootCanvas)
-            {
-                parentCanvas = parentCanvas.rootCanvas;
-            }
-            string sortingLayerName = parentCanvas.sortingLayerName;
+            string sortingLayerName = parentRectTransform.GetSortingLayerType().ToString();
             foreach (var canvas in GetComponentsInChildren<Canvas>(true))
             {
                 if (canvas.overrideSorting)

@@ -13,20 +13,18 @@ namespace com.bribevex.SDK
 
         public void AutoSet()
         {
-            var canvas = GetComponentInParent<Canvas>();
-            if (null == canvas)
+            var rectTransform = GetComponentInParent<RectTransform>();
+            if (null == rectTransform)
             {
                 LogManager.LogError("不在UI下，不能设置层级", name);
                 return;
             }
-            if (!canvas.isRootCanvas && !canvas.overrideSorting && null != canvas.rootCanvas)
-            {
-                canvas = canvas.rootCanvas;
-            }
+            string sortingLayerName = rectTransform.GetSortingLayerType().ToString();
+            int sortingOrder = rectTransform.GetOrderInLayer() + OrderInLayer;
             foreach (var renderer in GetComponentsInChildren<Renderer>(true))
             {
-                renderer.sortingLayerName = canvas.sortingLayerName;
-                renderer.sortingOrder = canvas.sortingOrder + OrderInLayer;
+                renderer.sortingLayerName = sortingLayerName;
+                renderer.sortingOrder = sortingOrder;
             }
         }
     }
