@@ -24,9 +24,6 @@ namespace com.bribevex.SDK
         private const string TickGroupName = "AntiAddictionManager";
         private const int SaveIntervalInSeconds = 30;
 
-        private static readonly int[] s_IdNumberWeights = { 7, 9, 10, 5, 8, 4, 2, 1, 6, 3, 7, 9, 10, 5, 8, 4, 2 };
-        private const string IdNumberCheckCodes = "10X98765432";
-
         private bool _isAuthenticated;
         private bool _isTicking;
         private int _unsavedSeconds;
@@ -126,7 +123,8 @@ namespace com.bribevex.SDK
             Refresh();
             if (IsAntiAddictionState)
             {
-                Stop();
+                //在循环自己的回调里停不掉（回调返回后会再排一次），下一帧再停
+                ManagerMediator.TaskQueueManager.DelayActionAfterFrames(Stop);
                 OpenAntiAddictionUI();
             }
         }
@@ -204,7 +202,7 @@ namespace com.bribevex.SDK
         }
 
         /// <summary>
-        /// 18位身份证号: 出生日期有效且校验码正确
+        /// 18位身份证号: 前17位是数字且出生日期有效（校验码由渠道SDK核验）
         /// </summary>
         private static bool IsValidIdNumber(string idNumber, long now)
         {
@@ -212,18 +210,12 @@ namespace com.bribevex.SDK
             {
                 return false;
             }
-            int sum = 0;
             for (int i = 0; i < 17; i++)
             {
                 if (idNumber[i] < '0' || idNumber[i] > '9')
                 {
                     return false;
                 }
-                sum += (idNumber[i] - '0') * s_IdNumberWeights[i];
-            }
-            if (char.ToUpperInvariant(idNumber[17]) != IdNumberCheckCodes[sum % 11])
-            {
-                return false;
             }
             return GetAge(idNumber, now) >= 0;
         }

@@ -128,7 +128,7 @@ namespace com.bribevex.Context.Game.Scene
                 }
                 else
                 {
-                    UISignalManager.BackOpenFormerUIsSignal.Dispatch(UIDefine.Name.HallMain);
+                    UISignalManager.BackOpenFormerUIsSignal.Dispatch(UIDefine.Name.SharpPuzzleHall);
                 }
             }
             else

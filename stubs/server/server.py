@@ -1,7 +1,7 @@
 #!/usr/bin/env python3
 # Stand-in for every server the game calls (not the maker's servers): one loopback HTTP server,
 # Python standard library only, listening on 127.0.0.1 only, making no outgoing requests.
-#   CDN          GET/HEAD /<path>            files under stubs/server/cdn/ (appinfo.json, guangbo.json)
+#   CDN          GET/HEAD /<path>            files under stubs/server/cdn/ (appinfo.json, guangbo.json, affiche.json)
 #   FeiDou       POST /client.thirdreg.php, /client.starts.php, /local.login.php, /client.getdata.php
 #   red packet   POST /redpack/<requestType> JSON (redPackInfo, redPackRand, redPackGain, redPackDraw,
 #                redPackDrawRecord, redPackReport); rewards answer "none" unless a test sets otherwise

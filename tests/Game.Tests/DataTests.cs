@@ -94,6 +94,11 @@ namespace Game.Tests
                 configs.ReInit();
             }
             Assert.Equal(80, configs.GameConstantsConfig.CellLength);
+
+            // the login's notice: the affiche comes from the download server into the archive
+            File.Delete(PathUtils.AfficheFilePath);
+            ContextEntranceUtils.StaticStartCoroutine(configs.LoadAffichey());
+            Assert.True(TestHost.RunUntil(() => File.Exists(PathUtils.AfficheFilePath), 10f));
         }
 
         [Fact]

@@ -395,9 +395,11 @@ namespace Game.Tests
                     Assert.NotEqual(last, Model.DataLevel);
                 }
 
-                // stamina: spending sets the recovery end, time gives back one per period, extra stamina is spent first
+                // stamina: spending and a prize set the recovery end, time gives back one per period, extra stamina is spent first
                 Model.SetTiLi(constants.MaxTiLiCount);
-                Model.SetTiLi(-2);
+                Model.SetTiLi(-3);
+                Model.AddItem(4, 1);
+                Model.SetTiLiAndStartRecoverTime();
                 Assert.Equal(constants.MaxTiLiCount - 2, Model.Role.TiLi);
                 Model.Role.RecoverTiLiEndTime -= constants.EveryoneTiLiRecoverTime * 1000L + 5000L;
                 Model.SetTiLiAndStartRecoverTime();

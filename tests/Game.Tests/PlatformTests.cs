@@ -51,6 +51,12 @@ namespace Game.Tests
                 Assert.Equal(1, relogins);
                 Assert.False(Singleton<UIModel>.Instance.IsShowWaitServerResponse);
 
+                int gold = ManagerMediator.GameRecord.Role.Gold;
+                sdk.OnSDKCallBack("{\"result\":true,\"action\":\"tuiaReward\",\"gold\":35}");
+                TestHost.Frames(0.5f);
+                Assert.True(GameSession.IsShown(UIDefine.Name.GetSomethingSuccess));
+                Assert.Equal(gold + 35, ManagerMediator.GameRecord.Role.Gold);
+
                 sdk.OnSDKCallBack("{\"result\":false,\"action\":\"login\",\"userId\":\"other\"}");
                 Assert.Equal("sdk-user-7", model.AccountId);
                 Assert.Single(entered);
@@ -71,6 +77,7 @@ namespace Game.Tests
                 AllSDKManager.PlatformId = platform;
                 AllSDKManager.haveLogin = haveLogin;
                 Singleton<UIModel>.Instance.IsShowWaitServerResponse = false;
+                Singleton<UISignalManager>.Instance.CloseUISignal.Dispatch(UIDefine.Name.GetSomethingSuccess);
                 TestHost.Frames(0.1f);
             }
             Assert.True(GameSession.IsShown(UIDefine.Name.SharpPuzzleHall));
@@ -224,6 +231,15 @@ namespace Game.Tests
                 Assert.False(GameSession.IsShown(UIDefine.Name.RealNameAuthentication));
                 Assert.False(manager.IsAntiAddictionState);
                 Assert.Equal(0, manager.EndTime);
+
+                // a guest's clock stops once the day's play time is used up
+                system.TodayOnlineTime = AntiAddictionManager.GuestSecondsPerDay - 1;
+                system.StopTime = ManagerMediator.SystemTimeManager.ServerTime;
+                manager.Start(false);
+                TestHost.Frames(4f);
+                Assert.Equal(AntiAddictionManager.GuestSecondsPerDay, system.TodayOnlineTime);
+                Assert.True(manager.IsAntiAddictionState);
+                Assert.True(GameSession.IsShown(UIDefine.Name.AntiAddiction));
             }
             finally
             {
@@ -275,16 +291,10 @@ namespace Game.Tests
             Assert.True(GameSession.IsShown(UIDefine.Name.SharpPuzzleHall));
         }
 
+        // A well-formed number with any last digit: the channel SDK verifies the rest.
         private static string IdNumber(int birthYear)
         {
-            string body = "110101" + birthYear + "0101" + "123";
-            int[] weights = { 7, 9, 10, 5, 8, 4, 2, 1, 6, 3, 7, 9, 10, 5, 8, 4, 2 };
-            int sum = 0;
-            for (int i = 0; i < 17; i++)
-            {
-                sum += (body[i] - '0') * weights[i];
-            }
-            return body + "10X98765432"[sum % 11];
+            return "110101" + birthYear + "0101" + "1234";
         }
 
         private static void Run(IEnumerator routine)

@@ -6,6 +6,7 @@ using com.bribevex;
 using com.bribevex.ChannelSDK;
 using com.bribevex.Common;
 using com.bribevex.Context.Game.SharpPuzzle;
+using com.bribevex.Context.Game.SharpPuzzle.Widget;
 using com.bribevex.Context.UI;
 using com.bribevex.SDK.RedPacket;
 using com.bribevex.SDK.UI;
@@ -300,10 +301,19 @@ namespace Game.Tests
         public void FirstGameTeachesOnlyTheGuidedDragThenTheTipsPageAndTheCraftGuide()
         {
             GameSession.Start();
+            if (!GameSession.IsShown(UIDefine.Name.SharpPuzzleHall))
+            {
+                ToHall();
+            }
+            // A fresh save: no guide done, no game saved; the model makes the first game as at the start.
             var role = ManagerMediator.GameRecord.Role;
-            role.FirstGame = true;
-            var view = EnterBoard(Board("0022", "0_9_2_2", "4_9_4_3", "4_8_2_1", "0_8_2_4", "0_7_2_5"), 0, false);
+            role.GuideProgress = 0;
+            role.CurrentSharpPuzzleData = null;
+            Model.OnLoadData();
+            Click(Find<SharpPuzzleHallUIView>().EnterGame);
+            var view = Find<SharpPuzzleMainUIView>();
             TestHost.Frames(1.5f);
+            Assert.True(view.SharpPuzzleDropView.UsingCells.ContainsKey(GuideManager.RegularCellIndex));
             Assert.True(view.RegularGuide.activeSelf);
             Assert.False(view.CanPause);
             TestHost.Frames(2.5f);
@@ -316,7 +326,6 @@ namespace Game.Tests
             Drag(view, "4_8_2_1", -2);
             Assert.True(FramesUntil(() => GameSession.IsShown(UIDefine.Name.SharpPuzzleGuide), 8f));
             Assert.Equal(1, role.GuideProgress);
-            Assert.False(role.FirstGame);
             Assert.False(view.RegularGuide.activeSelf);
             Assert.True(view.CanPause);
             Click(Find<SharpPuzzleGuideUIView>().Quit);

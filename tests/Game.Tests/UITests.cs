@@ -84,6 +84,12 @@ namespace Game.Tests
                 Assert.Contains(errors, line => line.Contains("没有配置HallMain"));
                 Assert.False(GameSession.IsShown(UIDefine.Name.HallMain));
                 Assert.True(GameSession.IsShown(UIDefine.Name.SharpPuzzleHall));
+
+                Open(UIDefine.Name.EliminateHall);
+                UI.ReturnToMainUISignal.Dispatch();
+                TestHost.Frames(1f);
+                Assert.False(GameSession.IsShown(UIDefine.Name.EliminateHall));
+                Assert.True(GameSession.IsShown(UIDefine.Name.SharpPuzzleHall));
             }
             finally
             {
@@ -175,22 +181,24 @@ namespace Game.Tests
             to.SetParent(hall, false);
             ((RectTransform)from).anchoredPosition = new Vector2(-200f, -300f);
             ((RectTransform)to).anchoredPosition = new Vector2(150f, 400f);
-            GameObject ended = null;
-            Vector3 atStart = Vector3.zero, atEnd = Vector3.zero;
-            var effect = ManagerMediator.UIDynamicEffectManager.Open(com.bribevex.SDK.UI.UIDynamicEffectName.GoldEffect)
-                .Play(go => atStart = ((RectTransform)go.transform).anchoredPosition3D, go =>
-                {
-                    ended = go;
-                    atEnd = ((RectTransform)go.transform).anchoredPosition3D;
-                }, from, to);
+            // the five fly effects of the hall, pause, settlement and the Eliminate board
+            var names = new[] { UIDynamicEffectName.GoldEffect, UIDynamicEffectName.BonusGoldEffect, UIDynamicEffectName.ConsumeTiLi, UIDynamicEffectName.EliminateCellFlyEffect, UIDynamicEffectName.JiFlyEffect };
+            var atStart = new Dictionary<UIDynamicEffectName, Vector3>();
+            var atEnd = new Dictionary<UIDynamicEffectName, Vector3>();
+            var effects = names.Select(name => ManagerMediator.UIDynamicEffectManager.Open(name)
+                .Play(go => atStart[name] = ((RectTransform)go.transform).anchoredPosition3D,
+                    go => atEnd[name] = ((RectTransform)go.transform).anchoredPosition3D, from, to)).ToList();
             TestHost.Frames(0.2f);
-            Assert.Null(ended);
+            Assert.Empty(atEnd);
             TestHost.Frames(0.5f);
-            Assert.Same(effect.View.gameObject, ended);
-            Assert.True(Vector3.Distance(atStart, new Vector3(-200f, -300f, 0f)) < 1f, atStart.ToString());
-            Assert.True(Vector3.Distance(atEnd, new Vector3(150f, 400f, 0f)) < 1f, atEnd.ToString());
+            foreach (UIDynamicEffectName name in names)
+            {
+                Assert.True(Vector3.Distance(atStart[name], new Vector3(-200f, -300f, 0f)) < 1f, name + " " + atStart[name]);
+                Assert.True(Vector3.Distance(atEnd[name], new Vector3(150f, 400f, 0f)) < 1f, name + " " + atEnd[name]);
+            }
             TestHost.Frames(1f);
-            Assert.False(effect.Active);
+            Assert.False(effects[0].Active);
+            ManagerMediator.UIDynamicEffectManager.Destroy(UIDynamicEffectName.BonusGoldEffect);
             UnityEngine.Object.Destroy(from.gameObject);
             UnityEngine.Object.Destroy(to.gameObject);
         }
@@ -305,7 +313,7 @@ namespace Game.Tests
                 TestHost.Frames(9f);
                 Assert.Single(shown);
                 Assert.False(column.activeSelf);
-                TestHost.Frames(2.5f);
+                Assert.True(TestHost.RunUntil(() => shown.Count == 2, 5f));
                 Assert.Equal(new[] { "恭喜升级！", "欢迎来到游戏，祝您游戏愉快！" }, shown);
                 Assert.True(column.activeSelf);
                 Assert.Equal("欢迎来到游戏，祝您游戏愉快！", text.text);

@@ -102,7 +102,7 @@ public class AllSDKCallBack : MonoBehaviour
 			AllSDKManager.RewardHudongReport("reward", gold.ToString());
 			Singleton<UISignalManager>.Instance.OpenUISignal.Dispatch(new CommandParam()
 			{
-				UIName = Name.IdiomGetSomethingSuccess,
+				UIName = Name.GetSomethingSuccess,
 				ShowParams = new object[2]
 				{
 					1,goldF

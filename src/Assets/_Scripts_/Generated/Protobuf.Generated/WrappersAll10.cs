@@ -525,14 +525,14 @@ namespace com.bribevex.Context.UI {
         {
             if (Singleton<SceneModel>.Instance.CurrentSceneId == SceneId.Hall)
             {
-                UISignalManager.OpenUISignal.Dispatch(new OpenUICommand.CommandParam { UIName = UIDefine.Name.HallMain });
+                UISignalManager.OpenUISignal.Dispatch(new OpenUICommand.CommandParam { UIName = UIDefine.Name.SharpPuzzleHall });
                 return;
             }
             Singleton<SceneSignalManager>.Instance.CommandSignalManager.ChangeSceneSignal.Dispatch(new ChangeSceneCommand.CommandParam
             {
                 SceneId = SceneId.Hall,
                 IsReturnToOldScene = true,
-                UIName = UIDefine.Name.HallMain
+                UIName = UIDefine.Name.SharpPuzzleHall
             });
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using com.bribevex.Common;
+using com.bribevex.Context.Game.SharpPuzzle.Widget;
 
 namespace com.bribevex.Context.Game.SharpPuzzle
 {
@@ -76,6 +77,21 @@ namespace com.bribevex.Context.Game.SharpPuzzle
                 for (int j = 0; j < columnCount; j++)
                 {
                     CellArray[i].Add("");
+                }
+            }
+        }
+
+        /// <summary>
+        /// 新手引导的第一局：把 GuideManager.RegularCellIndex 拖到 RegularTargetCellIndex 正好填满最下一行
+        /// </summary>
+        public void SetGuideCells()
+        {
+            foreach (string block in new[] { "0_9_2_2", "4_9_4_3", GuideManager.RegularCellIndex, "0_8_2_4", "0_7_2_5" })
+            {
+                string[] blocks = block.Split('_');
+                for (int i = 0; i < int.Parse(blocks[2]); i++)
+                {
+                    CellArray[int.Parse(blocks[1])][int.Parse(blocks[0]) + i] = block;
                 }
             }
         }

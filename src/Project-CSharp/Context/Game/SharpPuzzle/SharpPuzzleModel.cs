@@ -61,6 +61,10 @@ namespace com.bribevex.Context.Game.SharpPuzzle
             {
                 CurrentSharpPuzzleData = new CurrentSharpPuzzleData();
                 CurrentSharpPuzzleData.Reset();
+                if (ManagerMediator.GameRecord.Role.GuideProgress == 0)
+                {
+                    CurrentSharpPuzzleData.SetGuideCells();
+                }
             }
             else
             {

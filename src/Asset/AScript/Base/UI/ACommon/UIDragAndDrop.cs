@@ -61,12 +61,12 @@ namespace com.bribevex.SDK.UI
 
             StartPosition = eventData.position;
             base.OnBeginDrag(eventData);
-            _draggingObject = this;
 
             if ((null != _isDragAndDropFunc) && (!_isDragAndDropFunc(Index)))
             {
                 return;
             }
+            _draggingObject = this;
 
             _beginDragAction?.Invoke(Index, eventData);
 

@@ -36,7 +36,12 @@ namespace com.bribevex.shell
         {
             get
             {
-                return "";
+                if (ConfigManager.AppInfoConfig != null && ConfigManager.AppInfoConfig.DownloadServerBaseURL != null)
+                {
+                    return ConfigManager.AppInfoConfig.DownloadServerBaseURL;
+                }
+
+                return Singleton<DataManager>.Instance.ConfigManager.ClientConfig.DownloadServerBaseURL;
             }
         }
         private string _patchBaseUrl

@@ -540,7 +540,7 @@ namespace com.bribevex.Context.Game.Eliminate
                 case 4://体力
                     if (!isExtra)
                     {
-                        Role.TiLi = Math.Min(ManagerMediator.ConfigManager.GameConstantsConfig.MaxTiLiCount, Role.TiLi + (int)count);
+                        SetTiLi((int)count);
                     }
                     else
                     {
