@@ -204,10 +204,31 @@ namespace UnityEngine
             return null;
         }
 
+        // Parts that code only probes for: a blank placeholder is a plain UI node and does not become a particle effect,
+        // a nested canvas, a scroll view or a timed effect by being asked; a prefab file holds them where one is needed.
+        private static readonly string[] s_ProbedOnly =
+        {
+            "UnityEngine.ParticleSystem", "UnityEngine.Canvas", "UnityEngine.UI.ScrollRect",
+            "com.bribevex.SDK.UI.UIScrollViewContent", "com.bribevex.SDK.LifeTimeHelper"
+        };
+
+        private static bool IsProbedOnly(Type type)
+        {
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                if (Array.IndexOf(s_ProbedOnly, t.FullName) >= 0)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         internal Component GetOrCreate(Type type)
         {
             Component c = FindComponent(type);
-            if (c == null && m_Placeholder && !m_Destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface)
+            if (c == null && m_Placeholder && !m_Destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface
+                && !IsProbedOnly(type))
             {
                 c = AddComponent(type);
                 PrefabFile.SerializedDefaults(c);

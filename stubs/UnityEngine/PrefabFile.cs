@@ -44,7 +44,7 @@ namespace UnityEngine
             {
                 JObject settings = component as JObject;
                 Type type = FindType(settings != null ? (string)settings["type"] : (string)component);
-                Component added = go.GetComponent(type) ?? go.AddComponent(type);
+                Component added = go.FindComponent(type) ?? go.AddComponent(type);
                 SerializedDefaults(added);
                 if (settings != null)
                 {

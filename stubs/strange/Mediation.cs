@@ -58,7 +58,7 @@ namespace strange.extensions.mediation.impl
         {
             for (var t = transform; t != null; t = t.parent)
             {
-                var contextView = t.GetComponent<ContextView>();
+                var contextView = (ContextView)t.gameObject.FindComponent(typeof(ContextView));
                 if (contextView != null && contextView.Context is MVCSContext context)
                 {
                     RegisterWith(context);

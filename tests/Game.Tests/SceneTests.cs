@@ -69,7 +69,9 @@ namespace Game.Tests
             GameObject effect = FindShownEffect(root, DeathEffectPath);
             Assert.NotNull(effect);
             Assert.True(segment.IsPlaying);
-            TestHost.Frames(3f);
+            TestHost.Frames(2.6f);
+            Assert.True(effect.activeSelf);
+            TestHost.Frames(0.4f);
             Assert.False(segment.IsPlaying);
             Assert.False(effect.activeSelf);
             Assert.NotSame(root, effect.transform.parent);
@@ -77,6 +79,19 @@ namespace Game.Tests
             TestHost.Frames(0.2f);
             Assert.Same(effect, FindShownEffect(root, DeathEffectPath));
             TestHost.Frames(3f);
+            Assert.False(effect.activeSelf);
+        }
+
+        [Fact]
+        public void EffectByPathWithoutADurationStaysUntilTheEffectsAreCleared()
+        {
+            GameSession.Start();
+            Transform root = ManagerMediator.EffectManager.RootTransform;
+            ManagerMediator.EffectSegmentManager.PlayEffect(DeathEffectPath, root, EffectType.BornInWorld, Vector3.zero, Vector3.zero);
+            TestHost.Frames(6f);
+            GameObject effect = FindShownEffect(root, DeathEffectPath);
+            Assert.NotNull(effect);
+            ManagerMediator.EffectManager.Clear();
             Assert.False(effect.activeSelf);
         }
 

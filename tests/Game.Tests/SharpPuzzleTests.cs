@@ -259,6 +259,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GrinderCutsEveryLongBlockOfABoardWithThreeThenTheBoardTakesTouches()
+        {
+            var view = EnterBoard(Board("0022", "0_9_4_1", "4_9_3_2", "0_8_3_3", "0_7_1_4"));
+            Click(view.GrinderBtn);
+            Assert.True(Settle());
+            Assert.All(view.SharpPuzzleDropView.UsingCells.Values, c => Assert.True(c.BlockType < 3));
+            Drag(view, "0_7_1_4", 3);
+            Assert.True(Settle());
+            Assert.DoesNotContain("0_7_1_4", Data.CellArray.SelectMany(r => r));
+            ToHall();
+        }
+
+        [Fact]
         public void PauseContinuesTogglesSoundAndRestartsThroughMessageBox3AndRestartPrompt()
         {
             var view = EnterBoard(Board("0022", "0_9_4_1", "4_9_3_2", "0_8_2_3", "0_7_1_4"));

@@ -9,7 +9,7 @@ namespace UnityEngine.UI
     {
         private Canvas canvas
         {
-            get { return GetComponent<Canvas>(); }
+            get { return (Canvas)gameObject.FindComponent(typeof(Canvas)); }
         }
 
         public override Camera eventCamera
@@ -64,10 +64,10 @@ namespace UnityEngine.UI
             {
                 return;
             }
-            Canvas nested = t.GetComponent<Canvas>();
+            Canvas nested = (Canvas)t.gameObject.FindComponent(typeof(Canvas));
             if (nested != null && nested != owner && nested.enabled)
             {
-                GraphicRaycaster own = t.GetComponent<GraphicRaycaster>();
+                GraphicRaycaster own = (GraphicRaycaster)t.gameObject.FindComponent(typeof(GraphicRaycaster));
                 if (module != null && own != null && own != module && own.isActiveAndEnabled)
                 {
                     return;
@@ -151,7 +151,7 @@ namespace UnityEngine.UI
 
         protected virtual void Handle()
         {
-            Canvas canvas = GetComponent<Canvas>();
+            Canvas canvas = (Canvas)gameObject.FindComponent(typeof(Canvas));
             if (canvas == null || !canvas.isRootCanvas || canvas.renderMode == RenderMode.WorldSpace)
             {
                 return;

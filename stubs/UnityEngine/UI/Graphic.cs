@@ -102,7 +102,7 @@ namespace UnityEngine.UI
         {
             get
             {
-                CanvasRenderer r = GetComponent<CanvasRenderer>();
+                CanvasRenderer r = (CanvasRenderer)gameObject.FindComponent(typeof(CanvasRenderer));
                 return r != null ? r : gameObject.AddComponent<CanvasRenderer>();
             }
         }
@@ -110,7 +110,7 @@ namespace UnityEngine.UI
         // Layout is rebuilt at once: a ContentSizeFitter on this object re-fits to the new preferred size.
         public virtual void SetLayoutDirty()
         {
-            ContentSizeFitter fitter = GetComponent<ContentSizeFitter>();
+            ContentSizeFitter fitter = (ContentSizeFitter)gameObject.FindComponent(typeof(ContentSizeFitter));
             if (fitter != null)
             {
                 fitter.Fit();
