@@ -83,6 +83,7 @@ namespace Game.Tests
             finally
             {
                 record.System.LastAccount = oldAccount;
+                record.LoadAccount(oldAccount);
                 record.Role.BestScore = oldBest;
                 record.Save();
                 // the account switch gave the record a new role object: the models take it up again as the start does
@@ -90,6 +91,8 @@ namespace Game.Tests
                 {
                     model.OnLoadData();
                 }
+                // EliminateModel.OnLoadData is empty: it takes the role up in LoadData, as EliminateTests.Begin does
+                Singleton<com.bribevex.Context.Game.Eliminate.EliminateModel>.Instance.LoadData();
             }
         }
 
