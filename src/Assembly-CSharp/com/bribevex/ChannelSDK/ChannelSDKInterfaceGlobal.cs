@@ -117,6 +117,12 @@ namespace com.bribevex.ChannelSDK
                 {
                     yield return null;
                     string s = request.downloadHandler.text;
+                    if ("".Equals(s))
+                    {
+                        LogManager.LogWarning("飞豆平台注册失败，返回结果为空！", request.error);
+                        failAction();
+                        yield break;
+                    }
                     if (!"".Equals(s))
                     {
                         LogManager.LogWarning("register report", s);
@@ -211,6 +217,11 @@ namespace com.bribevex.ChannelSDK
                 {
                     yield return null;
                     string s = request.downloadHandler.text;
+                    if ("".Equals(s))
+                    {
+                        LogManager.LogWarning("飞豆平台启动汇报失败，返回结果为空！", request.error);
+                        yield break;
+                    }
                     if (!"".Equals(s))
                     {
                         LogManager.LogWarning("start report",s);
@@ -316,6 +327,11 @@ namespace com.bribevex.ChannelSDK
                 {
                     yield return null;
 			        string s = request.downloadHandler.text;
+			        if ("".Equals(s))
+			        {
+			            LogManager.LogWarning("飞豆平台登录汇报失败，返回结果为空！", request.error);
+			            yield break;
+			        }
 			        if ( !"".Equals(s) )
 			        {
                         LogManager.LogWarning("login report", s);
@@ -389,6 +405,11 @@ namespace com.bribevex.ChannelSDK
                 {
                     yield return null;
 			        string s = request.downloadHandler.text;
+			        if ("".Equals(s))
+			        {
+			            LogManager.LogWarning("飞豆平台获取数据失败，返回结果为空！", request.error);
+			            yield break;
+			        }
 			        if ( !"".Equals(s) )
 			        {
                         LogManager.LogWarning("getdata ", s);
