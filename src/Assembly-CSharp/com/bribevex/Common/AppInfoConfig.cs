@@ -78,7 +78,7 @@ namespace com.bribevex.Common
         public string GetAppFValue()
         {
             string packageName = NativeCodeGlobalInterface.GetPackageName();
-            return GetAppByBundleID(packageName.Trim()).FValue.Trim();
+            return GetAppByBundleID(packageName.Trim())?.FValue.Trim();
         }
         public int GetAppVersion()
         {
@@ -102,7 +102,7 @@ namespace com.bribevex.Common
         public string GetAppServerList()
         {
             string packageName = NativeCodeGlobalInterface.GetPackageName();
-            return GetAppByBundleID(packageName.Trim()).List;
+            return GetAppByBundleID(packageName.Trim())?.List;
         }
         public int GetAppAdRate()
         {
@@ -131,7 +131,7 @@ namespace com.bribevex.Common
         public string GetAppDebugVersion()
         {
             string packageName = NativeCodeGlobalInterface.GetPackageName();
-            return GetAppByBundleID(packageName.Trim()).DebugVersion.Trim();
+            return GetAppByBundleID(packageName.Trim())?.DebugVersion.Trim();
         }
         public string GetAppNextVersion()
         {
@@ -141,7 +141,7 @@ namespace com.bribevex.Common
         public bool GetAppIsQuick()
         {
             string packageName = NativeCodeGlobalInterface.GetPackageName();
-            return GetAppByBundleID(packageName.Trim()).IsQuick.Trim()=="1";
+            return GetAppByBundleID(packageName.Trim())?.IsQuick.Trim()=="1";
         }
         public bool IsForceUpdate()
         {
