@@ -19,6 +19,7 @@ namespace com.bribevex.shell
         private bool _useContinue;
         private MemoryDownloadHandler _downloadHandler;
         private UnityWebRequest _uwr;
+        private FileStream _downloadFileStream;
         private int _timeOut;
         /// <summary>
         /// UWR返回发现就是真的完成了，
@@ -116,6 +117,7 @@ namespace com.bribevex.shell
                 startPos = 0;
             }
             
+            _downloadFileStream = downloadFileStream;
             _uwr = UnityWebRequest.Head(url);
             _uwr.timeout = _timeOut;
             yield return _uwr.Send();
@@ -144,7 +146,7 @@ namespace com.bribevex.shell
 
             if (startPos > 0)
             {
-                _uwr.SetRequestHeader("Range", "bytes = " + startPos + "-");
+                _uwr.SetRequestHeader("Range", "bytes=" + startPos + "-");
             }
             
             yield return _uwr.Send();
@@ -154,11 +156,16 @@ namespace com.bribevex.shell
 
             if (string.IsNullOrEmpty(_uwr.error))
             {
-                if (_uwr.responseCode == 200 || _uwr.responseCode == 206)
+                if ((_uwr.responseCode == 200 && startPos == 0) || _uwr.responseCode == 206)
                 {
                     FileUtils.FileMove(_tempDownloadPath, _saveFullPath);
                     yield break;
                 }
+            }
+
+            if (startPos > 0 && _uwr.responseCode == 200)
+            {
+                FileUtils.FileDelete(_tempDownloadPath);
             }
 
             LogManager.LogErrorFormat("下载{0}失败, code:{1}, error:{2}", url, _uwr.responseCode, _uwr.error);
@@ -176,6 +183,14 @@ namespace com.bribevex.shell
             {
                 _finishedFlag = true;
                 ErrorFlag = true;
+                if (_uwr != null)
+                {
+                    _uwr.Abort();
+                }
+                if (_downloadFileStream != null)
+                {
+                    _downloadFileStream.Dispose();
+                }
                 LogManager.LogFormat("[HttpDownloader]Not finish but destroy: {0}", Url);
             }
         }
