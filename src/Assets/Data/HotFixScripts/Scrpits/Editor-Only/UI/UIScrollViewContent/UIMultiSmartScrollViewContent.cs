@@ -480,7 +480,7 @@ namespace com.bribevex.SDK.UI
 
             var localPosition = this.GetLocalPositionByDataIndex(lineIndex * this._maxPerLine);
 
-            var elementIndex = this._onGetElementIndexFunc.Invoke(lineIndex);
+            var elementIndex = lineIndex * this._maxPerLine;
 
             float _moveTargetValue;
             if (this._arrangement == Arrangement.Horizontal)
