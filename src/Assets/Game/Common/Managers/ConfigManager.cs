@@ -128,7 +128,7 @@ namespace com.bribevex.Common
                             catch (Exception ex)
                             {
                                 LogManager.LogError("无法解析配置文件", name, ex);
-                                break;
+                                continue;
                             }
 
                             _loadedData.Add(name, config);
@@ -185,7 +185,7 @@ namespace com.bribevex.Common
                         catch (Exception ex)
                         {
                             LogManager.LogError("无法解析配置文件", name, ex);
-                            return;
+                            continue;
                         }
 
                         _loadedData.Add(name, config);
