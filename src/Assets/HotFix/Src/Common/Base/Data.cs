@@ -7,7 +7,7 @@ namespace com.bribevex.Common
     public class TableDataArray<T> : ICloneable where T : class, ITableDataArrayElement, new()
     {
         private int _maxCount;
-        public readonly List<T> Elements = new List<T>();
+        public List<T> Elements = new List<T>();
         private T _mapElement = new T();
 
         public TableDataArray(int maxCount)
@@ -70,7 +70,10 @@ namespace com.bribevex.Common
 
         public object Clone()
         {
-            return MemberwiseClone();
+            var clone = (TableDataArray<T>)MemberwiseClone();
+            clone._mapElement = new T();
+            clone.Elements = new List<T>(Elements);
+            return clone;
         }
 
         public TableDataArray<T> AddRangle(TableDataArray<T> tableDataArray)
