@@ -13,7 +13,7 @@ namespace com.bribevex.Context.Game.SharpPuzzle.Utils
             var rectTransform = this.GetComponent<RectTransform>();
             var yOffset = (size.y - GameConst.resolutionHeight) / 2;
 
-            rectTransform.localPosition = rectTransform.localPosition + new Vector3(0, yOffset, 0);
+            rectTransform.localPosition = rectTransform.localPosition - new Vector3(0, yOffset, 0);
         }
     }
 }
