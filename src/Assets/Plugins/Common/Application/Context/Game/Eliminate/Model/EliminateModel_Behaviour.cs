@@ -568,7 +568,8 @@ namespace com.bribevex.Context.Game.Eliminate
         //修改体力
         public void SetTiLi(int changeCount)
         {
-            if (changeCount<0 && Role.ExtraTiLi>0)
+            bool useExtra = changeCount<0 && Role.ExtraTiLi>0;
+            if (useExtra)
             {
                 Role.ExtraTiLi += changeCount;
             }
@@ -580,7 +581,7 @@ namespace com.bribevex.Context.Game.Eliminate
             {
                 Role.RecoverTiLiEndTime = 0;
             }
-            else
+            else if (!useExtra)
             {
                 if (Role.RecoverTiLiEndTime <= ManagerMediator.SystemTimeManager.ServerTime)
                 {
