@@ -148,6 +148,7 @@ namespace com.bribevex.SDK.Cameras {
             StopAllCamera();
             _isBackToOriginalPosition = isBackToOriginalPosition;
             _backTimeInSeconds = backTimeInSeconds;
+            _isStartToBack = false;
 
             if (null == target)
             {
@@ -235,7 +236,8 @@ namespace com.bribevex.SDK.Cameras {
         {
             if (false == _isStartToBack && _isBackToOriginalPosition)
             {
-                if (Time.deltaTime >= _backTimeInSeconds)
+                _backTimeInSeconds -= Time.deltaTime;
+                if (_backTimeInSeconds <= 0.0f)
                 {
                     _isStartToBack = true;
                     if (null != _autoCamera)
