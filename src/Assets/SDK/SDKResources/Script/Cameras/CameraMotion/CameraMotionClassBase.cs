@@ -86,7 +86,7 @@ namespace com.bribevex.SDK.Cameras
             float startY = Quaternion.LookRotation(ChangeEvent.CameraTransform.position - ChangeEvent.AttackerTransform.position).eulerAngles.y;
             float endY = ChangeEvent.AttackerTransform.eulerAngles.y;
 
-            endY = (endY >= 180) ? (endY - 360) : endY;
+            endY = startY + Mathf.DeltaAngle(startY, endY);
             _motionController.Init(MotionType.UniformRetarded, 1,
                 startY, endY,
                 ChangeEvent.MoveTimes[1]);
