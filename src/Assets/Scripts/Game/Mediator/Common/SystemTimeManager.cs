@@ -451,11 +451,11 @@ namespace com.bribevex.Common
             TimeSpan nearestSpan = TimeSpan.MaxValue;
             foreach (var span in timeSpans)
             {
-                if (nearestSpan > span)
+                if (nearestSpan > span && (nearestSpan == TimeSpan.MaxValue || IsArriveTargerTime(nearestSpan)))
                 {
                     nearestSpan = span;
                 }
-                if (!IsArriveTargerTime(span) && nearestSpan > span)
+                if (!IsArriveTargerTime(span) && (nearestSpan > span || IsArriveTargerTime(nearestSpan)))
                 {
                     nearestSpan = span;
                 }
