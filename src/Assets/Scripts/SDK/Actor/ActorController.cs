@@ -539,7 +539,7 @@ namespace com.bribevex.SDK
         /// <param name="isFadeOut">是否淡出</param>
         public void RemoveAllEffect(bool isFadeOut = true)
         {
-            IActor.EffectsWithId.Clear();
+            RemoveAllEffectsWithId(isFadeOut);
             for (int dataSeleted = 0, arrayLength = IActor.Effects.Count; dataSeleted < arrayLength; dataSeleted++)
             {
                 DestroyEffect(IActor.Effects[dataSeleted], isFadeOut);
@@ -634,7 +634,7 @@ namespace com.bribevex.SDK
             {
                 curvySpline.Add(new Vector3[] { item });//这里就是添加控制点了
             }
-            Move(curvySpline, isUniform, moveSpeedType, moveSpeedParam, curvyInterpolation, true, aimedTargetPosition, aimedTargetTransform, offset, endAction);
+            Move(curvySpline, isUniform, moveSpeedType, moveSpeedParam, curvyInterpolation, isRefreshToAimedTarget, aimedTargetPosition, aimedTargetTransform, offset, endAction);
         }
         /// <summary>
         /// 移动控制
