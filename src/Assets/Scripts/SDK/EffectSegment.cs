@@ -82,6 +82,7 @@ namespace com.bribevex.SDK
                 _delayTimeInSeconds += UnityEngine.Time.deltaTime;
             }
             IsPlaying = true;
+            _isNeedDestroy = false;
 
             if ((ParentTransform == null) || (trans != null))
             {
@@ -174,6 +175,7 @@ namespace com.bribevex.SDK
             }
 
             ManagerMediator.EffectManager.HideEffect(_effectGameObject, false);
+            _effectGameObject = null;
         }
 
         private IEnumerator Emit()
@@ -218,6 +220,11 @@ namespace com.bribevex.SDK
                             continue;
                         }
                         effectGameObject.SetActiveSilent(false);
+                        if (!IsPlaying && !_isNeedDestroy)
+                        {
+                            ManagerMediator.EffectManager.HideEffect(effectGameObject, false);
+                            continue;
+                        }
                         Emit(effectGameObject, bodyPointTransform);
                         if (null == _effectGameObject)
                         {
@@ -239,6 +246,18 @@ namespace com.bribevex.SDK
             }
             else
             {
+                if (null != _effectGameObject)
+                {
+                    if (SourceActorController != null)
+                    {
+                        SourceActorController.RemoveEffect(_effectGameObject, false);
+                    }
+                    else
+                    {
+                        ManagerMediator.EffectManager.HideEffect(_effectGameObject, false);
+                    }
+                    _effectGameObject = null;
+                }
                 var complete = false;
                 ContextEntranceUtils.StaticStartCoroutine(ManagerMediator.EffectManager.CreateAsync(EffectDatabaseValue.EffectResourcePath, go =>
                     {
