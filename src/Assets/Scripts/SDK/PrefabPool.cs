@@ -60,7 +60,7 @@ namespace com.bribevex.SDK
             get
             {
                 return _assetFileLoader == null
-                    || (_assetFileLoader.IsCompleted && null != _assetFileLoader.Asset);
+                    || _assetFileLoader.IsCompleted;
             }
         }
 
