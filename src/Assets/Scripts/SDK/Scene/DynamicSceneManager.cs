@@ -175,6 +175,10 @@ namespace com.bribevex.SDK
         //显示摄像机
         private IEnumerator ShowCameraAsync()
         {
+            if (null == _sceneConfig)
+            {
+                yield break;
+            }
             //隐藏OldCamera(因为坑爹不知道有墙纸的缘故，必须隐藏Camera的object,通过设置Camera的active是没有作用的)
             _oldSceneCamera = UnitySingletonPersistent<UnitySDKManager>.Instance.SceneCamera;
             GameObjectHelper.SetActiveSilent(_oldSceneCamera.gameObject, false);
