@@ -125,6 +125,13 @@ namespace com.bribevex.SDK
 
             public void Clear()
             {
+                if (null != LightmapDatas)
+                {
+                    foreach (LightmapData lightmapData in LightmapDatas)
+                    {
+                        lightmapData.Clear();
+                    }
+                }
                 LightmapDatas = null;
                 LightmapsMode = LightmapsMode.NonDirectional;
             }
