@@ -300,7 +300,7 @@ namespace com.bribevex.SDK
                 foreach (string t in names)
                 {
                     Transform trans = transform.Find(t);
-                    if (null == trans || trans.gameObject.activeInHierarchy ^ isIncludeInactive)   // 对象为空或者 状态不符合要求
+                    if (null == trans || (!isIncludeInactive && !trans.gameObject.activeInHierarchy))   // 对象为空或者 状态不符合要求
                     {
                         continue;
                     }
@@ -575,7 +575,7 @@ namespace com.bribevex.SDK
 
             child.parent.rotation = Quaternion.Inverse(child.rotation);
             child.parent.Rotate(ailgnTarget.eulerAngles, Space.World);
-            child.parent.position = ailgnTarget.position - child.position;
+            child.parent.position += ailgnTarget.position - child.position;
         }
 
         /// <summary>
