@@ -62,7 +62,7 @@ namespace com.bribevex.SDK
                 var k = (p2.y - p1.y) / (p2.x - p1.x);   // y = k*x + a
                 var a = p1.y - p1.x * k;
                 //求 x=(y-a)/k
-                pX = (pY - a) / k;
+                pX = p1.x == p2.x ? p1.x : (pY - a) / k;
             }
             return new Vector2(pX, pY);
         }
