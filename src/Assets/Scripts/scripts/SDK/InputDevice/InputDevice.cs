@@ -109,6 +109,10 @@ namespace com.bribevex.SDK
             }
 
             Vector2 currentPosition = ScreenPosition();
+            if (!_lastIsDrag)
+            {
+                _lastPosition = currentPosition;
+            }
             DeltaPosition = currentPosition - _lastPosition;
             _lastPosition = currentPosition;
             if (deltaTimeInSecond > 0)
@@ -148,6 +152,7 @@ namespace com.bribevex.SDK
                     oldPos2 = pos2;
                     //强制重新刷新中点，优化第一次计算中点不准
                     center = (oldPos1 + oldPos2) / 2;
+                    dz = 0;
                     return;
                 }
                 Vector2 tempPos = pos1 - pos2;
