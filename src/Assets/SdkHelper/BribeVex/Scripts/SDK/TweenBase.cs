@@ -672,9 +672,14 @@ public class TweenBase : MonoBehaviour
             {
                 if(!TweenData.IsDelayValue)
                 {
-                    MaterialHelper.SetMainColorAlpha(modelRenderer.material, fromParam.w);
+                    if (ActingType == ActingType.Color) MaterialHelper.SetMainColor(modelRenderer.material, fromParam);
+                    else MaterialHelper.SetMainColorAlpha(modelRenderer.material, fromParam.w);
                 }
-                return DOTween.To(()=> fromParam, value => MaterialHelper.SetMainColorAlpha(modelRenderer.material, value.w), toParam, duration);
+                return DOTween.To(()=> fromParam, value =>
+                {
+                    if (ActingType == ActingType.Color) MaterialHelper.SetMainColor(modelRenderer.material, value);
+                    else MaterialHelper.SetMainColorAlpha(modelRenderer.material, value.w);
+                }, toParam, duration);
             }, from, to);
         }
         else
