@@ -149,7 +149,7 @@ namespace com.bribevex.SDK.Cameras
                 //这次手指触摸位置的向量
                 Vector2 touchVec = oldtouchVec - (Input.touches[0].deltaPosition - Input.touches[1].deltaPosition);
                 //计算缩放比例
-                float scale = touchVec.magnitude / oldtouchVec.magnitude;  //手指缩小的时候返回值<1 大于1返回值>1
+                float scale = oldtouchVec.magnitude / touchVec.magnitude;  //手指缩小的时候返回值<1 大于1返回值>1
 
                 //安全級距
                 scale = Mathf.Max(0.5F, scale);
