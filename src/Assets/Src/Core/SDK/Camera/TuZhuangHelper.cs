@@ -55,6 +55,7 @@ namespace com.bribevex.SDK.Cameras
         void OnDestroy()
         {
             AbstractResourceLoader.Release(ref _tuZhuangTextureLoader);
+            AbstractResourceLoader.Release(ref _MainTextureLoader);
         }
 
         public void ChangeTuZhuang(Renderer baseRenderer, string texturePath)
@@ -68,7 +69,7 @@ namespace com.bribevex.SDK.Cameras
             {
                 yield break;
             }
-            AbstractResourceLoader.Release(ref _tuZhuangTextureLoader);
+            AbstractResourceLoader.Release(ref _MainTextureLoader);
             _MainTextureLoader = RSimpleResourceLoader<RTextureLoader, UnityEngine.Texture>.Load(texturePath, null, false);
             if (_MainTextureLoader == null || _MainTextureLoader.Asset == null)
             {
