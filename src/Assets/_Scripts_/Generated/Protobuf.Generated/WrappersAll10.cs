@@ -131,6 +131,16 @@ namespace com.bribevex.Context.UI {
 
             if (loadState.UIData.Type == UIDefine.OpenType.PopUp)
             {
+                UIView topUI = UIModel.GetTopActiveUI();
+                if (topUI)
+                {
+                    topUI.IsBlocksRaycasts = true;
+                }
+                if (UIModel.FullScreenUINames.Count > 0)
+                {
+                    UIDefine.Name lastFullScreen = UIModel.FullScreenUINames[UIModel.FullScreenUINames.Count - 1];
+                    UIModel.PopupUINames[lastFullScreen].Remove(UIName);
+                }
                 return;
             }
             if (loadState.UIData.Type == UIDefine.OpenType.FullScreen)
