@@ -107,6 +107,7 @@ namespace com.bribevex.Common
             }
 
             System.Collections.Generic.List<T> variables = new System.Collections.Generic.List<T>();
+            values = new System.Collections.Generic.List<T>(values);
             while (variables.Count < count)
             {
                 int index = Random(0, values.Count);
@@ -239,7 +240,7 @@ namespace com.bribevex.Common
         [IFix.Core.IDTag(2)]
         public static int MinMax(this int value, int left, int right)
         {
-            return (int)MinMax((float)value, (float)left, (float)right);
+            return (int)MinMax((long)value, (long)left, (long)right);
         }
 
         [IFix.Core.IDTag(0)]
