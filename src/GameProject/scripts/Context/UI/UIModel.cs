@@ -147,7 +147,7 @@ namespace com.bribevex.Context.UI {
             }
             foreach (var uiLoadState in ActiveUIViews) {
                 if (uiLoadState == null || null == uiLoadState.UIView) {
-                    return;
+                    continue;
                 }
                 uiLoadState.UIView.OnTickSignal.Dispatch(deltaTimeInSecond);          
             }
