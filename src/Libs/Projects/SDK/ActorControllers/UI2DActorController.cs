@@ -24,8 +24,11 @@ namespace com.bribevex.SDK
             this.EnableGravity(false);
             this.EnableCollider(false);
 
-            GameObjectHelper.SetLayer(this.IActor.Transform.gameObject, this.UI2DActor.UIStand.gameObject.layer);
-            this.ShowOnUI(this.UI2DActor.UIStand.gameObject);
+            if (null != this.UI2DActor.UIStand)
+            {
+                GameObjectHelper.SetLayer(this.IActor.Transform.gameObject, this.UI2DActor.UIStand.gameObject.layer);
+            }
+            this.ShowOnUI(null != this.UI2DActor.UIStand ? this.UI2DActor.UIStand.gameObject : null);
         }
 
         public override void Destroy()
