@@ -415,6 +415,7 @@ namespace com.bribevex.SDK.Audio
         {
             public readonly AudioSource AudioSouce;
             public AudioId PlayingAudioId = TypeUtils.GetEnumInvalid<AudioId>();
+            private bool _isPaused;
             public AudioSourceInfo(AudioSource audioSource)
             {
                 AudioSouce = audioSource;
@@ -502,7 +503,7 @@ namespace com.bribevex.SDK.Audio
                 {
                     return;
                 }
-                if (!AudioSouce.isPlaying)
+                if (!AudioSouce.isPlaying && !_isPaused)
                 {
                     Stop(true);
                 }
@@ -538,6 +539,7 @@ namespace com.bribevex.SDK.Audio
                     AudioSouce.rolloffMode = AudioRolloffMode.Linear;
                 }
                 AudioSouce.Play();
+                _isPaused = false;
                 PlayingAudioId = audioId;
                 if (!isMute && audioTemplate.IsFadeIn)
                 {
@@ -567,6 +569,7 @@ namespace com.bribevex.SDK.Audio
                     return;
                 }
                 PlayingAudioId = TypeUtils.GetEnumInvalid<AudioId>();
+                _isPaused = false;
                 if (isForceImmediately || AudioSouce.mute || !audioTemplate.IsFadeOut)
                 {
                     AudioSouce.Stop();
@@ -608,6 +611,7 @@ namespace com.bribevex.SDK.Audio
                     LogManager.LogError("TableTemplateAudio not id :", (int)PlayingAudioId);
                     return;
                 }
+                _isPaused = true;
                 if (AudioSouce.mute || !audioTemplate.IsFadeOut)
                 {
                     AudioSouce.Pause();
@@ -628,7 +632,7 @@ namespace com.bribevex.SDK.Audio
             /// </summary>
             public void UnPause()
             {
-                if ((null == AudioSouce) || !AudioSouce.isPlaying)
+                if ((null == AudioSouce) || !_isPaused)
                 {
                     return;
                 }
@@ -638,6 +642,7 @@ namespace com.bribevex.SDK.Audio
                     LogManager.LogError("TableTemplateAudio not id :", (int)PlayingAudioId);
                     return;
                 }
+                _isPaused = false;
                 AudioSouce.UnPause();
                 if (!AudioSouce.mute && audioTemplate.IsFadeIn)
                 {
