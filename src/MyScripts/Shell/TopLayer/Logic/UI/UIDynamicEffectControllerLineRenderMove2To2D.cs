@@ -40,6 +40,11 @@ namespace com.bribevex.Logic.UI
             Transform from;
             Transform to;
             GetTwo(out from, out to, modeParams);
+            if (null == from || null == to)
+            {
+                LogManager.LogError(new object[] { "Can't find from or to Transform" });
+                return;
+            }
 
             RectTransform parentRectTransform = View.transform.parent.GetComponent<RectTransform>();
             Vector3 anchoredPosition3D = View.gameObject.GetComponent<RectTransform>().anchoredPosition3D;
