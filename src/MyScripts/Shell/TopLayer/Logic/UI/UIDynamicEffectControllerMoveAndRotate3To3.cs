@@ -22,6 +22,18 @@ namespace com.bribevex.Logic.UI
             Transform from;
             Transform to;
             GetTwo(out from, out to, modeParams);
+            if (null == RotationTween)
+            {
+                var rotationList = View.GetUIActorsFromType(ActingType.Rotation);
+                if (rotationList.Count >= 1)
+                {
+                    RotationTween = rotationList[0];
+                }
+            }
+            if (null == RotationTween || null == from || null == to)
+            {
+                return;
+            }
             RotationTween.TweenData.From = from.eulerAngles;
             RotationTween.TweenData.To = to.eulerAngles;
         }
