@@ -14,8 +14,8 @@ namespace com.bribevex.SDK
             }
 
             Common.LogManager.LogWarning("viewportPoint", viewportPoint);
-            screenPosition.x = Screen.currentResolution.width * viewportPoint.x;
-            screenPosition.y = Screen.currentResolution.height * viewportPoint.y;
+            screenPosition.x = Screen.width * viewportPoint.x;
+            screenPosition.y = Screen.height * viewportPoint.y;
 
             Common.LogManager.LogWarning("screenPosition", screenPosition);
 
