@@ -36,6 +36,7 @@ namespace com.bribevex.Common
             Singleton<LogManager>.Instance.PrintWatch("ConfigManager.ReInit");
 
             _loadedDatas.Clear();
+            _tempTemplateIds.First = null;
             if (File.Exists(PathUtils.UpdateTableDataPath))
             {
                 RTextAssetLoader.LoadToBytesAnyPath(PathUtils.UpdateTableDataPath, (isOK, obj) =>
@@ -43,6 +44,7 @@ namespace com.bribevex.Common
                         if (!isOK || obj == null)
                         {
                             LogManager.LogError("读取表格文件失败", PathUtils.UpdateTableDataPath);
+                            IsRegisterComplete = true;
                             return;
                         }
                         TableUnPacker unpacker = new TableUnPacker(obj);
@@ -62,6 +64,7 @@ namespace com.bribevex.Common
                     if (!isOK || obj == null)
                     {
                         LogManager.LogError("读取表格文件失败", PathUtils.PublicTableFileResourcePath);
+                        IsRegisterComplete = true;
                         return;
                     }
                     TableUnPacker unpacker = new TableUnPacker(obj);
