@@ -56,6 +56,8 @@ namespace com.bribevex.SDK.UI
 
         private readonly Set<int> _dataIndexs = new Set<int>();
 
+        private int _resetVersion;
+
         #endregion
 
         #region 滚动列表式的一些设置
@@ -213,6 +215,7 @@ namespace com.bribevex.SDK.UI
             ActiveElements.Clear();
             DataCount = 0;
             _dataIndexs.Clear();
+            ++_resetVersion;
         }
 
         // 销毁所有对象
@@ -395,6 +398,8 @@ namespace com.bribevex.SDK.UI
             }
 
             _dataIndexs.Add(dataIndex);
+            int resetVersion = _resetVersion;
+            PrefabPool pool = _elementPrefabPool;
 
             // 先创建格子
             GameObject child = null;
@@ -403,6 +408,14 @@ namespace com.bribevex.SDK.UI
                 child = go;
             });
 
+            if (resetVersion != _resetVersion)
+            {
+                if (null != child && null != pool)
+                {
+                    pool.Despawn(child);
+                }
+                yield break;
+            }
 
             if (null == child)
             {
@@ -410,7 +423,11 @@ namespace com.bribevex.SDK.UI
                 yield break;
             }
 
-            UIContentElement element = child.GetComponent<UIContentElement>() ?? AutoInjectUI.TouchAutoInjectUI<UIContentElement>(child);
+            UIContentElement element = child.GetComponent<UIContentElement>();
+            if (null == element)
+            {
+                element = AutoInjectUI.TouchAutoInjectUI<UIContentElement>(child);
+            }
             element.WrapContent = this;
             element.DataIndex = dataIndex;
 
@@ -439,7 +456,16 @@ namespace com.bribevex.SDK.UI
             }
             else
             {
-                ActiveElements.Add(element);
+                int insertIndex = ActiveElements.Count;
+                while (insertIndex > 0 && ActiveElements[insertIndex - 1].DataIndex > element.DataIndex)
+                {
+                    --insertIndex;
+                }
+                ActiveElements.Insert(insertIndex, element);
+                if (insertIndex > 0 && insertIndex < ActiveElements.Count - 1)
+                {
+                    element.RectTransform.transform.SetSiblingIndex(ActiveElements[insertIndex - 1].transform.GetSiblingIndex() + 1);
+                }
             }
 
             _dataIndexs.Remove(dataIndex);
