@@ -118,10 +118,10 @@ namespace com.bribevex.SDK.UI
                         {
                             Content.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top,
                                 Math.Max(
-                                    Content.rect.height - ScrollRect.viewport.rect.height,
-                                    0) * -cur.y, Content.rect.height);
+                                    Content.rect.height * Content.transform.localScale.y - ScrollRect.viewport.rect.height,
+                                    0) * -(1 - cur.y), Content.rect.height);
                             Content.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left,
-                                Math.Max(Content.rect.width - ScrollRect.viewport.rect.width,
+                                Math.Max(Content.rect.width * Content.transform.localScale.x - ScrollRect.viewport.rect.width,
                                     0) * -cur.x, Content.rect.width);
 
                             ScrollRect.onValueChanged.Invoke(cur);
