@@ -41,7 +41,6 @@ namespace com.bribevex.SDK.UI
                         if (null != group.PrefabPool)
                         {
                             group.PrefabPool.Despawn(controller.View.gameObject);
-                            ManagerMediator.PrefabPoolManager.DeletePrefabPool(group.PrefabPool);
                         }
                         else
                         {
@@ -58,6 +57,10 @@ namespace com.bribevex.SDK.UI
                         LogManager.LogWarning("如果看到这句话，就说明有动效没释放，不会有bug，但是要通知前端：", e, controller.Name);
                     }
                     
+                }
+                if (null != group.PrefabPool)
+                {
+                    ManagerMediator.PrefabPoolManager.DeletePrefabPool(group.PrefabPool);
                 }
             }
             _uiDynamicEffectDict.Clear();
@@ -141,6 +144,10 @@ namespace com.bribevex.SDK.UI
             if (null != _uiDynamicEffectDict[controller.Name].PrefabPool && null != controller.View)
             {
                 _uiDynamicEffectDict[controller.Name].PrefabPool.Despawn(controller.View.gameObject);
+                return;
+            }
+            if (null == controller.View)
+            {
                 return;
             }
             controller.View.transform.SetParentSilent(null);
