@@ -85,9 +85,7 @@ namespace com.bribevex.SDK
 
         public UI2DTankActorController CreateUI2DTankActor(int modelId, GameObject uiStand, bool useTuZhuang = true, TankActorTuZhuangData tuZhuangData = null, bool isShowFlowLight = false)
         {
-            new UI2DTankActorController(ManagerMediator.GuidGenerator.GenerateGUID(ObjectType.Actor), new UI2DTankActor(modelId, uiStand, useTuZhuang ? (tuZhuangData ?? GetDefaultTuZhuangData()) : null, isShowFlowLight));
-
-            UI2DTankActorController ret = new UI2DTankActorController(ManagerMediator.GuidGenerator.GenerateGUID(ObjectType.Actor), new UI2DTankActor(modelId, uiStand, useTuZhuang ? tuZhuangData : null, isShowFlowLight));
+            UI2DTankActorController ret = new UI2DTankActorController(ManagerMediator.GuidGenerator.GenerateGUID(ObjectType.Actor), new UI2DTankActor(modelId, uiStand, useTuZhuang ? (tuZhuangData ?? GetDefaultTuZhuangData()) : null, isShowFlowLight));
             Add(ret);
 
             return ret;
