@@ -551,9 +551,12 @@ namespace com.bribevex.Context
                     }
                 }
 
-                foreach (var actorGroupType in UIActorGroups)
+                if (null == newGroup)
                 {
-                    actorGroupType?.Clear();
+                    foreach (var actorGroupType in UIActorGroups)
+                    {
+                        actorGroupType?.Clear();
+                    }
                 }
 
                 if (null != newGroup)
@@ -565,12 +568,12 @@ namespace com.bribevex.Context
                     }
                     else
                     {
-                        if (null == UIActorGroups[(int) UIActorGroupType.Default])
+                        if (null == UIActorGroups[(int) newGroup.UiActorGroupType])
                         {
-                            UIActorGroups[(int) UIActorGroupType.Default] = new UIActorGroupList();
+                            UIActorGroups[(int) newGroup.UiActorGroupType] = new UIActorGroupList();
                         }
 
-                        UIActorGroups[(int) UIActorGroupType.Default].UIActorGroups.Add(newGroup);
+                        UIActorGroups[(int) newGroup.UiActorGroupType].UIActorGroups.Add(newGroup);
                     }
 
                     return;
