@@ -147,6 +147,8 @@ namespace com.bribevex.SDK
             }
             rectTransform.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, 0, 0);
             rectTransform.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Right, 0, 0);
+            rectTransform.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0, 0);
+            rectTransform.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom, 0, 0);
             rectTransform.anchorMin = Vector2.zero;
             rectTransform.anchorMax = Vector2.one;
         }
@@ -231,7 +233,7 @@ namespace com.bribevex.SDK
                 else
                 {
                     float tmpx = previousRectTransform.anchoredPosition.x + horizontalAbsDistance;
-                    float tmpy = previousRectTransform.anchoredPosition.y + (fromTopToBottom ? -1 : 1) * (preHeight + verticalExtraDistance * i);
+                    float tmpy = previousRectTransform.anchoredPosition.y + (fromTopToBottom ? -1 : 1) * (preHeight + verticalExtraDistance);
                     rect.anchoredPosition = new Vector3(tmpx, tmpy);
                     totalHeight += currentheight + verticalExtraDistance;
                 }
@@ -271,7 +273,7 @@ namespace com.bribevex.SDK
                 }
                 else
                 {
-                    float tmpx = previousRectTransform.anchoredPosition.x + (fromLeftToRight ? -1 : 1) * (previousChildWidth + horizontalExtraDistance);
+                    float tmpx = previousRectTransform.anchoredPosition.x + (fromLeftToRight ? 1 : -1) * (previousChildWidth + horizontalExtraDistance);
                     float tmpy = previousRectTransform.anchoredPosition.y + verticalAbsDistance;
                     rect.anchoredPosition = new Vector3(tmpx, tmpy);
                     totalWidth += currentWidth + horizontalExtraDistance;
