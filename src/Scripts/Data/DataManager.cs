@@ -64,6 +64,8 @@ namespace com.bribevex.shell
             IsRegisterComplete = false;
 
             _loadedDatas.Clear();
+            _tempTemplateIds.First = null;
+            _tempTemplateIds.Second.Clear();
             TableLoader.LoadTables(tableUnPacker, _loadedDatas, isAsync);
             Common.Singleton<LogManager>.Instance.PrintWatch("LoadTables");
         }
