@@ -163,14 +163,23 @@ namespace com.bribevex.Context.Game.GuangBo
 
                 _currentPlayingGuangBoInfo = DefaultChannelGuangBoInfos[_defaultGuangBoInfoIndex];
 
-                while (!Singleton<Login.LoginModel>.Instance.IsGuangBoShow && _currentPlayingGuangBoInfo.IsClientGuangBo && _currentPlayingGuangBoInfo.IsCanControl)
+                int skippedCount = 0;
+                while (skippedCount < DefaultChannelGuangBoInfos.Count && !Singleton<Login.LoginModel>.Instance.IsGuangBoShow && _currentPlayingGuangBoInfo.IsClientGuangBo && _currentPlayingGuangBoInfo.IsCanControl)
                 {
+                    skippedCount++;
                     _defaultGuangBoInfoIndex++;
                     if (DefaultChannelGuangBoInfos.Count == _defaultGuangBoInfoIndex)
                     {
                         _defaultGuangBoInfoIndex = 0;
                     }
                     _currentPlayingGuangBoInfo = DefaultChannelGuangBoInfos[_defaultGuangBoInfoIndex];
+                }
+
+                if (skippedCount >= DefaultChannelGuangBoInfos.Count)
+                {
+                    _currentPlayingGuangBoInfo = null;
+                    Singleton<CountDownTimeManager>.Instance.RemoveFromTimeCalc(ToString());
+                    return;
                 }
 
                 info = _currentPlayingGuangBoInfo.Content;
