@@ -180,7 +180,10 @@ namespace com.bribevex.Common
 
         public object Clone()
         {
-            return MemberwiseClone();
+            var clone = (Serializable2DArray<T>)MemberwiseClone();
+            clone._values = new List<T>(_values);
+            clone._counts = new List<int>(_counts);
+            return clone;
         }
 
         private int CalcTotalCount()
