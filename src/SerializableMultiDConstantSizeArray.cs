@@ -10,8 +10,8 @@ namespace com.bribevex.Common
     [Serializable]
     public abstract class SerializableMultiDConstantSizeArray<T> : ICloneable
     {
-        [SerializeField] private readonly T[] _values;
-        [SerializeField] private readonly int[] _multiDCount;
+        [SerializeField] private T[] _values;
+        [SerializeField] private int[] _multiDCount;
         private int DCount => _multiDCount?.Length ?? 0;
 
         protected SerializableMultiDConstantSizeArray(int[] multiDCount)
@@ -58,7 +58,9 @@ namespace com.bribevex.Common
 
         public object Clone()
         {
-            return MemberwiseClone();
+            var clone = (SerializableMultiDConstantSizeArray<T>)MemberwiseClone();
+            clone._values = (T[])_values?.Clone();
+            return clone;
         }
 
         private int GetIndex(params int[] indexParams)
