@@ -1152,7 +1152,8 @@ namespace com.bribevex.Context.Game.SharpPuzzle
             }
 
             SharpPuzzleDropView.Init(this);
-            LanguageManager.SetText(Level, "1");
+            LanguageManager.SetText(Level, Model.CurrentSharpPuzzleData.Level.ToString());
+            SetBg(Model.CurrentSharpPuzzleData.Level);
             LanguageManager.SetText(CurrentScore, Model.CurrentSharpPuzzleData.Score.ToString());
             LanguageManager.SetText(BestScore, UnitySingletonPersistent<UnitySDKManager>.Instance.GameRecord.Role.BestScore.ToString());
             _dragChange = false;
