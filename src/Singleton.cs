@@ -15,7 +15,8 @@ namespace com.bribevex.Common
 
                 lock (s_Lock)
                 {
-                    s_Instance = (T)ReflectionUtils.New(typeof(T));
+                    if (s_Instance == null)
+                        s_Instance = (T)ReflectionUtils.New(typeof(T));
                 }
 
                 return s_Instance;
