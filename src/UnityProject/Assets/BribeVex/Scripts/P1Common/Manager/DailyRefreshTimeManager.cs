@@ -45,7 +45,7 @@ namespace com.bribevex.Common
 
         public void AddObserver(string timeString, Action refreshAction, long lastRefreshTimeFunc = int.MaxValue)
         {
-            var observerName = ManagerMediator.GuidGenerator.GenerateGUID(ObjectType.Observer).ToString();
+            var observerName = timeString;
 
             if (ManagerMediator.SystemTimeManager.ServerTime == int.MaxValue)
             {
@@ -138,7 +138,7 @@ namespace com.bribevex.Common
                         if (todayResetTime > refreshAction.LastRefreshTime &&
                             todayResetTime < ManagerMediator.SystemTimeManager.ServerTime)
                         {
-                            return (long)(todayResetTime * 0.001f);
+                            return 0;
                         }
                     }
                 }
