@@ -118,7 +118,7 @@ namespace com.bribevex.Context.Game.SharpPuzzle
         {
             for (int i = 0; i < BlockType; i++)
             {
-                if (_view.Model.CurrentSharpPuzzleData.CellArray[newY][newX + i] != _view.Model.CurrentSharpPuzzleData.CellArray[Y][X] &&
+                if ((X < 0 || Y < 0 || _view.Model.CurrentSharpPuzzleData.CellArray[newY][newX + i] != _view.Model.CurrentSharpPuzzleData.CellArray[Y][X]) &&
                 !string.IsNullOrEmpty(_view.Model.CurrentSharpPuzzleData.CellArray[newY][newX + i]))
                 {
                     return;
@@ -442,7 +442,7 @@ namespace com.bribevex.Context.Game.SharpPuzzle
                     SharpPuzzleCellElementView item = _view.SharpPuzzleDropView.UsingCells[_view.Model.CurrentSharpPuzzleData.CellArray[Y - 1][X + i]];
                     Helper.InsertToDic(neighbors, item.GetIndexString(), item);
                 }
-                if (Y < ManagerMediator.ConfigManager.GameConstantsConfig.CellColumnMaxCount - 1 && _view.SharpPuzzleDropView.UsingCells.ContainsKey(_view.Model.CurrentSharpPuzzleData.CellArray[Y + 1][X + i]))
+                if (Y < ManagerMediator.ConfigManager.GameConstantsConfig.CellRowMaxCount - 1 && _view.SharpPuzzleDropView.UsingCells.ContainsKey(_view.Model.CurrentSharpPuzzleData.CellArray[Y + 1][X + i]))
                 {
                     SharpPuzzleCellElementView item = _view.SharpPuzzleDropView.UsingCells[_view.Model.CurrentSharpPuzzleData.CellArray[Y + 1][X + i]];
                     Helper.InsertToDic(neighbors, item.GetIndexString(), item);
