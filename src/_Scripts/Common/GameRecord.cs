@@ -87,6 +87,7 @@ namespace com.bribevex.Common
 			if (System.LastAccount != account)
 			{
 				System.LastAccount = account;
+				_account = null;
 				if (_role != null)
 				{
 					LoadRole();
