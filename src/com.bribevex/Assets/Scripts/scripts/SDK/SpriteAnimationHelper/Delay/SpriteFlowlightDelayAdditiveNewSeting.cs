@@ -50,6 +50,11 @@ namespace com.bribevex.SDK
             Distory();
         }
 
+        private void OnDisable()
+        {
+            Distory();
+        }
+
         private void Distory()
         {
             ManagerMediator.TaskQueueManager.StopGroup(this.ToString());  
@@ -68,7 +73,7 @@ namespace com.bribevex.SDK
                         ManagerMediator.TaskQueueManager.StopGroup(this.ToString());
                     DoValueActing(_offsetStartValue, _offsetEndValue);
                 }, () => _duraturnTime + _intervalTime ,false,this.ToString());
-            }, _delayTime);
+            }, _delayTime, this.ToString());
             
         }
 
