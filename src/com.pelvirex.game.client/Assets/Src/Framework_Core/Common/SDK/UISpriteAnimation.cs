@@ -120,7 +120,12 @@ namespace com.bribevex.SDK.UI
 
         private void UpdateFrame()
         {
-            if (!_isPlaying || SpriteFrames.Count == 0)
+            if (!_isPlaying)
+            {
+                return;
+            }
+
+            if (SpriteFrames.Count == 0)
             {
                 GameObjectHelper.SetActiveSilent(gameObject, false);
                 return;
