@@ -178,7 +178,7 @@ namespace com.bribevex.Common {
 							AllGroupServerInfoDic[info.Group].Add(info);
 						} else {
 							LogManager.LogWarning("_allGroupServerDic not have : " + info.Group);
-							AllGroupServerInfoDic.Add(info.Group, new List<ServerInfo>());
+							AllGroupServerInfoDic.Add(info.Group, new List<ServerInfo> { info });
 						}
 						if (info.Hot == 0) {
 							if (!AllGroupServerInfoDic.ContainsKey(TuiJianIndex)) {
