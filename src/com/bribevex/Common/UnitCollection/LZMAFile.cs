@@ -32,7 +32,12 @@ namespace com.bribevex.Common
         {
             long tempProcessSize = 0;
             long tempSize = 0;
-            Thread thread = new Thread(Compress);
+            Exception error = null;
+            Thread thread = new Thread(o =>
+            {
+                try { Compress(o); }
+                catch (Exception e) { error = e; }
+            });
             ProgressDelegate tempDelegate = (processSize, size) =>
             {
                 tempProcessSize = processSize;
@@ -50,6 +55,10 @@ namespace com.bribevex.Common
                 yield return null;
                 progress?.Invoke(tempProcessSize,tempSize);
             }
+            if (error != null)
+            {
+                throw error;
+            }
         }
 
         [IFix.Core.IDTag(1)]
@@ -66,7 +75,12 @@ namespace com.bribevex.Common
         {
             long tempProcessSize = 0;
             long tempSize = 0;
-            Thread thread = new Thread(DeCompress);
+            Exception error = null;
+            Thread thread = new Thread(o =>
+            {
+                try { DeCompress(o); }
+                catch (Exception e) { error = e; }
+            });
             ProgressDelegate tempDelegate = (processSize, size) =>
             {
                 tempProcessSize = processSize;
@@ -83,6 +97,10 @@ namespace com.bribevex.Common
             {
                 yield return null;
                 progress?.Invoke(tempProcessSize,tempSize);
+            }
+            if (error != null)
+            {
+                throw error;
             }
         }
 
@@ -124,6 +142,7 @@ namespace com.bribevex.Common
             catch (Exception e)
             {
                 LogManager.LogException(e);
+                throw;
             }
         }
 
@@ -160,6 +179,7 @@ namespace com.bribevex.Common
             catch (Exception e)
             {
                 LogManager.LogException(e);
+                throw;
             }
         }
 
