@@ -719,7 +719,15 @@ namespace com.bribevex.Common
             }
             catch (IOException e)
             {
-                LogException(e);
+                Application.logMessageReceived -= OutPutLog;
+                try
+                {
+                    LogException(e);
+                }
+                finally
+                {
+                    Application.logMessageReceived += OutPutLog;
+                }
             }
         }
 
