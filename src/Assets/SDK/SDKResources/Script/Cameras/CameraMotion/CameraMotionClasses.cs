@@ -39,6 +39,7 @@ namespace com.bribevex.SDK.Cameras
             float startY = Quaternion.LookRotation(ChangeEvent.CameraTransform.position - ChangeEvent.AttackerTransform.position).eulerAngles.y;
             startY = (startY >= 180) ? (startY - 360) : startY;
             float endY = Quaternion.LookRotation(posLookAt - ChangeEvent.AttackerTransform.position).eulerAngles.y;
+            endY = startY + Mathf.DeltaAngle(startY, endY);
             _motionController.Init(MotionType.UniformRetarded, 1,
                 startY, endY,
                 ChangeEvent.MoveTimes[1]);
