@@ -55,6 +55,7 @@ namespace com.bribevex.shell
             if (asset == null)
             {
                 LogManager.LogError("读取表格文件失败", "Bytes/ShellAllTableData.bytes");
+                IsRegisterComplete = true;
                 return;
             }
 
