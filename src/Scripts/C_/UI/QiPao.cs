@@ -94,7 +94,7 @@ namespace com.bribevex.SDK.UI
             _endAction = null;
         }
 
-		void OnDisEnable()
+		void OnDisable()
 		{
 			if (!_isAuto)
 			{
