@@ -46,7 +46,12 @@ namespace com.bribevex.SDK.UI
                 _setElementToggle.Invoke(element.DataIndex, element.Toggle.isOn);
             };
 
-            ActiveElements.Add(element);
+            int insertIndex = ActiveElements.Count;
+            while (insertIndex > 0 && ActiveElements[insertIndex - 1].DataIndex > element.DataIndex)
+            {
+                --insertIndex;
+            }
+            ActiveElements.Insert(insertIndex, element);
             completeAction?.Invoke(element);
         }
 
