@@ -408,6 +408,8 @@ namespace Game.Tests
                 Model.SetTiLi(-1);
                 Assert.Equal(1, Model.Role.ExtraTiLi);
                 Assert.Equal(constants.MaxTiLiCount - 1, Model.Role.TiLi);
+                Model.SetTiLiAndStartRecoverTime();
+                Assert.Equal(constants.MaxTiLiCount - 1, Model.Role.TiLi);
                 Model.SetTiLi(5);
                 Assert.Equal(constants.MaxTiLiCount, Model.Role.TiLi);
                 Assert.Equal(0, Model.Role.RecoverTiLiEndTime);

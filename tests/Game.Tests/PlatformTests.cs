@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using com.bribevex;
 using com.bribevex.ChannelSDK;
 using com.bribevex.Common;
@@ -143,6 +144,7 @@ namespace Game.Tests
             GameSession.Start();
             var model = Singleton<LoginModel>.Instance;
             string ip = model.ip;
+            string baseUrl = ManagerMediator.ConfigManager.ChannelConfig.FeiDouServerBaseURL;
             var log = new List<string>();
             Application.LogCallback onLog = (text, stack, type) => log.Add(text);
             Application.logMessageReceived += onLog;
@@ -176,12 +178,29 @@ namespace Game.Tests
                 {
                     Assert.Contains(log, line => line.Contains("飞豆平台" + call + "失败，返回值不OK"));
                 }
+
+                // an empty answer ends each call (the start waits on getdata) and registration takes its fail branch
+                string emptyServer = TestHost.TempFile("feidou-empty");
+                Directory.CreateDirectory(emptyServer);
+                foreach (var name in new[] { "client.getdata.php", "client.thirdreg.php", "client.starts.php", "local.login.php" })
+                {
+                    File.WriteAllText(Path.Combine(emptyServer, name), "");
+                }
+                ManagerMediator.ConfigManager.ChannelConfig.FeiDouServerBaseURL = "file://" + emptyServer + "/";
+                failed = false;
+                Run(ChannelSDKInterfaceGlobal.FeiDouGetData());
+                Run(ChannelSDKInterfaceGlobal.RegisterFeiDouBeforeLogin("plat-test", (u, p) => user = u, () => failed = true));
+                Run(ChannelSDKInterfaceGlobal.FeiDouLoginReport("fd1", "x"));
+                Run(ChannelSDKInterfaceGlobal.FeiDouStartClientReport());
+                Assert.Equal("unset", model.ip);
+                Assert.True(failed);
             }
             finally
             {
                 Application.logMessageReceived -= onLog;
                 StubServer.Post("__control/feidou", "{\"refuse\":[]}");
                 model.ip = ip;
+                ManagerMediator.ConfigManager.ChannelConfig.FeiDouServerBaseURL = baseUrl;
             }
         }
 

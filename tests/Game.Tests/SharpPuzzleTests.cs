@@ -153,8 +153,10 @@ namespace Game.Tests
             var loaded = Newtonsoft.Json.Linq.JObject.Parse(restarted.Json(restarted.Instance(typeof(SharpPuzzleModel).FullName), "CurrentSharpPuzzleData"));
             Assert.Equal(saved["CellRows"].ToString(), loaded["CellRows"].ToString());
             Assert.Equal(240, (int)loaded["Score"]);
+            Data.Level = 3;
             Click(Find<SharpPuzzleHallUIView>().EnterGame);
             Assert.True(Settle());
+            Assert.Equal("3", Find<SharpPuzzleMainUIView>().Level.text);
             Assert.Contains(view.SharpPuzzleDropView.UsingCells.Keys, k => k.StartsWith("0_") && k.EndsWith("_3_6"));
             ToHall();
         }
