@@ -464,9 +464,9 @@ namespace com.bribevex.SDK
         //添加特效列表（临时代码兼容故事版给我们配置特效列表的Id）
         public void AddEffect(int[] effectIds)
         {
-            for (int dataSeleted = 0; dataSeleted < effectIds.Length; dataSeleted++)
+            for (int i = 0; i < effectIds.Length; i++)
             {
-                AddEffect(effectIds[dataSeleted]);
+                AddEffect(effectIds[i]);
             }
         }
         //添加特效（根据Id添加特效）
@@ -507,9 +507,9 @@ namespace com.bribevex.SDK
         /// <param name="isFadeOut">是否淡出</param>
         public void RemoveEffect(int[] effectIds, bool isFadeOut = true)
         {
-            for (int dataSeleted = 0; dataSeleted < effectIds.Length; dataSeleted++)
+            for (int i = 0; i < effectIds.Length; i++)
             {
-                RemoveEffect(effectIds[dataSeleted], isFadeOut);
+                RemoveEffect(effectIds[i], isFadeOut);
             }
         }
         public void RemoveEffect(int effectId, bool isFadeOut = true)
@@ -525,10 +525,10 @@ namespace com.bribevex.SDK
         public void RemoveAllEffectsWithId(bool isFadeOut = true)
         {
             System.Int32[] keys = IActor.EffectsWithId.Keys.ToArray();
-            for (int dataSeleted = 0; dataSeleted < keys.Length; dataSeleted++)
+            for (int i = 0; i < keys.Length; i++)
             {
-                IActor.EffectsWithId[keys[dataSeleted]].Stop(isFadeOut);
-                IActor.EffectsWithId[keys[dataSeleted]].Clear();
+                IActor.EffectsWithId[keys[i]].Stop(isFadeOut);
+                IActor.EffectsWithId[keys[i]].Clear();
             }
             IActor.EffectsWithId.Clear();
         }
@@ -540,9 +540,9 @@ namespace com.bribevex.SDK
         public void RemoveAllEffect(bool isFadeOut = true)
         {
             RemoveAllEffectsWithId(isFadeOut);
-            for (int dataSeleted = 0, arrayLength = IActor.Effects.Count; dataSeleted < arrayLength; dataSeleted++)
+            for (int i = 0, arrayLength = IActor.Effects.Count; i < arrayLength; i++)
             {
-                DestroyEffect(IActor.Effects[dataSeleted], isFadeOut);
+                DestroyEffect(IActor.Effects[i], isFadeOut);
             }
             IActor.Effects.Clear();
         }
@@ -552,13 +552,13 @@ namespace com.bribevex.SDK
         /// <param name="flag">是否显示</param>
         public void SetAllEffectActive(bool flag)
         {
-            for (int dataSeleted = 0, arrayLength = IActor.Effects.Count; dataSeleted < arrayLength; dataSeleted++)
+            for (int i = 0, arrayLength = IActor.Effects.Count; i < arrayLength; i++)
             {
-                if (IActor.Effects[dataSeleted] == null || IActor.Effects[dataSeleted].activeSelf == flag)
+                if (IActor.Effects[i] == null || IActor.Effects[i].activeSelf == flag)
                 {
                     continue;
                 }
-                IActor.Effects[dataSeleted].SetActiveSilent(flag);
+                IActor.Effects[i].SetActiveSilent(flag);
             }
         }
 
