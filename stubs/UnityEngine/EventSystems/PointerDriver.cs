@@ -36,7 +36,7 @@ namespace UnityEngine.EventSystems
             get { return s_Steps.Count > 0; }
         }
 
-        // For EngineLoop.Reset: forget queued touches, the held finger and the click history.
+        // Forget queued touches, the held finger and the click history.
         internal static void ResetState()
         {
             s_SeenFrame = 0;
