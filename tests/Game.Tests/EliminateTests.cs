@@ -239,7 +239,7 @@ namespace Game.Tests
                 Assert.Equal(ManagerMediator.ConfigManager.GameConstantsConfig.LookVideoGetTiLiCount, Model.Role.TiLi);
 
                 // one recovery period passes: the hall's stamina countdown gives one back
-                Model.Role.RecoverTiLiEndTime -= ManagerMediator.ConfigManager.GameConstantsConfig.EveryoneTiLiRecoverTime * 1000L;
+                Model.Role.RecoverTiLiEndTime -= ManagerMediator.ConfigManager.GameConstantsConfig.EveryoneTiLiRecoverTime * SystemTimeManager.MilliSecondsPerSecond;
                 TestHost.Frames(2);
                 Assert.Equal(ManagerMediator.ConfigManager.GameConstantsConfig.LookVideoGetTiLiCount + 1, Model.Role.TiLi);
             }
@@ -260,7 +260,7 @@ namespace Game.Tests
                 Model.Role.LastTimeTurntable = ManagerMediator.SystemTimeManager.ServerTime;
                 Model.InitTurntableTimes();
                 Assert.Equal(0, Model.Role.RemainTimesTurntable);
-                Model.Role.LastTimeTurntable = ManagerMediator.SystemTimeManager.ServerTime - 86400000L;
+                Model.Role.LastTimeTurntable = ManagerMediator.SystemTimeManager.ServerTime - SystemTimeManager.MilliSecondsPerDay;
                 Model.InitTurntableTimes();
                 int max = ManagerMediator.ConfigManager.GameConstantsConfig.MaxTimesTurntableEveryDay;
                 Assert.Equal(max, Model.Role.RemainTimesTurntable);
@@ -401,7 +401,7 @@ namespace Game.Tests
                 Model.AddItem(4, 1);
                 Model.SetTiLiAndStartRecoverTime();
                 Assert.Equal(constants.MaxTiLiCount - 2, Model.Role.TiLi);
-                Model.Role.RecoverTiLiEndTime -= constants.EveryoneTiLiRecoverTime * 1000L + 5000L;
+                Model.Role.RecoverTiLiEndTime -= constants.EveryoneTiLiRecoverTime * SystemTimeManager.MilliSecondsPerSecond + 5000L;
                 Model.SetTiLiAndStartRecoverTime();
                 Assert.Equal(constants.MaxTiLiCount - 1, Model.Role.TiLi);
                 Model.AddItem(4, 2, true);
