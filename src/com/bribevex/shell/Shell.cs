@@ -220,9 +220,9 @@ namespace com.bribevex.shell
             GameObject uiCanvasGo = SDK.GameObjectHelper.Instantiate(Resources.Load(PathUtils.GetPathWithoutExtension("Prefabs/UIs/UICanvas.prefab")) as GameObject);
 
             // gameroot
-            var gote = new GameObject("GameRoot");
+            var gameRootObject = new GameObject("GameRoot");
             Context.Game.GameRoot gameRoot = null;
-            gameRoot = gote.AddComponent<Context.Game.GameRoot>();
+            gameRoot = gameRootObject.AddComponent<Context.Game.GameRoot>();
             _isLoaded = true;
 
             uiCanvasGo.transform.parent = gameRoot.transform;

@@ -31,20 +31,20 @@ public class UIRedPointManager : Singleton<UIRedPointManager>
     }
     public void SetRedPoint(int id, bool show)
     {
-        RedPoint ophair;
-        RedPointsDictionary.TryGetValue(id, out ophair);
-        if (ophair != null)
+        RedPoint redPoint;
+        RedPointsDictionary.TryGetValue(id, out redPoint);
+        if (redPoint != null)
         {
-            if (ophair.IsShow == show) return;
+            if (redPoint.IsShow == show) return;
 
-            ophair.IsShow = show;
+            redPoint.IsShow = show;
             if (show)
             {
-                SetRedPointShow(ophair.SelfId);
+                SetRedPointShow(redPoint.SelfId);
             }
             else
             {
-                SetRedPointFalse(ophair.LastId);
+                SetRedPointFalse(redPoint.LastId);
             }
         }
         else
@@ -57,42 +57,42 @@ public class UIRedPointManager : Singleton<UIRedPointManager>
     /// </summary>
     public void SetAllRedPointFalseFromSelfId(int id)
     {
-        RedPoint ophair;
-        RedPointsDictionary.TryGetValue(id, out ophair);
-        if (ophair != null)
+        RedPoint redPoint;
+        RedPointsDictionary.TryGetValue(id, out redPoint);
+        if (redPoint != null)
         {
-            if(ophair.IsShow==false) return;
-            ophair.IsShow = false;
-            for (int i = 0; i < ophair.NodeIdList.Count; i++)
+            if(redPoint.IsShow==false) return;
+            redPoint.IsShow = false;
+            for (int i = 0; i < redPoint.NodeIdList.Count; i++)
             {
-                SetAllRedPointFalseFromSelfId(ophair.NodeIdList[i]);
+                SetAllRedPointFalseFromSelfId(redPoint.NodeIdList[i]);
             }
         }
     }
 
     public void InitRedPoint(int id, int nodeId, int lastNode)
     {
-        RedPoint ophair;
-        RedPointsDictionary.TryGetValue(id, out ophair);
-        if (ophair != null)
+        RedPoint redPoint;
+        RedPointsDictionary.TryGetValue(id, out redPoint);
+        if (redPoint != null)
         {
-            if (nodeId > 0 && ophair.NodeIdList.Contains(nodeId) == false)
+            if (nodeId > 0 && redPoint.NodeIdList.Contains(nodeId) == false)
             {
-                ophair.NodeIdList.Add(nodeId);
+                redPoint.NodeIdList.Add(nodeId);
             }
         }
         else
         {
-            ophair = new RedPoint();
-            ophair.LastId = lastNode;
-            ophair.SelfId = id;
-            ophair.IsShow = false;
-            ophair.NodeIdList = new List<int>();
+            redPoint = new RedPoint();
+            redPoint.LastId = lastNode;
+            redPoint.SelfId = id;
+            redPoint.IsShow = false;
+            redPoint.NodeIdList = new List<int>();
             if (nodeId > 0)
             {
-                ophair.NodeIdList.Add(nodeId);
+                redPoint.NodeIdList.Add(nodeId);
             }
-            RedPointsDictionary.Add(id, ophair);
+            RedPointsDictionary.Add(id, redPoint);
         }
     }
 
@@ -108,14 +108,14 @@ public class UIRedPointManager : Singleton<UIRedPointManager>
     }
     private void SetRedPointShow(int selfId)
     {
-        RedPoint ophair;
-        RedPointsDictionary.TryGetValue(selfId, out ophair);
+        RedPoint redPoint;
+        RedPointsDictionary.TryGetValue(selfId, out redPoint);
 
-        if (ophair != null)
+        if (redPoint != null)
         {
-            ophair.IsShow = true;
-            if (ophair.LastId > 0)
-                SetRedPointShow(ophair.LastId);
+            redPoint.IsShow = true;
+            if (redPoint.LastId > 0)
+                SetRedPointShow(redPoint.LastId);
         }
         else
         {
@@ -125,35 +125,35 @@ public class UIRedPointManager : Singleton<UIRedPointManager>
 
     private void SetRedPointFalse(int selfId)
     {
-        RedPoint ophair;
-        RedPointsDictionary.TryGetValue(selfId, out  ophair);
+        RedPoint redPoint;
+        RedPointsDictionary.TryGetValue(selfId, out  redPoint);
 
-        if (ophair != null)
+        if (redPoint != null)
         {
-            ophair.IsShow = GetRedPointStateById(ophair.SelfId);
+            redPoint.IsShow = GetRedPointStateById(redPoint.SelfId);
 
-            if (ophair.LastId > 0)
-                SetRedPointFalse(ophair.LastId);
+            if (redPoint.LastId > 0)
+                SetRedPointFalse(redPoint.LastId);
         }
     }
 
     private bool GetRedPointStateById(int id)
     {
-        RedPoint ophair;
-        RedPointsDictionary.TryGetValue(id, out  ophair);
-        if (ophair != null)
+        RedPoint redPoint;
+        RedPointsDictionary.TryGetValue(id, out  redPoint);
+        if (redPoint != null)
         {
-            if (ophair.NodeIdList.Count > 0)
+            if (redPoint.NodeIdList.Count > 0)
             {
-                for (int i = 0; i < ophair.NodeIdList.Count; i++)
+                for (int i = 0; i < redPoint.NodeIdList.Count; i++)
                 {
-                    if (GetRedPointStateById(ophair.NodeIdList[i]))
+                    if (GetRedPointStateById(redPoint.NodeIdList[i]))
                         return true;
                 }
             }
             else
             {
-                return ophair.IsShow;
+                return redPoint.IsShow;
             }
         }
         return false;
@@ -166,34 +166,34 @@ public class UIRedPointManager : Singleton<UIRedPointManager>
     }
     public bool GetShowOrHideRedPointByRedId(int selfId)
     {
-        RedPoint ophair;
-        RedPointsDictionary.TryGetValue(selfId, out ophair);
-        if (ophair == null)
+        RedPoint redPoint;
+        RedPointsDictionary.TryGetValue(selfId, out redPoint);
+        if (redPoint == null)
         {
             com.bribevex.Common.LogManager.LogError("找不到红点Id = " + selfId);
             return false;
         }
-        return ophair.IsShow;
+        return redPoint.IsShow;
     }
 
     public void CheckRedPointIsTrueId(int selfId)
     {
-        RedPoint ophair;
-        RedPointsDictionary.TryGetValue(selfId, out ophair);
-        if (ophair == null)
+        RedPoint redPoint;
+        RedPointsDictionary.TryGetValue(selfId, out redPoint);
+        if (redPoint == null)
         {
             com.bribevex.Common.LogManager.LogError("找不到红点Id = " + selfId);
             return;
         }
 
-        if (ophair.IsShow == true)
+        if (redPoint.IsShow == true)
         {
             com.bribevex.Common.LogManager.LogError("显示true的Id = " + selfId);
         }
 
-        for (int i = 0; i < ophair.NodeIdList.Count; i++)
+        for (int i = 0; i < redPoint.NodeIdList.Count; i++)
         {
-            CheckRedPointIsTrueId(ophair.NodeIdList[i]);
+            CheckRedPointIsTrueId(redPoint.NodeIdList[i]);
         }
     }
 }

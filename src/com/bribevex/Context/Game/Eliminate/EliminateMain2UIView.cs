@@ -579,27 +579,27 @@ namespace com.bribevex.Context.Game.Eliminate
                 EliminateDrop2View.EliminateCells(eliminateCells[0][i], integral, oldColors);
             }
 
-            string deepGroupId = ManagerMediator.GuidGenerator.GenerateGUID(ObjectType.GroupId).ToString();
+            string tweenGroupId = ManagerMediator.GuidGenerator.GenerateGUID(ObjectType.GroupId).ToString();
             int index = 0;
             ManagerMediator.TaskQueueManager.LoopAction(() =>
             {
                 for(int i=1;i<eliminateCells.Length;i++)
                 {
-                    var super = new List<EliminateCellData>();
+                    var list = new List<EliminateCellData>();
                     for(int j=0;j<eliminateCells[i].Count;j++)
                     {
                         if(index<eliminateCells[i][j].Count)
                         {
-                            super.Add(eliminateCells[i][j][index]);
+                            list.Add(eliminateCells[i][j][index]);
                         }
                     }
-                    EliminateDrop2View.EliminateCells(super, integral, oldColors);
+                    EliminateDrop2View.EliminateCells(list, integral, oldColors);
                 }
                 index ++;
             }, () =>
             {
                 return 0.05f;
-            }, true, deepGroupId, ManagerMediator.ConfigManager.GameConstantsConfig.CellMaxCount);
+            }, true, tweenGroupId, ManagerMediator.ConfigManager.GameConstantsConfig.CellMaxCount);
         }
 
         /// <summary>
@@ -872,7 +872,7 @@ namespace com.bribevex.Context.Game.Eliminate
             float unitInterval = 0.05f, eliminateTime = unitInterval*eliminateCells.Count;
             Model.AddIntegral(5 * eliminateCells.Count);
             SetIntegral(oldIntegral, oldHighestIntegral, true, eliminateTime);
-            string deepGroupId = ManagerMediator.GuidGenerator.GenerateGUID(ObjectType.GroupId).ToString();
+            string tweenGroupId = ManagerMediator.GuidGenerator.GenerateGUID(ObjectType.GroupId).ToString();
             int index = 0;
             ManagerMediator.TaskQueueManager.LoopAction(() =>
             {
@@ -924,7 +924,7 @@ namespace com.bribevex.Context.Game.Eliminate
             }, () =>
             {
                 return unitInterval;
-            }, true, deepGroupId, eliminateCells.Count+1);
+            }, true, tweenGroupId, eliminateCells.Count+1);
         }
 
         #endregion

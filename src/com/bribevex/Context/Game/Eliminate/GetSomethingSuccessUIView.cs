@@ -27,12 +27,12 @@ namespace com.bribevex.Context.Game.Eliminate
             EndAcion = ShowParams.GetParam<Action>(3);
             Model.AddItem(itemId, value, isSave);
             ManagerMediator.AudioManager.PlayAudio(AudioId.ItemGet);
-            var mdcrs = ManagerMediator.DataManager.GetTableData<TableTemplateItem>(itemId);
-            if (null == mdcrs)
+            var tableItem = ManagerMediator.DataManager.GetTableData<TableTemplateItem>(itemId);
+            if (null == tableItem)
             {
                 return;
             }
-            RSpriteLoader.SetSprite(Icon, mdcrs.BigSpriteId, true);
+            RSpriteLoader.SetSprite(Icon, tableItem.BigSpriteId, true);
 
             LanguageManager.SetText(Value, ManagerMediator.TextDict.GetString(TextDictType.Multiply, value));
         }
