@@ -212,10 +212,10 @@ namespace com.bribevex.SDK.UI
                 return null;
             }
             View.transform.SetParentSilent(parent, true);
-            RectTransform data = View.gameObject.GetComponent<RectTransform>();
-            if (null != data)
+            RectTransform rectTransform = View.gameObject.GetComponent<RectTransform>();
+            if (null != rectTransform)
             {
-                data.anchoredPosition3D = data.anchoredPosition;
+                rectTransform.anchoredPosition3D = rectTransform.anchoredPosition;
             }
             else
             {

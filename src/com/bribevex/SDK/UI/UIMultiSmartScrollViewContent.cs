@@ -497,11 +497,11 @@ namespace com.bribevex.SDK.UI
             {
                 var ypos = localPosition.y + MathUtils.SafeDivideFloat(
                                    this.GetHeighOrWidthByDataIndex(elementIndex), 2f);
-                var totalWidth = this.Content.rect.height - this.ScrollRect.viewport.rect.height;
+                var totalHeight = this.Content.rect.height - this.ScrollRect.viewport.rect.height;
                 _moveTargetValue =
                         MathUtils.SafeDivideFloat(
                             ypos - MathUtils.SafeDivideFloat(this.ScrollRect.viewport.rect.height, 2f),
-                            totalWidth);
+                            totalHeight);
             }
 
             this.SetScrollbarValue(_moveTargetValue, 0f);

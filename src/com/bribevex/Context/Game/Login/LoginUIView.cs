@@ -191,9 +191,9 @@ namespace com.bribevex.Context.Game.Login
             Animator.SetBool("State", !IsShow);
             IsShow = !IsShow;
         }
-        public void JingTouState(bool stage)
+        public void JingTouState(bool isActive)
         {
-            GameObjectHelper.SetActiveSilent(JingTouGo, @stage);
+            GameObjectHelper.SetActiveSilent(JingTouGo, isActive);
         }
 
         private IEnumerator ShowGameNotice()

@@ -935,7 +935,7 @@ namespace com.bribevex.Context.Game.SharpPuzzle
                         });
                 }
 
-                var step = SharpPuzzleDropView.StarEffectRow(removeList, _comboCount, Model.CurrentSharpPuzzleData.Level, () =>
+                var addScore = SharpPuzzleDropView.StarEffectRow(removeList, _comboCount, Model.CurrentSharpPuzzleData.Level, () =>
                 {
                     if (hasDisappear)
                     {
@@ -960,9 +960,9 @@ namespace com.bribevex.Context.Game.SharpPuzzle
                     }
                 });
 
-                if (step > 0)
+                if (addScore > 0)
                 {
-                    UpdateData(step);
+                    UpdateData(addScore);
 
                     if (UnitySingletonPersistent<UnitySDKManager>.Instance.GameRecord.Role.GuideProgress == 0)
                     {
