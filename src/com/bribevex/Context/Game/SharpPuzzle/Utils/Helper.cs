@@ -38,7 +38,7 @@ namespace com.bribevex.Context.Game.SharpPuzzle.Utils
 
         public static GameObject CopyPrefab(GameObject gameObject,Vector3 pos)
         {
-            return UnityEngine.Object.Instantiate(gameObject, pos, UnityEngine.Quaternion.identity) as GameObject;
+            return UnityEngine.Object.Instantiate(gameObject, pos, UnityEngine.Quaternion.identity);
         }
 
         public static T GetConfig<T>(int index) where T:TableTemplateBase
