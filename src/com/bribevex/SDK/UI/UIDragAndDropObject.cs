@@ -128,8 +128,8 @@ namespace com.bribevex.SDK.UI
             if (null != _dragGO)
             {
                 GameObjectHelper.SetActiveSilent(_draggingObject._dragGO, true);
-                _draggingObject = null;
             }
+            _draggingObject = null;
 
             if (null != _background)
             {
