@@ -23,12 +23,12 @@ public class ZhuanPanControl : MonoBehaviour
 
     public void StartTurn(int randomTime, int index, int count)
     {
-        _index = index;
-        _count = count;
         if (Spinning)
         {
             return;
         }
+        _index = index;
+        _count = count;
         _everyAngle = 360f / count;
         var maxAngle = -360 * randomTime - index * _everyAngle;
         StartCoroutine(SpinTheWheel(randomTime, maxAngle));

@@ -282,6 +282,13 @@ namespace Game.Tests
                 Assert.True(GameSession.IsShown(UIDefine.Name.GetSomethingSuccess));
                 EventSystem.SendPointerClick(UnityEngine.Object.FindObjectOfType<GetSomethingSuccessUIView>().Ok.gameObject);
                 TestHost.Frames(0.5f);
+                // a second start while the wheel spins does not change where it stops
+                int stoppedAt = -1;
+                hall.Pointer.Init(index => stoppedAt = index);
+                hall.Pointer.StartTurn(1, 2, 8);
+                hall.Pointer.StartTurn(1, 5, 8);
+                TestHost.Frames(1.5f);
+                Assert.Equal(2, stoppedAt);
                 EventSystem.SendPointerClick(hall.CloseTurntable.gameObject);
                 TestHost.Frames(0.5f);
                 Assert.False(GameSession.IsShown(UIDefine.Name.GetSomethingSuccess));
