@@ -233,9 +233,9 @@ namespace com.bribevex.SDK
                 }
                 else
                 {
+                    this.TankActor.TurretRotateInfo.TurningTimeInSeconds = turningTimeInSeconds;
                     this.TankActor.TurretRotateInfo.IsNeedRotate = true;
                     this.TankActor.TurretRotateInfo.IsKeepRotation = false;
-                    this.TankActor.TurretRotateInfo.TurningTimeInSeconds = turningTimeInSeconds;
                     this.TankActor.TurretRotateInfo.FromRotation = this.TankActor.TurretTransform.rotation;
                     this.TankActor.TurretRotateInfo.ToRotation = Quaternion.Euler(this.TankActor.TurretTransform.eulerAngles + rotateEulerAngle);
                 }
