@@ -168,6 +168,12 @@ namespace Game.Tests
             TestHost.Frames(2.5f);
             Assert.Null(FindShown(top, "Prompt"));
             Assert.Null(FindShown(hall, "QiPao"));
+
+            // a bubble that is not automatic waits for its Play
+            var bubble = new GameObject("Bubble").AddComponent<QiPao>();
+            TestHost.Frames(0.1f);
+            Assert.False(bubble.IsInvoking());
+            UnityEngine.Object.Destroy(bubble.gameObject);
         }
 
         [Fact]

@@ -41,10 +41,10 @@ namespace com.bribevex.SDK.UI
 			{
 				return;
 			}
-			Start();
+			Play();
 		}
 
-        public void Start()
+        public void Play()
         {
             if (IsInvoking())
             {
