@@ -21,8 +21,6 @@ namespace com.bribevex.Context.Game.Scene
 
             ContextEntranceUtils.StaticStartCoroutine(PreloadSceneAsync());
             ContextEntranceUtils.StaticStartCoroutine(PreloadOtherAsync());
-
-            Model.PreloadedPrefabPools.Clear();
         }
 
         //预加载场景
@@ -63,6 +61,7 @@ namespace com.bribevex.Context.Game.Scene
                 default:
                     break;
             }
+            Model.PreloadedPrefabPools.Clear();
 
             LogManager.Instance.PrintSingleStepWatch(LogManager.StopWatchType.PreloadSceneSingleDetail, "=====》场景预加载其他总时间");
             Model.IsPreloadOtherComplete = true;
