@@ -42,6 +42,7 @@ namespace com.bribevex.SDK
             {
                 _segments[i].Tick(deltaTimeInSecond);
             }
+            _segments.RemoveAll(segment => !segment.IsPlaying);
         }
 
         #region 产生特效的多种方式
