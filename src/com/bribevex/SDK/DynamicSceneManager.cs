@@ -410,6 +410,7 @@ namespace com.bribevex.SDK
                  }
                  go.transform.SetParent(RootTransform);
                  JianZhus[jianZhuIndex].Instance = go;
+                 JianZhus[jianZhuIndex].IsDead = isDead;
                  GameObjectHelper.SetActiveSilent(go, true);
              });
         }
@@ -474,7 +475,7 @@ namespace com.bribevex.SDK
                 return;
             }
             //防止重复删除
-            if (null == JianZhus[jianZhuIndex].Instance)
+            if (null == JianZhus[jianZhuIndex].Instance || JianZhus[jianZhuIndex].IsDead != isDead)
             {
                 return;
             }

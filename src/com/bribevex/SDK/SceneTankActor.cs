@@ -12,6 +12,8 @@ namespace com.bribevex.SDK
 
 		public GameObject Instance;
 
+		public bool IsDead;
+
 		public CombatJianZu JianZhu;
 		
 	}
