@@ -114,9 +114,9 @@ namespace com.bribevex.shell
             }
             else
             {
-                if (null != WhenAppActive)
+                if (null != WhenAppInactive)
                 {
-                    WhenAppActive();
+                    WhenAppInactive();
                 }
             }
             _isPause = true;
@@ -135,9 +135,9 @@ namespace com.bribevex.shell
 				    });
             if (_isFocus && _isPause)
             {
-                if (null != WhenAppInactive)
+                if (null != WhenAppActive)
                 {
-                    WhenAppInactive();
+                    WhenAppActive();
                 }
 
                 _isPause = false;

@@ -97,9 +97,9 @@ namespace com.bribevex.Context.Game
 
             if(!_isPause)
             {
-                if(WhenAppActive != null)
+                if(WhenAppInactive != null)
                 {
-                    WhenAppActive();
+                    WhenAppInactive();
                 }
             }
             else
@@ -121,9 +121,9 @@ namespace com.bribevex.Context.Game
 
             if(_isFocus && _isPause)
             {
-                if(WhenAppInactive != null)
+                if(WhenAppActive != null)
                 {
-                    WhenAppInactive();
+                    WhenAppActive();
                 }
                 _isPause = false;
                 _isFocus = false;
