@@ -49,6 +49,12 @@ namespace Game.Tests
                 string log = RunExample(8);
                 Assert.Contains("screen shown: SharpPuzzleHall(Clone)", log);
                 Assert.Contains("screen shown: MessageBox3(Clone)", log);
+
+                // an appinfo that does not list this package forces no update, and the start still ends
+                StubServer.Post("__control/appinfo", appInfo.Replace("\"com.bribevex.shell\"", "\"com.bribevex.other\""));
+                log = RunExample(8);
+                Assert.Contains("shell: destroyed", log);
+                Assert.DoesNotContain("screen shown: MessageBox3", log);
             }
             finally
             {

@@ -92,12 +92,12 @@ namespace com.bribevex.Common
         public string GetAppDownloadUrl()
         {
             string packageName = NativeCodeGlobalInterface.GetPackageName();
-            return GetAppByBundleID(packageName.Trim()).DownloadUrl;
+            return GetAppByBundleID(packageName.Trim())?.DownloadUrl;
         }
         public string GetAppDownloadInfo()
         {
             string packageName = NativeCodeGlobalInterface.GetPackageName();
-            return GetAppByBundleID(packageName.Trim()).DownloadInfo;
+            return GetAppByBundleID(packageName.Trim())?.DownloadInfo;
         }
         public string GetAppServerList()
         {
@@ -107,17 +107,17 @@ namespace com.bribevex.Common
         public int GetAppAdRate()
         {
             string packageName = NativeCodeGlobalInterface.GetPackageName();
-            return GetAppByBundleID(packageName.Trim()).ShowRate;
+            return GetAppByBundleID(packageName.Trim())?.ShowRate ?? 0;
         }
         public int GetTiliTime()
         {
             string packageName = NativeCodeGlobalInterface.GetPackageName();
-            return GetAppByBundleID(packageName.Trim()).TiliTime;
+            return GetAppByBundleID(packageName.Trim())?.TiliTime ?? ManagerMediator.ConfigManager.GameConstantsConfig.EveryoneTiLiRecoverTime;
         }
         public int GetMaxTiLiCount()
         {
             string packageName = NativeCodeGlobalInterface.GetPackageName();
-            return GetAppByBundleID(packageName.Trim()).MaxTiLiCount;
+            return GetAppByBundleID(packageName.Trim())?.MaxTiLiCount ?? ManagerMediator.ConfigManager.GameConstantsConfig.MaxTiLiCount;
         }
         public int GetAppRedTime()
         {
@@ -125,8 +125,8 @@ namespace com.bribevex.Common
             Debug.Log("GetAppAdRate:packageName:" + packageName);
             AppInfo b = GetAppByBundleID(packageName.Trim());
             Debug.Log(b);
-            Debug.Log(b.RedTime);
-            return StringUtils.ToInt(b.RedTime);
+            Debug.Log(b?.RedTime);
+            return StringUtils.ToInt(b?.RedTime);
         }
         public string GetAppDebugVersion()
         {
@@ -136,7 +136,7 @@ namespace com.bribevex.Common
         public string GetAppNextVersion()
         {
             string packageName = NativeCodeGlobalInterface.GetPackageName();
-            return GetAppByBundleID(packageName.Trim()).NextVersion.Trim();
+            return GetAppByBundleID(packageName.Trim())?.NextVersion.Trim();
         }
         public bool GetAppIsQuick()
         {
