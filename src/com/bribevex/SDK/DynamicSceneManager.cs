@@ -126,6 +126,7 @@ namespace com.bribevex.SDK
                     _prefabPools[de.Key].First.Despawn(de.Value);
                 }
             }
+            _dynamicSceneConfigs[(int)SceneSubConfig.SceneConfigType.Public].Instances.Clear();
             //隐藏每一个子场景设置的东西
             for (var n = _dynamicSceneConfigs.Length - 1; n >= 0; --n)
             {
